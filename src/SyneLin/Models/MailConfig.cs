@@ -1,0 +1,20 @@
+using System.Net.Mail;
+using System.Web;
+using System.Web.UI.WebControls;
+
+namespace SyneLin.Models
+{
+ public class MailConfig{}
+
+public class SMTPSettings
+{
+    public string Username { get; set; }
+    public string password { get; set; }
+    public string SMTPServer { get; set; }
+    public string Port { get; set; }
+    public string FromEmailAddress { get; set; }
+    public bool EnableSSL { get; set; }
+    public string ReplyTo { get; set; }
+}
+
+}
