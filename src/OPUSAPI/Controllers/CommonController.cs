@@ -15,14 +15,9 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System.Drawing.Drawing2D;
 using Newtonsoft.Json.Linq;
-using static SSDal.PaymentPA;
-using static SSDal.Constants;
 using paytm;
-using PaytmChecksum;
 using System.Diagnostics;
-using static SSDal.Redemption;
 using Newtonsoft.Json;
-using static SSDal.customercredit;
 
 
 namespace SyneLin.Controllers

@@ -23,9 +23,7 @@ using System.Xml.Linq;
 using System.Security.Cryptography;
 using System.Net.Http.Formatting;
 using System.Collections;
-using SSDal.Interface;
 using System.Web.Http.Results;
-using SSDal.Model;
 using System.Data.SqlClient;
 
 namespace SyneLin.Controllers

@@ -17,4 +17,13 @@ public class SMTPSettings
     public string ReplyTo { get; set; }
 }
 
+public class EmailData
+{
+    public string To { get; set; }
+    public string Subject { get; set; }
+    public string MailBody { get; set; }
+    public string CC { get; set; }
+    public string BCC { get; set; }
+}
+
 }

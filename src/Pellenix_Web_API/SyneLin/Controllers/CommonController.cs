@@ -14,7 +14,6 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Http.Results;
 using System.Xml.Linq;
-using SyneLin.Filters;
 using SyneLin.Models;
 
 namespace SyneLin.Controllers
