@@ -14,7 +14,7 @@ namespace SyneLin
             config.Routes.MapHttpRoute(
                 name: "ActionApi",
                 routeTemplate: "api/{controller}/{action}/{id}",
-                defaults: new { action = RouteParameter.Optional }
+                defaults: new { id = RouteParameter.Optional }
             );
 
             config.Routes.MapHttpRoute(
@@ -26,6 +26,7 @@ namespace SyneLin
             json.SerializerSettings.PreserveReferencesHandling =
                     Newtonsoft.Json.PreserveReferencesHandling.Objects;
             config.Formatters.Remove(config.Formatters.XmlFormatter);
+            config.Filters.Add(new Models.CustomExceptionFilter());
 
         }
     }

@@ -1,0 +1,1 @@
+<%@ Application Inherits="SyneLin.WebApiApplication" Language="C#" %>
