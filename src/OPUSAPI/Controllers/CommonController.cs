@@ -58,7 +58,7 @@ namespace SyneLin.Controllers
                             System.Net.ServicePointManager.Expect100Continue = true;
                             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
 
-                            var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://www.truthscreen.com/api/v2.2/idsearch");
+                            var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TruthScreenHost"] + "/api/v2.2/idsearch");
                             httpWebRequest.ContentType = "application/json";
                             httpWebRequest.Method = "POST";
                             httpWebRequest.Headers.Add("username", " production@customer.example");

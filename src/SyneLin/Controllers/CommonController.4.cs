@@ -188,7 +188,7 @@ namespace SyneLin.Controllers
 
                         if (!string.IsNullOrEmpty(obj.Email))
                         {
-                            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create("https://YOUR_BASE_URL.api.infobip.com/email/2/validation");
+                            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["InfobipHost"] + "/email/2/validation");
                             httpWebRequest.ContentType = "application/json";
                             httpWebRequest.Method = "POST";
                             httpWebRequest.Headers.Add("Authorization", "App YOUR_INFOBIP_API_KEY");

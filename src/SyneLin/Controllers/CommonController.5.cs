@@ -460,7 +460,7 @@ namespace SyneLin.Controllers
 
             string json1 = JsonConvert.SerializeObject(main1);
 
-            string url1 = "https://securegw-stage.paytm.in/theia/api/v1/initiateTransaction?mid=YOUR_STAGING_MID&orderId=" + encInfo.OrderID;
+            string url1 = System.Configuration.ConfigurationManager.AppSettings["PaytmStagingHost"] + "/theia/api/v1/initiateTransaction?mid=YOUR_STAGING_MID&orderId=" + encInfo.OrderID;
             var webRequest1 = (HttpWebRequest)WebRequest.Create(url1);
 
             webRequest1.Method = "POST";
@@ -523,7 +523,7 @@ namespace SyneLin.Controllers
 
             string json1 = JsonConvert.SerializeObject(main1);
 
-            string url1 = "https://securegw.paytm.in/theia/api/v1/initiateTransaction?mid=YOUR_LIVE_MID&orderId=" + encInfo.OrderID;
+            string url1 = System.Configuration.ConfigurationManager.AppSettings["PaytmLiveHost"] + "/theia/api/v1/initiateTransaction?mid=YOUR_LIVE_MID&orderId=" + encInfo.OrderID;
             var webRequest1 = (HttpWebRequest)WebRequest.Create(url1);
 
             webRequest1.Method = "POST";

@@ -58,7 +58,7 @@ namespace SyneLin.Controllers
                                 string paytmWEBSITE = ConfigurationManager.AppSettings["PaytmWEBSITE"].ToString();
                                 
                                 string PGW_API_url = ConfigurationManager.AppSettings["redirect_PGW_API_url"].ToString();
-                                string paytmURL = $"https://securegw-stage.paytm.in/theia/api/v1/initiateTransaction";
+                                string paytmURL = ConfigurationManager.AppSettings["PaytmStagingHost"] + "/theia/api/v1/initiateTransaction";
                                 string redirect_PGW_API_url = PGW_API_url + "PaymentGateway/MobReturnResponsePAYTM";
                                 Dictionary<string, object> body = new Dictionary<string, object>();
 

@@ -24,12 +24,12 @@ namespace SyneLin.Controllers
     public partial class CommonController : ApiController
     {
         public string GetEnvironment { get; set; }
-        public string profilepiclocation = "https://uat.erp.retail.example/FBO_Documents/ProfilePic/";
-        public string MobGetProductListAlllocation = "https://uat.erp.retail.example/FBO_Documents/ProductImages/";
-        public string Regpdfimageslocation = "https://uat.shop.example/EmailImages/";
-        public string MobGetBannerImages = "https://uat.erp.retail.example/FBO_Documents/BannerImages/";
+        public string profilepiclocation = ConfigurationManager.AppSettings["profilepiclocation"];
+        public string MobGetProductListAlllocation = ConfigurationManager.AppSettings["MobGetProductListAlllocation"];
+        public string Regpdfimageslocation = ConfigurationManager.AppSettings["Regpdfimageslocation"];
+        public string MobGetBannerImages = ConfigurationManager.AppSettings["MobGetBannerImages"];
         public string KYCfileupload = @"D:\Inetpub\vhosts\uat.erp.retail.example\erp.retail.example\FBO_Documents\KYC\";
-        public string pdfTemplate = "https://uat.shop.example/EmailImages/FBO Application F&B_Online_18_12_2020_Final.pdf";
+        public string pdfTemplate = ConfigurationManager.AppSettings["pdfTemplate"];
         public string newFile = @"D:\Inetpub\vhosts\uat.erp.retail.example\shop.example\EmailImages\SOLSANIX_Registration.pdf";
 
         public CommonController()

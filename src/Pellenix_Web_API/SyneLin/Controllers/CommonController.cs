@@ -533,7 +533,7 @@ namespace SyneLin.Controllers
                     throw new ArgumentNullException("Message");
 
                 string url;
-                string api = "http://sms6.rmlconnect.net/bulksms/bulksms?";
+                string api = ConfigurationManager.AppSettings["SmsGatewayHost"] + "/bulksms/bulksms?";
                 url = api + "username=YOUR_SMS_USERNAME&password=YOUR_SMS_PASSWORD&type=0&dlr=1&destination=" + Mobiles + "&message=" + Message + "&source=FLPIND" + "&tempid=" + TemplateId;
 
                 WebRequest request = HttpWebRequest.Create(url);
