@@ -1,14 +1,21 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace SyneLin.Tests
 {
-    /// <summary>Calls the running API as its clients do.</summary>
+    /// <summary>Calls the running API as its clients do, and reads what it left behind (mails, rows).</summary>
     public static class Api
     {
         public const string Root = "http://127.0.0.1:8080/";
+        /// <summary>The checkout, whose .run folder holds the maildir, the stand-in's log and the database socket.</summary>
+        public static readonly string Checkout = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
 
         public static HttpResponseMessage Post(string path, object body)
@@ -22,6 +29,18 @@ namespace SyneLin.Tests
             return JToken.Parse(Post(path, body).Content.ReadAsStringAsync().Result);
         }
 
+        /// <summary>POST with the parameters in the query string, as the conventional routes take them.</summary>
+        public static HttpResponseMessage PostQuery(string path, params (string Name, string Value)[] query)
+        {
+            string q = string.Join("&", query.Select(p => p.Name + "=" + Uri.EscapeDataString(p.Value)));
+            return client.PostAsync(Root + path + "?" + q, new StringContent("")).Result;
+        }
+
+        public static JToken PostQueryJson(string path, params (string Name, string Value)[] query)
+        {
+            return JToken.Parse(PostQuery(path, query).Content.ReadAsStringAsync().Result);
+        }
+
         /// <summary>EncParam.Info for a request, encrypted by the API's own EncDecValue.</summary>
         public static string Encrypt(object request)
         {
@@ -32,6 +51,41 @@ namespace SyneLin.Tests
         public static JToken PostInfo(string action, object request)
         {
             return PostJson("api/Common/" + action, new { Info = Encrypt(request) });
+        }
+
+        /// <summary>The mails that the SMTP stand-in kept for an address, oldest first (waits a little for the first).</summary>
+        public static string[] Mails(string to)
+        {
+            string dir = Path.Combine(Checkout, ".run/maildir/new");
+            for (int i = 0; ; i++)
+            {
+                var mails = Directory.GetFiles(dir).OrderBy(File.GetLastWriteTimeUtc).Select(File.ReadAllText)
+                    .Where(m => m.Contains("X-RcptTo: " + to)).ToArray();
+                if (mails.Length > 0 || i == 20) return mails;
+                Thread.Sleep(100);
+            }
+        }
+
+        /// <summary>Runs SQL on the test database, for what a client cannot do (let an OTP expire).</summary>
+        public static string Sql(string sql)
+        {
+            var psi = new ProcessStartInfo("mariadb", "--no-defaults -N -S .run/mysql.sock -u root synelin")
+            {
+                WorkingDirectory = Checkout, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+            };
+            using (var p = Process.Start(psi))
+            {
+                p.StandardInput.Write(sql);
+                p.StandardInput.Close();
+                string output = p.StandardOutput.ReadToEnd().Trim();
+                p.WaitForExit();
+                return output;
+            }
+        }
+
+        public static string Unique()
+        {
+            return Guid.NewGuid().ToString("N").Substring(0, 8);
         }
     }
 }

@@ -1,0 +1,148 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SyneLin.Tests
+{
+    public class AccountTests
+    {
+        static readonly Random random = new Random();
+
+        /// <summary>A new customer through CustRegister; returns its e-mail, mobile and password.</summary>
+        internal static (string Email, string Mobile, string Password) NewCustomer(object extra = null)
+        {
+            string email = "c" + Api.Unique() + "@mail.example", mobile = "9" + random.Next(100000000, 999999999), password = "pw" + Api.Unique();
+            var request = JObject.FromObject(new { FirstName = "Cust", LastName = "Tester", Email = email, Mobile = mobile, Password = password, Pincode = "560001" });
+            if (extra != null) request.Merge(JObject.FromObject(extra));
+            var row = Api.PostInfo("CustRegister", request)[0];
+            Assert.Equal("SUCCESS", (string)row["Res"]);
+            return (email, mobile, password);
+        }
+
+        static string OtpIn(string mail)
+        {
+            return Regex.Match(mail, @"<b>(\d{6})</b>").Groups[1].Value;
+        }
+
+        [Fact]
+        public void CustLogin_type1_mails_the_login_OTP_that_type2_confirms_once()
+        {
+            var c = NewCustomer();
+            var row = Api.PostInfo("CustLogin", new { Type = 1, UserName = c.Email, Password = c.Password })[0];
+            Assert.Equal("SUCCESS", (string)row["Res"]);
+            string otp = OtpIn(Api.Mails(c.Email).Single());
+            Assert.Equal((string)row["OTP"], otp);
+            Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 2, UserName = c.Mobile, OTP = otp })[0]["Res"]);
+            Assert.Equal("Invalid OTP", (string)Api.PostInfo("CustLogin", new { Type = 2, UserName = c.Mobile, OTP = otp })[0]["Msg"]);
+        }
+
+        [Fact]
+        public void CustLogin_refuses_a_wrong_password_or_user_and_an_empty_Info()
+        {
+            var c = NewCustomer();
+            var row = Api.PostInfo("CustLogin", new { Type = 1, UserName = c.Email, Password = "wrong" })[0];
+            Assert.Equal(("FAILED", "Invalid password", ""), ((string)row["Res"], (string)row["Msg"], (string)row["OTP"]));
+            Assert.Equal("Invalid user name", (string)Api.PostInfo("CustLogin", new { Type = 1, UserName = "nobody" + Api.Unique(), Password = "x" })[0]["Msg"]);
+            Assert.Empty(Api.Mails(c.Email));
+            Assert.Equal(HttpStatusCode.NotFound, Api.Post("api/Common/CustLogin", new { Info = "" }).StatusCode);
+        }
+
+        [Fact]
+        public void CustLogin_type6_mails_a_reset_OTP_that_resets_the_password_until_it_expires()
+        {
+            var c = NewCustomer();
+            Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 6, UserName = c.Email })[0]["Res"]);
+            string mail = Api.Mails(c.Email).Single();
+            Assert.Contains("Subject: Your Greenleaf Shop Password Reset", mail);
+            Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 4, UserName = c.Email, OTP = OtpIn(mail), NewPassword = "new1" })[0]["Res"]);
+            Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 1, UserName = c.Email, Password = "new1" })[0]["Res"]);
+
+            string otp = (string)Api.PostInfo("CustLogin", new { Type = 6, UserName = c.Email })[0]["OTP"];
+            Api.Sql("UPDATE OTP SET ExpiresAt = NOW() - INTERVAL 1 MINUTE WHERE OTP = '" + otp + "' AND UsedAt IS NULL;");
+            var row = Api.PostInfo("CustLogin", new { Type = 4, UserName = c.Email, OTP = otp, NewPassword = "new2" })[0];
+            Assert.Equal(("FAILED", "OTP expired", 1), ((string)row["Res"], (string)row["Msg"], (int)row["MOBILEOTPExpired"]));
+        }
+
+        [Fact]
+        public void DynamicForgotOTPSending_mails_the_template_filled()
+        {
+            string to = "f" + Api.Unique() + "@mail.example";
+            Api.PostQuery("api/Common/DynamicForgotOTPSending", ("Name", "Asha"), ("OTP", "123456"), ("Email", to));
+            Assert.Contains("Dear Asha,</p><p>Your OTP to reset your Greenleaf Shop password is <b>123456</b>", Api.Mails(to).Single());
+        }
+
+        [Fact]
+        public void MobCustLogin_type1_and_MobCustLoginPwd_type5_mail_their_OTPs()
+        {
+            var c = NewCustomer();
+            var login = Api.PostJson("api/Common/MobCustLogin", new { Type = 1, UserName = c.Mobile, Password = c.Password });
+            Assert.Equal(("SUCCESS", "C"), ((string)login["Res"], ((string)login["UserNo"]).Substring(0, 1)));
+            var forgot = Api.PostJson("api/Common/MobCustLoginPwd", new { Type = 5, UserName = c.Mobile });
+            var mails = Api.Mails(c.Email);
+            Assert.Equal(2, mails.Length);
+            Assert.Contains("Subject: Your Greenleaf Shop Login OTP", mails[0]);
+            Assert.Contains("<b>" + (string)forgot["OTP"] + "</b>", mails[1]);
+        }
+
+        [Fact]
+        public void MobCustLoginchangepassword_changes_the_password_that_logs_in()
+        {
+            var c = NewCustomer();
+            var changed = Api.PostJson("api/Common/MobCustLoginchangepassword", new { Type = 3, UserName = c.Email, Password = c.Password, NewPassword = "changed" });
+            Assert.Equal("Password changed", (string)changed["Msg"]);
+            Assert.Equal("Invalid password", (string)Api.PostJson("api/Common/MobCustLogin", new { Type = 1, UserName = c.Email, Password = c.Password })["Msg"]);
+            Assert.Equal("SUCCESS", (string)Api.PostJson("api/Common/MobCustLogin", new { Type = 1, UserName = c.Email, Password = "changed" })["Res"]);
+            Assert.Null((string)Api.PostJson("api/Common/MobCustLoginchangepassword", new { Type = 3, UserName = c.Email, Password = "wrong", NewPassword = "x" })["Res"]);
+        }
+
+        [Fact]
+        public void CustRegister_refuses_an_e_mail_or_mobile_already_registered()
+        {
+            var c = NewCustomer();
+            Assert.Equal("E-mail already registered", (string)Api.PostInfo("CustRegister", new { FirstName = "X", Email = c.Email, Password = "p" })[0]["Msg"]);
+            Assert.Equal("Mobile already registered", (string)Api.PostInfo("CustRegister", new { FirstName = "X", Mobile = c.Mobile, Password = "p" })[0]["Msg"]);
+        }
+
+        [Fact]
+        public void App_session_notifications_security_answer_and_logout()
+        {
+            var c = NewCustomer(new { SecurityQuestionId = 2, SecurityAnswer = "dosa" });
+            int id = (int)Api.PostJson("api/Common/MobCustLogin", new { Type = 1, UserName = c.Email, Password = c.Password })["Id"];
+            var secu = Api.PostJson("api/Common/MobSecuAnswer", new { UserName = c.Mobile });
+            Assert.Equal(("SUCCESS", "What is your favourite food?", "dosa"), ((string)secu["result"], (string)secu["Question"], (string)secu["Answer"]));
+            Assert.Equal(0, (int)Api.PostJson("api/Common/MobUpdateAppNot", new { UserId = id.ToString(), AppNotification = "0", DeviceId = "d1" })[0]["AppNotification"]);
+            Assert.Equal(HttpStatusCode.NotFound, Api.Post("api/Common/MobUpdateAppNot", new { UserId = "" }).StatusCode);
+            Assert.Equal("Logged out", (string)Api.PostJson("api/Common/MobCustLogout", new { UserId = id.ToString() })[0]["Msg"]);
+            Assert.Equal("Invalid user", (string)Api.PostJson("api/Common/MobCustLogout", new { UserId = "0" })[0]["Msg"]);
+        }
+
+        [Fact]
+        public void Mail_endpoints_send_their_templates_with_the_placeholders_filled()
+        {
+            string to = "m" + Api.Unique() + "@mail.example";
+            Assert.Contains("YES MAIL RECEIVED TO :" + to, (string)Api.PostJson("api/Common/EmailTesting", new { EmailId = to })["Msg"]);
+            Api.PostQuery("api/Common/EmailverificationMailThroughApp", ("SponFname", "Asha"), ("EOTP", "111111"), ("Email", to));
+            Api.PostQuery("api/Common/EmailverificationMailThroughAppMobile", ("SponFname", "Asha"), ("EOTP", "222222"), ("Email", to), ("MobileOTP", "333333"));
+            Api.PostQuery("api/Common/MobileverificationMailThroughApp", ("SponFname", "Asha"), ("MobileOTP", "444444"), ("Email", to));
+            var mails = Api.Mails(to);
+            Assert.Equal(4, mails.Length);
+            Assert.Contains("Subject: EMAIL TESTING SOLSANIX", mails[0]);
+            Assert.Contains("Dear Asha,</p><p>Your OTP to verify the e-mail address " + to + " is <b>111111</b>", mails[1]);
+            Assert.Contains("<b>222222</b>; your mobile OTP is <b>333333</b>", mails[2]);
+            Assert.Contains("mobile number is <b>444444</b>", mails[3]);
+            Assert.DoesNotContain(mails, m => m.Contains("@SponFname") || m.Contains("@EOTP"));
+            Assert.Equal(HttpStatusCode.NoContent, Api.Post("api/Common/checkMailMalli", "").StatusCode);
+            Assert.NotEmpty(Api.Mails("tester@mail.example"));
+        }
+
+        [Fact]
+        public void DoEncryption_then_doDecryption_give_back_the_JSON()
+        {
+            string cipher = (string)Api.PostQueryJson("api/Common/doEncryption", ("jsonstring", "{\"a\":1}"), ("token", "tok"));
+            Assert.Equal("{\"a\":1}", (string)Api.PostQueryJson("api/Common/doDecryption", ("encryptedString", cipher), ("token", "tok")));
+        }
+    }
+}
