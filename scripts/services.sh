@@ -57,6 +57,13 @@ start_smtp() {
   wait_for "SMTP stand-in" bash -c "exec 3<>/dev/tcp/127.0.0.1/2525"
 }
 
+start_standin() {
+  rm -f "$RUN/httpstandin.log"
+  mono "$ROOT/stubs/HttpStandIn/bin/HttpStandIn.exe" "$RUN/httpstandin.log" >"$RUN/standin.out" 2>&1 &
+  echo $! >"$RUN/standin.pid"
+  wait_for "HTTP stand-in" bash -c "exec 3<>/dev/tcp/127.0.0.1/8081"
+}
+
 start_web() {
   fastcgi-mono-server4 /applications=/:"$WEBROOT" /socket=tcp:127.0.0.1:9000 \
     /logfile="$RUN/fastcgi.log" >"$RUN/fastcgi.out" 2>&1 &
@@ -76,12 +83,13 @@ start_all() {
   build
   start_db
   start_smtp
+  start_standin
   start_web
 }
 
 stop_all() {
   [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
-  for s in fastcgi smtp; do
+  for s in fastcgi smtp standin; do
     [ -f "$RUN/$s.pid" ] && kill "$(cat "$RUN/$s.pid")" 2>/dev/null || true
     rm -f "$RUN/$s.pid"
   done
