@@ -139,6 +139,16 @@ namespace SyneLin.Tests
         }
 
         [Fact]
+        public void SmsThroughGateWay_sends_the_message_to_the_gateway()
+        {
+            string text = "Your OTP is " + Api.Unique();
+            Api.PostQuery("api/Common/SmsThroughGateWay", ("Mobiles", "9000000001"), ("Message", text), ("TemplateId", "T42"));
+            var sent = Api.StandInRequests().Single(r => (string)r["message"] == text);
+            Assert.Equal(("9000000001", "T42", 200), ((string)sent["destination"], (string)sent["tempid"], (int)sent["status"]));
+            Assert.StartsWith("1701|9000000001|", (string)sent["answer"]);
+        }
+
+        [Fact]
         public void DoEncryption_then_doDecryption_give_back_the_JSON()
         {
             string cipher = (string)Api.PostQueryJson("api/Common/doEncryption", ("jsonstring", "{\"a\":1}"), ("token", "tok"));

@@ -66,6 +66,13 @@ namespace SyneLin.Tests
             }
         }
 
+        /// <summary>What the HTTP stand-in was sent, one JSON object per request.</summary>
+        public static JObject[] StandInRequests()
+        {
+            using (var reader = new StreamReader(new FileStream(Path.Combine(Checkout, ".run/httpstandin.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd().Split('\n').Where(l => l.Trim() != "").Select(JObject.Parse).ToArray();
+        }
+
         /// <summary>Runs SQL on the test database, for what a client cannot do (let an OTP expire).</summary>
         public static string Sql(string sql)
         {
