@@ -40,13 +40,15 @@ start_db() {
   load_db
 }
 
-# A fresh database: the tables with their reference data, then one procedure per data-layer method.
+# A fresh database: the tables with their reference data, one procedure per data-layer method, then the store
+# content for trying and testing (tests/data).
 load_db() {
   local sql=(mariadb --no-defaults -S "$RUN/mysql.sock" -u root)
   "${sql[@]}" -e "DROP DATABASE IF EXISTS synelin; CREATE DATABASE synelin CHARACTER SET utf8mb4;
     CREATE USER IF NOT EXISTS 'synelin'@'127.0.0.1'; GRANT ALL ON synelin.* TO 'synelin'@'127.0.0.1';"
   cat "$ROOT"/src/SSDal/Sql/*.sql | "${sql[@]}" synelin
   cat "$ROOT"/src/SSDal/Sql/Procedures/*.sql | "${sql[@]}" synelin
+  cat "$ROOT"/tests/data/*.sql | "${sql[@]}" synelin
 }
 
 start_smtp() {

@@ -841,7 +841,7 @@ namespace SyneLin.Controllers
             try
             {
                 MemoryStream ms = new MemoryStream(Filedata);
-                var FPath = "D:\\Inetpub\\vhosts\\uat.erp.example\\httpdocs\\FBO_Documents\\KYC\\" + filename;
+                var FPath = HostingEnvironment.MapPath(System.Configuration.ConfigurationManager.AppSettings["KYCUploadFolder"]) + filename;
 
                 FileStream stream = new FileStream(FPath, FileMode.Create);
                 ms.WriteTo(stream);

@@ -30,9 +30,11 @@ BEGIN
     IF v_check <> 'OK' THEN
       SET v_msg = IF(v_check = 'EXPIRED', 'OTP expired', 'Invalid OTP');
     ELSEIF v_type = 2 THEN
+      CALL UseOTP('LOGIN', v_uid);
       UPDATE Users SET IsLoggedIn = 1, DeviceId = IFNULL(JSON_VALUE(p_json, '$.DeviceId'), DeviceId) WHERE UserId = v_uid;
       SET v_res = 'SUCCESS', v_msg = 'Login successful';
     ELSE
+      CALL UseOTP('FORGOT', v_uid);
       UPDATE Users SET PasswordHash = SHA2(CONCAT(UserNo, ':', v_new), 256) WHERE UserId = v_uid;
       SET v_res = 'SUCCESS', v_msg = 'Password reset';
     END IF;

@@ -1,0 +1,8 @@
+DROP PROCEDURE IF EXISTS MobInsUpdFBO;
+DELIMITER $$
+-- Registers a new FBO (see RegisterFBO).
+CREATE PROCEDURE MobInsUpdFBO(IN p_json LONGTEXT)
+BEGIN
+  CALL RegisterFBO(p_json);
+END$$
+DELIMITER ;
