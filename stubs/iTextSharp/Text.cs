@@ -178,7 +178,7 @@ namespace iTextSharp.text
         public float Cellspacing { get; set; }
         public int Border { get; set; }
         public int DefaultCellBorder { get; set; }
-        public int Alignment { get; set; }
+        public int Alignment { get; set; } = Element.ALIGN_CENTER;
         public int DefaultVerticalAlignment { get; set; }
 
         public void AddCell(Cell cell)
