@@ -11,15 +11,15 @@ namespace SyneLin.Tests
     {
         static readonly Random random = new Random();
 
-        /// <summary>A new customer through CustRegister; returns its e-mail, mobile and password.</summary>
-        internal static (string Email, string Mobile, string Password) NewCustomer(object extra = null)
+        /// <summary>A new customer through CustRegister; returns its e-mail, mobile, password and user number.</summary>
+        internal static (string Email, string Mobile, string Password, string UserNo) NewCustomer(object extra = null)
         {
             string email = "c" + Api.Unique() + "@mail.example", mobile = "9" + random.Next(100000000, 999999999), password = "pw" + Api.Unique();
             var request = JObject.FromObject(new { FirstName = "Cust", LastName = "Tester", Email = email, Mobile = mobile, Password = password, Pincode = "560001" });
             if (extra != null) request.Merge(JObject.FromObject(extra));
             var row = Api.PostInfo("CustRegister", request)[0];
             Assert.Equal("SUCCESS", (string)row["Res"]);
-            return (email, mobile, password);
+            return (email, mobile, password, (string)row["UserNo"]);
         }
 
         static string OtpIn(string mail)
