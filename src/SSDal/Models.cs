@@ -828,6 +828,7 @@ namespace SSDal
         public string OfferAction { get; set; }
         public string FBONo { get; set; }
         public string Pincode { get; set; }
+        public string DeliveryType { get; set; }
         public string aS_NEWGUID { get; set; }
         public List<MobCheckAvailStockItem> Items { get; set; }
     }
@@ -967,7 +968,6 @@ namespace SSDal
         public string CustID { get; set; }
         public string aS_NEWGUID { get; set; }
         public string ShipID { get; set; }
-        public string DeliveryType { get; set; }
         public string UseWallet { get; set; }
         public string WalletOTP { get; set; }
     }

@@ -32,3 +32,9 @@ INSERT INTO Stock VALUES (1, 1, 50), (1, 2, 40), (1, 3, 30), (1, 4, 20), (1, 5, 
   (2, 1, 10), (2, 2, 5), (2, 3, 5), (2, 4, 5), (2, 5, 5), (2, 6, 10), (3, 1, 20), (3, 4, 20);
 INSERT INTO Banner VALUES (1, 'summer-sale.jpg', 'Summer sale', '/offers', 1, 1), (2, 'new-fiber.jpg', 'Forever Fiber', '/product/3', 2, 1),
   (3, 'old.jpg', 'Old banner', '', 3, 0);
+
+-- An offer: buy two Aloe Vera Gel, get a Product Brochure free.
+INSERT INTO Offer VALUES (1, 'Gel pair: free brochure', 1, 2, 6, 1, 1, 100, '2026-01-01', '2030-12-31');
+
+-- The root FBO's wallet: a bonus.
+INSERT INTO WalletTxn (UserNo, Amount, TxnType, Description) VALUES ('910700000001', 5000, 'BONUS', 'Bonus');

@@ -1,4 +1,5 @@
 -- Login accounts of customers (UserType 2) and FBOs (UserType 1, UserNo = the FBO number), and their OTPs.
+-- PGType: the payment gateway of the user's orders, 1 Atom or 2 Paytm.
 CREATE TABLE Users (
   UserId INT AUTO_INCREMENT PRIMARY KEY,
   UserNo VARCHAR(40) NOT NULL UNIQUE,
@@ -11,6 +12,7 @@ CREATE TABLE Users (
   Pincode VARCHAR(10) NOT NULL DEFAULT '',
   SecurityQuestionId INT NULL REFERENCES SecurityQuestion (SQId),
   SecurityAnswer VARCHAR(200) NULL,
+  PGType VARCHAR(2) NOT NULL DEFAULT '2',
   AppNotification TINYINT NOT NULL DEFAULT 1,
   DeviceId VARCHAR(200) NULL,
   IsLoggedIn TINYINT NOT NULL DEFAULT 0,

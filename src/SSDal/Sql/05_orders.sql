@@ -51,6 +51,7 @@ CREATE TABLE Bill (
   PGAmt DECIMAL(12,2) NOT NULL,
   MopType VARCHAR(2) NOT NULL,
   PGType VARCHAR(2) NOT NULL DEFAULT '',
+  WalletOTP VARCHAR(6) NOT NULL DEFAULT '',
   BillStatus VARCHAR(10) NOT NULL,
   PaidDate DATETIME NULL,
   KEY (UserNo)
@@ -111,3 +112,43 @@ CREATE TABLE PGTransLog (
   discount_value VARCHAR(20), mer_amount VARCHAR(20),
   KEY (ORDERID)
 );
+
+-- Offers: buying MinQty of BuyProductId gives FreeQty of FreeProductId (OfferTypeID 1) or DiscountPer off it (2).
+CREATE TABLE Offer (
+  OfferId INT PRIMARY KEY,
+  OfferName VARCHAR(100) NOT NULL,
+  BuyProductId INT NOT NULL REFERENCES Product (ProductId),
+  MinQty INT NOT NULL,
+  FreeProductId INT NOT NULL REFERENCES Product (ProductId),
+  FreeQty INT NOT NULL,
+  OfferTypeID INT NOT NULL,
+  DiscountPer DECIMAL(5,2) NOT NULL,
+  FromDate DATE NOT NULL,
+  ToDate DATE NOT NULL
+);
+
+-- Offers that an order qualified for but did not get, recorded for the store to make good.
+CREATE TABLE OfferMissing (
+  MissingId INT AUTO_INCREMENT PRIMARY KEY,
+  OrderNo VARCHAR(20) NOT NULL,
+  OfferId INT NOT NULL REFERENCES Offer (OfferId),
+  UserNo VARCHAR(40) NOT NULL,
+  Remarks VARCHAR(300) NOT NULL DEFAULT '',
+  CreatedDate DATETIME NOT NULL DEFAULT NOW(),
+  UNIQUE KEY (OrderNo, OfferId)
+);
+
+-- Bulk purchases: an FBO may buy up to CCLimitPM case credits a month once the store approves it.
+CREATE TABLE BulkApproval (
+  ApprovalId INT AUTO_INCREMENT PRIMARY KEY,
+  UserNo VARCHAR(40) NOT NULL,
+  CCLimitPM DECIMAL(12,3) NOT NULL,
+  Status VARCHAR(10) NOT NULL DEFAULT 'Pending',
+  ApprovedBy VARCHAR(100) NOT NULL DEFAULT '',
+  RequestDate DATETIME NOT NULL DEFAULT NOW(),
+  ApprovedDate DATETIME NULL,
+  Remarks VARCHAR(300) NOT NULL DEFAULT ''
+);
+
+INSERT INTO Setting VALUES ('DeliveryCharge', '100'), ('FreeDeliveryMin', '1000'), ('StockHoldMinutes', '30'),
+  ('MaxCCPerMonth', '2'), ('CustomerPurchaseLimit', '50000'), ('InvoiceUrl', 'http://127.0.0.1:8080/Invoice?InvNo=');
