@@ -4,9 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+
+// The tests share one running app and its stock, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SyneLin.Tests
 {
@@ -60,7 +64,7 @@ namespace SyneLin.Tests
             for (int i = 0; ; i++)
             {
                 var mails = Directory.GetFiles(dir).OrderBy(File.GetLastWriteTimeUtc).Select(File.ReadAllText)
-                    .Where(m => m.Contains("X-RcptTo: " + to)).ToArray();
+                    .Where(m => m.Contains("X-RcptTo: " + to)).Select(Decoded).ToArray();
                 if (mails.Length > 0 || i == 20) return mails;
                 Thread.Sleep(100);
             }
@@ -71,6 +75,19 @@ namespace SyneLin.Tests
         {
             using (var reader = new StreamReader(new FileStream(Path.Combine(Checkout, ".run/httpstandin.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 return reader.ReadToEnd().Split('\n').Where(l => l.Trim() != "").Select(JObject.Parse).ToArray();
+        }
+
+        /// <summary>A mail with its body decoded from base64 or quoted-printable.</summary>
+        static string Decoded(string mail)
+        {
+            int split = mail.IndexOf("\n\n");
+            string head = mail.Substring(0, split), body = mail.Substring(split + 2);
+            if (head.Contains("Content-Transfer-Encoding: base64"))
+                body = Encoding.UTF8.GetString(Convert.FromBase64String(body));
+            else if (head.Contains("Content-Transfer-Encoding: quoted-printable"))
+                body = Encoding.UTF8.GetString(Regex.Replace(body.Replace("=\n", ""), "=([0-9A-F]{2})|.", m => m.Groups[1].Success ? ((char)Convert.ToByte(m.Groups[1].Value, 16)).ToString() : m.Value,
+                    RegexOptions.Singleline).Select(c => (byte)c).ToArray());
+            return head + "\n\n" + body;
         }
 
         /// <summary>Runs SQL on the test database, for what a client cannot do (let an OTP expire).</summary>

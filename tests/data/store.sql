@@ -28,7 +28,7 @@ INSERT INTO Product (ProductId, Code, ProductName, DisplayName, TradeMarks, Shor
 INSERT INTO ProductTag VALUES (1, 1), (1, 2), (2, 2), (4, 1);
 INSERT INTO ProductImage VALUES (1, 'avg.jpg', 1), (1, 'avg-back.jpg', 2), (2, 'abn.jpg', 1), (3, 'fiber.jpg', 1),
   (4, 'lotion.jpg', 1), (5, 'sun.jpg', 1), (6, 'brochure.jpg', 1);
-INSERT INTO Stock VALUES (1, 1, 50), (1, 2, 40), (1, 3, 30), (1, 4, 20), (1, 5, 0), (1, 6, 100),
+INSERT INTO Stock VALUES (1, 1, 500), (1, 2, 400), (1, 3, 500), (1, 4, 500), (1, 5, 0), (1, 6, 1000),
   (2, 1, 10), (2, 2, 5), (2, 3, 5), (2, 4, 5), (2, 5, 5), (2, 6, 10), (3, 1, 20), (3, 4, 20);
 INSERT INTO Banner VALUES (1, 'summer-sale.jpg', 'Summer sale', '/offers', 1, 1), (2, 'new-fiber.jpg', 'Forever Fiber', '/product/3', 2, 1),
   (3, 'old.jpg', 'Old banner', '', 3, 0);
@@ -38,3 +38,7 @@ INSERT INTO Offer VALUES (1, 'Gel pair: free brochure', 1, 2, 6, 1, 1, 100, '202
 
 -- The root FBO's wallet: a bonus.
 INSERT INTO WalletTxn (UserNo, Amount, TxnType, Description) VALUES ('910700000001', 5000, 'BONUS', 'Bonus');
+
+-- Payments that the root FBO, as a stockist, asked for on the stockist portal.
+INSERT INTO StockistPayment (OrderNo, UserNo, OrderType, Amount) VALUES ('SSP00000001', '910700000001', 1, 10000),
+  ('STP00000002', '910700000001', 2, 5000), ('SDP00000003', '910700000001', 3, 25000);
