@@ -42,3 +42,12 @@ INSERT INTO WalletTxn (UserNo, Amount, TxnType, Description) VALUES ('9107000000
 -- Payments that the root FBO, as a stockist, asked for on the stockist portal.
 INSERT INTO StockistPayment (OrderNo, UserNo, OrderType, Amount) VALUES ('SSP00000001', '910700000001', 1, 10000),
   ('STP00000002', '910700000001', 2, 5000), ('SDP00000003', '910700000001', 3, 25000);
+
+-- The app's page notices and the store's policies.
+INSERT INTO Notice (PageID, Route, NoticeMsg, FromDate, ToDate) VALUES (1, 'home', 'Welcome to the new store', '2026-01-01', '2030-12-31'),
+  (2, 'checkout', 'Orders placed after 6 pm ship the next day', '2026-01-01', '2030-12-31'), (3, 'cart', 'Free delivery from Rs. 1000', '2026-01-01', '2030-12-31'),
+  (4, 'category', 'New: Aloe Berry Nectar', '2026-01-01', '2030-12-31'), (5, 'quickorder', 'Order by product code', '2026-01-01', '2030-12-31'),
+  (6, 'product', 'Read the label before use', '2026-01-01', '2030-12-31'), (1, 'home', 'An old notice', '2025-01-01', '2025-12-31');
+INSERT INTO Policy VALUES (1, 'Store', 'Terms of sale', 'Goods are sold at MRP less the FBO discount. Orders are confirmed when paid.', 1),
+  (2, 'TorviRio', 'Returns', 'Unopened products may be returned within 30 days.', 1),
+  (3, 'TorviRio', 'Shipping', 'Orders ship from the branch that serves your pincode.', 2);

@@ -629,7 +629,7 @@ namespace SyneLin.Controllers
                         try
                         {
                             MemoryStream ms = new MemoryStream(base64Data);
-                            FileStream file = new FileStream("D:\\Inetpub\\vhosts\\uat.erp.example\\httpdocs\\FBO_Documents\\ProfilePic\\" + obj.ImageData, FileMode.Create);
+                            FileStream file = new FileStream(System.Web.Hosting.HostingEnvironment.MapPath(System.Configuration.ConfigurationManager.AppSettings["ProfilePicFolder"]) + obj.ImageData, FileMode.Create);
                             ms.WriteTo(file);
                             ms.Close();
                             file.Close();

@@ -51,7 +51,7 @@ BEGIN
          IF(u.UserType = 1, u.UserNo, '') AS FNumber, IF(v_check = 'EXPIRED', 1, 0) AS MOBILEOTPExpired,
          IFNULL(p.StockRDOID, '') AS StockRDOID, u.Mobile AS MobileNo,
          IF(v_otp = '', '', CONCAT('Your Greenleaf Shop OTP is ', v_otp, '. It is valid for 10 minutes.')) AS SMSMessage,
-         u.Email, 0 AS cc
+         u.Email, IFNULL(MonthCC(u.UserNo), 0) AS cc
     FROM (SELECT 1) x LEFT JOIN Users u ON u.UserId = v_uid AND v_res = 'SUCCESS' LEFT JOIN Pincode p ON p.Pincode = u.Pincode;
 END$$
 DELIMITER ;
