@@ -51,3 +51,7 @@ INSERT INTO Notice (PageID, Route, NoticeMsg, FromDate, ToDate) VALUES (1, 'home
 INSERT INTO Policy VALUES (1, 'Store', 'Terms of sale', 'Goods are sold at MRP less the FBO discount. Orders are confirmed when paid.', 1),
   (2, 'TorviRio', 'Returns', 'Unopened products may be returned within 30 days.', 1),
   (3, 'TorviRio', 'Shipping', 'Orders ship from the branch that serves your pincode.', 2);
+
+-- The root FBO's bulk-purchase approvals.
+INSERT INTO BulkApproval (UserNo, CCLimitPM, Status, ApprovedBy, ApprovedDate) VALUES ('910700000001', 10, 'Approved', 'Store Manager', NOW());
+INSERT INTO BulkApproval (UserNo, CCLimitPM, Status) VALUES ('910700000001', 20, 'Pending');
