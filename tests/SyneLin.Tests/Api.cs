@@ -63,7 +63,7 @@ namespace SyneLin.Tests
             string dir = Path.Combine(Checkout, ".run/maildir/new");
             for (int i = 0; ; i++)
             {
-                var mails = Directory.GetFiles(dir).OrderBy(File.GetLastWriteTimeUtc).Select(File.ReadAllText)
+                var mails = Directory.GetFiles(dir).OrderBy(Delivered).Select(File.ReadAllText)
                     .Where(m => m.Contains("X-RcptTo: " + to)).Select(Decoded).ToArray();
                 if (mails.Length > 0 || i == 20) return mails;
                 Thread.Sleep(100);
@@ -75,6 +75,13 @@ namespace SyneLin.Tests
         {
             using (var reader = new StreamReader(new FileStream(Path.Combine(Checkout, ".run/httpstandin.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                 return reader.ReadToEnd().Split('\n').Where(l => l.Trim() != "").Select(JObject.Parse).ToArray();
+        }
+
+        /// <summary>When a maildir file arrived: its name is "seconds.Mmicroseconds...".</summary>
+        static decimal Delivered(string file)
+        {
+            var m = Regex.Match(Path.GetFileName(file), @"^(\d+)\.M(\d+)");
+            return decimal.Parse(m.Groups[1].Value) + decimal.Parse(m.Groups[2].Value) / 1000000;
         }
 
         /// <summary>A mail with its body decoded from base64 or quoted-printable.</summary>
