@@ -6,8 +6,6 @@ namespace SSDal
     public class EncParam
     {
         public string Info { get; set; }
-        public string OrderID { get; set; }
-        public string UserId { get; set; }
     }
 
     public class EncDec_input

@@ -150,5 +150,5 @@ CREATE TABLE BulkApproval (
   Remarks VARCHAR(300) NOT NULL DEFAULT ''
 );
 
-INSERT INTO Setting VALUES ('DeliveryCharge', '100'), ('FreeDeliveryMin', '1000'), ('StockHoldMinutes', '30'),
+INSERT INTO Setting VALUES ('DeliveryCharge', '100'), ('FreeDeliveryMin', '1000'),
   ('MaxCCPerMonth', '2'), ('CustomerPurchaseLimit', '50000'), ('InvoiceUrl', 'http://127.0.0.1:8080/Invoice?InvNo=');
