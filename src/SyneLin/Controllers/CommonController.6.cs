@@ -99,24 +99,20 @@ namespace SyneLin.Controllers
         /// <summary>As DynamicForgotOTPSending: the template's @DistName and @OTP filled, mailed to Email.</summary>
         private static void SendOTPTemplate(string template, string subject, string Name, string OTP, string Email)
         {
-            var xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-            foreach (var data in xdoc.DescendantNodes().OfType<XCData>())
-            {
-                if (data.ToString() == "<![CDATA[@DistName]]>") data.Value = Name;
-                if (data.ToString() == "<![CDATA[@OTP]]>") data.Value = OTP;
-            }
-            var newsession = new EmailData();
-            newsession.To = Email;
-            newsession.Subject = subject;
-            newsession.MailBody = (string)xdoc.Descendants("EmailTemplates").Descendants(template).Select(node => node.Element("description")).LastOrDefault();
-            SendMail_SOLSANIX(SetSMTPAloeSettings(), newsession);
+            SendTemplateMail(template, subject, Email, new[] { "DistName", "OTP" }, new[] { Name, OTP });
         }
 
         /// <summary>Tells the sponsor that the new FBO has joined under them.</summary>
         private void CongratulateSponsorApp(string FBONo, string SponFname, string SponLname, string DistFname, string DistLname, string Address1, string Statename, string Cityname, string CountryName, string Mobile1, string Mobile2, string PinCode, string Email, string SponEmail)
         {
-            var values = new[] { FBONo, SponFname, SponLname, DistFname, DistLname, Address1, Statename, Cityname, CountryName, Mobile1, Mobile2, PinCode, Email, SponEmail };
-            var names = new[] { "FBONo", "SponFname", "SponLname", "DistFname", "DistLname", "Address1", "Statename", "Cityname", "CountryName", "Mobile1", "Mobile2", "PinCode", "Email", "SponEmail" };
+            SendTemplateMail("CongratulateSponsorApp", "CONGRATULATIONS - A NEW FBO HAS JOINED YOUR TEAM", SponEmail,
+                new[] { "FBONo", "SponFname", "SponLname", "DistFname", "DistLname", "Address1", "Statename", "Cityname", "CountryName", "Mobile1", "Mobile2", "PinCode", "Email", "SponEmail" },
+                new[] { FBONo, SponFname, SponLname, DistFname, DistLname, Address1, Statename, Cityname, CountryName, Mobile1, Mobile2, PinCode, Email, SponEmail });
+        }
+
+        /// <summary>Mails a template's description with each placeholder <![CDATA[@name]]> filled with its value.</summary>
+        private static void SendTemplateMail(string template, string subject, string to, string[] names, string[] values)
+        {
             XDocument doc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
             foreach (var node in doc.DescendantNodes().OfType<XCData>())
             {
@@ -124,9 +120,9 @@ namespace SyneLin.Controllers
                 if (node.Value.StartsWith("@") && i >= 0) node.Value = values[i];
             }
             EmailData sMail = new EmailData();
-            sMail.To = SponEmail;
-            sMail.Subject = "CONGRATULATIONS - A NEW FBO HAS JOINED YOUR TEAM";
-            sMail.MailBody = (string)doc.Descendants("EmailTemplates").Descendants("CongratulateSponsorApp").Select(node => node.Element("description")).LastOrDefault();
+            sMail.To = to;
+            sMail.Subject = subject;
+            sMail.MailBody = (string)doc.Descendants("EmailTemplates").Descendants(template).Select(node => node.Element("description")).LastOrDefault();
             SendMail_SOLSANIX(SetSMTPAloeSettings(), sMail);
         }
         #endregion

@@ -47,10 +47,9 @@ BEGIN
   DROP TEMPORARY TABLE IF EXISTS Cards;
   CREATE TEMPORARY TABLE Cards (Seq INT AUTO_INCREMENT PRIMARY KEY)
   SELECT p.ProductId, p.TradeMarks, p.DisplayName, p.MRP, p.ImgUrl, p.MasterSKU, p.CaseCreditsPerUnit,
-         ProductRating(p.ProductId) AS Rating, IsFav(v_user, p.ProductId) AS IsFav, AvailQty(p.ProductId, v_branch) AS AvailQty,
-         IF(AvailQty(p.ProductId, v_branch) > 0, 1, 0) AS IsStockAvail,
-         IF(AvailQty(p.ProductId, v_branch) > 0, 'In stock', 'Out of stock') AS StockMsg, p.CategoryId, p.SubCatId
-    FROM Product p
+         ProductRating(p.ProductId) AS Rating, IsFav(v_user, p.ProductId) AS IsFav, p.AvailQty, IF(p.AvailQty > 0, 1, 0) AS IsStockAvail,
+         IF(p.AvailQty > 0, 'In stock', 'Out of stock') AS StockMsg, p.CategoryId, p.SubCatId
+    FROM (SELECT Product.*, AvailQty(ProductId, v_branch) AS AvailQty FROM Product) p
    WHERE p.IsActive = 1 AND CASE p_kind
          WHEN 'FAV' THEN IsFav(v_user, p.ProductId)
          WHEN 'RELATED' THEN p.SubCatId = (SELECT SubCatId FROM Product WHERE ProductId = v_pid) AND p.ProductId <> v_pid
@@ -79,9 +78,9 @@ BEGIN
          s.Name AS `Product.SubCategoryName`, p.MRP, p.ImgUrl AS `Product.ImgUrl`, p.NETContent AS `Product.NETContent`,
          p.CaseCreditsPerUnit AS `Product.CaseCreditsPerUnit`, p.IsVegetarian AS `Product.IsVegetarian`, p.GSTPer,
          p.SKUNo AS SKUId, ProductRating(p.ProductId) AS Rating, IsFav(v_user, p.ProductId) AS IsFav, p.OptionID,
-         AvailQty(p.ProductId, v_branch) AS AvailQty, IF(AvailQty(p.ProductId, v_branch) > 0, 1, 0) AS IsStockAvail,
-         IF(AvailQty(p.ProductId, v_branch) > 0, 'In stock', 'Out of stock') AS StockMsg, p.ProductType, p.InstructionForUse
-    FROM Product p JOIN Category c ON c.CategoryId = p.CategoryId JOIN SubCategory s ON s.SubCatId = p.SubCatId
+         p.AvailQty, IF(p.AvailQty > 0, 1, 0) AS IsStockAvail, IF(p.AvailQty > 0, 'In stock', 'Out of stock') AS StockMsg,
+         p.ProductType, p.InstructionForUse
+    FROM (SELECT Product.*, AvailQty(ProductId, v_branch) AS AvailQty FROM Product) p JOIN Category c ON c.CategoryId = p.CategoryId JOIN SubCategory s ON s.SubCatId = p.SubCatId
    WHERE p.ProductId = JSON_VALUE(p_json, '$.ProductId') AND p.IsActive = 1;
 END$$
 DELIMITER ;

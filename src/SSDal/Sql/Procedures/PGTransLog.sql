@@ -40,11 +40,11 @@ BEGIN
   DECLARE v_bill INT DEFAULT (SELECT BillID FROM Bill WHERE OrderNo = JSON_VALUE(p_json, '$.ORDERID'));
   DECLARE v_paid INT DEFAULT UPPER(IFNULL(JSON_VALUE(p_json, '$.STATUS'), '')) IN ('TXN_SUCCESS', 'OK')
                              AND CAST(IFNULL(NULLIF(JSON_VALUE(p_json, '$.TXNAMOUNT'), ''), '-1') AS DECIMAL(12,2)) = (SELECT PGAmt FROM Bill WHERE BillID = v_bill);
+  DECLARE v_status VARCHAR(10);
   CALL LogPG(p_json);
   IF (SELECT BillStatus FROM Bill WHERE BillID = v_bill) = 'PENDING' THEN CALL SettleBill(v_bill, v_paid); END IF;
-  CALL OrderResult(v_bill, (SELECT UserNo FROM Bill WHERE BillID = v_bill),
-                   IF(v_bill IS NULL, 'FAILED', IF((SELECT BillStatus FROM Bill WHERE BillID = v_bill) = 'PAID', 'SUCCESS', 'FAILED')),
-                   CASE WHEN v_bill IS NULL THEN 'Invalid order' WHEN (SELECT BillStatus FROM Bill WHERE BillID = v_bill) = 'PAID' THEN 'Payment successful'
-                        ELSE 'Payment failed' END);
+  SET v_status = (SELECT BillStatus FROM Bill WHERE BillID = v_bill);
+  CALL OrderResult(v_bill, (SELECT UserNo FROM Bill WHERE BillID = v_bill), IF(v_status = 'PAID', 'SUCCESS', 'FAILED'),
+                   CASE WHEN v_bill IS NULL THEN 'Invalid order' WHEN v_status = 'PAID' THEN 'Payment successful' ELSE 'Payment failed' END);
 END$$
 DELIMITER ;
