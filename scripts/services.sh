@@ -7,7 +7,7 @@ set -euo pipefail
 ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 RUN="$ROOT/.run"
 WEBROOT="$ROOT/src/SyneLin"
-PACKAGES="mono-complete mono-fastcgi-server4 nginx-light mariadb-server python3-aiosmtpd poppler-utils fonts-dejavu-core"
+PACKAGES="mono-complete mono-fastcgi-server4 nginx-light mariadb-server python3-aiosmtpd poppler-utils"
 
 install_packages() {
   local missing=""
