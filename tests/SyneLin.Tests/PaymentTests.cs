@@ -54,7 +54,8 @@ namespace SyneLin.Tests
             Assert.Equal("0.00", Api.Sql("SELECT SUM(Amount) FROM WalletTxn WHERE UserNo = '" + o.User + "'"));
             var mails = Api.Mails(o.Email);
             Assert.Contains("Your Aloe Store Order: " + o.OrderNo + " (Pick Up at Counter)", mails[0]);
-            Assert.Contains("Rs. 500.00 of your SOLSANIX wallet paid for invoices INV", mails[1]);
+            string invoice = Api.Sql("SELECT InvNo FROM Invoice i JOIN Bill b ON b.BillID = i.BillID WHERE b.OrderNo = '" + o.OrderNo + "'");
+            Assert.Contains("Rs. 500.00 of your SOLSANIX wallet paid for invoices " + invoice + ". Your wallet", mails[1]);
         }
 
         [Fact]

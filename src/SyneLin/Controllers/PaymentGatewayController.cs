@@ -234,6 +234,7 @@ namespace SyneLin.Controllers
                                     string InvNos = string.Empty;
                                     foreach (XCData xCD in queryCDATAXML)
                                     {
+                                        InvNos = string.Empty;
                                         if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                         {
                                             xCD.Value = Convert.ToString(PGTOM.Tables[0].Rows[0]["FBOName"]);
@@ -475,6 +476,7 @@ namespace SyneLin.Controllers
                                     string InvNos = string.Empty;
                                     foreach (XCData xCD in queryCDATAXML)
                                     {
+                                        InvNos = string.Empty;
                                         if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                         {
                                             xCD.Value = Convert.ToString(PGTOM.Tables[0].Rows[0]["FBOName"]);
@@ -909,6 +911,8 @@ namespace SyneLin.Controllers
                             string InvLink = string.Empty, InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
                             {
+                                InvLink = string.Empty;
+                                InvNos = string.Empty;
                                 if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                 {
                                     xCD.Value = Convert.ToString(Li.Tables[0].Rows[0]["FBOName"]);
@@ -972,6 +976,7 @@ namespace SyneLin.Controllers
                             string InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
                             {
+                                InvNos = string.Empty;
                                 if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                 {
                                     xCD.Value = Convert.ToString(Li.Tables[0].Rows[0]["FBOName"]);
@@ -1128,6 +1133,8 @@ namespace SyneLin.Controllers
                             string InvLink = string.Empty, InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
                             {
+                                InvLink = string.Empty;
+                                InvNos = string.Empty;
                                 if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                 {
                                     xCD.Value = Convert.ToString(Li.Tables[0].Rows[0]["FBOName"]);
@@ -1191,6 +1198,7 @@ namespace SyneLin.Controllers
                             string InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
                             {
+                                InvNos = string.Empty;
                                 if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                 {
                                     xCD.Value = Convert.ToString(Li.Tables[0].Rows[0]["FBOName"]);
@@ -1425,6 +1433,7 @@ namespace SyneLin.Controllers
                                 string InvNos = string.Empty;
                                 foreach (XCData xCD in queryCDATAXML)
                                 {
+                                    InvNos = string.Empty;
                                     if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                     {
                                         xCD.Value = Convert.ToString(PGTOM.Tables[0].Rows[0]["FBOName"]);
