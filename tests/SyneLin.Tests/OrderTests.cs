@@ -59,6 +59,23 @@ namespace SyneLin.Tests
         }
 
         [Fact]
+        public void MobCheckAvailStock_answers_an_unknown_product_as_invalid()
+        {
+            var line = Line(Api.PostJson("api/Common/MobCheckAvailStock", new { FBONo = RegistrationTests.RootSponsor, Items = new[] { new { ProductId = 999, Qty = 1 } } }), 999);
+            Assert.Equal(("FAILED", "Invalid product"), ((string)line["result"], (string)line["msg"]));
+        }
+
+        [Fact]
+        public void A_held_cart_counts_its_hold_back_only_at_the_branch_that_holds_it()
+        {
+            string user = (string)RegistrationTests.NewFbo()["FBONo"];
+            string guid = (string)Api.PostJson("api/Common/MobBlockAvailStock", new { FBONo = user, Pincode = "560001", Items = new[] { new { ProductId = 2, Qty = 1 } } })[0]["aS_NEWGUID"];
+            Assert.Equal("SUCCESS", (string)Line(Api.PostJson("api/Common/MobCheckAvailStock", new { FBONo = user, Pincode = "560001", aS_NEWGUID = guid }), 2)["result"]);
+            var elsewhere = Line(Api.PostJson("api/Common/MobCheckAvailStock", new { FBONo = user, Pincode = "600002", aS_NEWGUID = guid }), 2);
+            Assert.Equal(("FAILED", "Only 0 in stock"), ((string)elsewhere["result"], (string)elsewhere["msg"]));
+        }
+
+        [Fact]
         public void MobCheckAvailStock_CHECKOFFER_lists_the_free_items_that_the_cart_earns()
         {
             var offers = Api.PostJson("api/Common/MobCheckAvailStock", new { OfferAction = "CHECKOFFER", FBONo = RegistrationTests.RootSponsor, Items = new[] { new { ProductId = 1, Qty = 4 }, new { ProductId = 4, Qty = 1 } } })["MobCheckAvailStockOP"];
@@ -183,7 +200,12 @@ namespace SyneLin.Tests
         public void Paytm_helpers_sign_and_get_tokens_from_the_gateway()
         {
             string sum = (string)Api.PostJson("api/Common/Mobchecksum", new { OrderNo = "ORD1", CustID = "C1", BalPmtAmt = "10.00" })["checksum"];
-            Assert.Matches("^.+:.+$", sum);
+            var signed = new Dictionary<string, string>
+            {
+                { "MID", "YOUR_PAYTM_MID" }, { "ORDER_ID", "ORD1" }, { "CUST_ID", "C1" }, { "TXN_AMOUNT", "10.00" }, { "CHANNEL_ID", "WAP" }, { "INDUSTRY_TYPE_ID", "Retail" },
+                { "WEBSITE", "APPSTAGING" }, { "CALLBACK_URL", "http://127.0.0.1:8080/api/PaymentGateway/ReturnResponsePAYTM" }
+            };
+            Assert.True(paytm.CheckSum.verifyCheckSum("YOUR_PAYTM_MERCHANT_KEY", signed, sum));
             Assert.Equal("S", (string)Api.PostJson("api/Common/PaytmtokenTesting", new { OrderID = "T" + Api.Unique() })["body"]["resultInfo"]["resultStatus"]);
             Assert.Equal("S", (string)Api.PostJson("api/Common/PaytmTokenLive", new { OrderID = "L" + Api.Unique() })["body"]["resultInfo"]["resultStatus"]);
         }

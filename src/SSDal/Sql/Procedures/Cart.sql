@@ -40,7 +40,7 @@ BEGIN
   CREATE TEMPORARY TABLE CartLines (Sno INT AUTO_INCREMENT PRIMARY KEY)
   SELECT i.ProductId, IFNULL(i.Qty, 0) AS Qty, p.ProductId AS Known, p.ProductName, p.SKUNo, p.Code, p.MRP, p.DiscountPer, p.GSTPer,
          p.HSNCode, p.CaseCreditsPerUnit, p.IsNCP, p.IsVegetarian, p.ProductType, p.ImgUrl, p.MaxOrdQty, v_branch AS BranchId,
-         AvailQty(i.ProductId, v_branch) + IFNULL((SELECT SUM(b.Qty) FROM StockBlock b WHERE b.aS_NEWGUID = v_guid AND b.ProductId = i.ProductId
+         AvailQty(i.ProductId, v_branch) + IFNULL((SELECT SUM(b.Qty) FROM StockBlock b WHERE b.aS_NEWGUID = v_guid AND b.ProductId = i.ProductId AND b.BranchId = v_branch
                                                     AND b.BillID IS NULL AND b.ExpiresAt > NOW()), 0) AS AvailQty,
          IFNULL((SELECT SUM(bi.Qty) FROM BillItem bi JOIN Bill o ON o.BillID = bi.BillID WHERE o.UserNo = v_user AND bi.ProductId = i.ProductId
                   AND o.BillStatus = 'PAID' AND o.PaidDate >= DATE_FORMAT(NOW(), '%Y-%m-01')), 0) AS UsedQty,
@@ -50,12 +50,12 @@ BEGIN
     FROM (SELECT j.ProductId, j.Qty FROM JSON_TABLE(p_json, '$.Items[*]' COLUMNS (ProductId INT PATH '$.ProductId', Qty INT PATH '$.Qty')) j
           WHERE JSON_EXISTS(p_json, '$.Items')
           UNION ALL
-          SELECT ProductId, SUM(Qty) FROM StockBlock WHERE NOT JSON_EXISTS(p_json, '$.Items') AND aS_NEWGUID = v_guid AND BillID IS NULL
+          SELECT ProductId, SUM(Qty) FROM StockBlock WHERE IFNULL(JSON_TYPE(JSON_EXTRACT(p_json, '$.Items')), 'NULL') = 'NULL' AND aS_NEWGUID = v_guid AND BillID IS NULL
            AND ExpiresAt > NOW() GROUP BY ProductId) i
     LEFT JOIN Product p ON p.ProductId = i.ProductId AND p.IsActive = 1;
 
-  UPDATE CartLines SET NetAmt = TotalMRP - DiscountAmt;
-  UPDATE CartLines SET GSTAmt = ROUND(NetAmt * GSTPer / (100 + GSTPer), 2);
+  UPDATE CartLines SET NetAmt = TotalMRP - DiscountAmt WHERE Known IS NOT NULL;
+  UPDATE CartLines SET GSTAmt = ROUND(NetAmt * GSTPer / (100 + GSTPer), 2) WHERE Known IS NOT NULL;
   SET v_total = (SELECT IFNULL(SUM(NetAmt), 0) FROM CartLines);
   SET v_cc = (SELECT IFNULL(SUM(CC), 0) FROM CartLines);
   SET v_delivery = IF(v_counter OR v_total = 0 OR v_total >= (SELECT Value FROM Setting WHERE Name = 'FreeDeliveryMin'), 0,
