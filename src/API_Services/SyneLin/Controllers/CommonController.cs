@@ -663,7 +663,7 @@ namespace SyneLin.Controllers
             try
             {
                 MemoryStream MS = new MemoryStream(bytes);
-                FileStream FS = new FileStream(System.Web.Hosting.HostingEnvironment.MapPath(System.Configuration.ConfigurationManager.AppSettings["RegDocsFolder"]) + filename, FileMode.Create);
+                FileStream FS = new FileStream(System.Web.Hosting.HostingEnvironment.MapPath("/RegDocs/") + filename, FileMode.Create);
                 MS.WriteTo(FS);
 
                 MS.Close();
