@@ -36,6 +36,16 @@ namespace SyneLin.Tests
             return (int)Api.PostJson("api/Common/MobShippingAddress", new { FBONo = user, Name = "Home", Residence = "9 Park St", MobileNo = "9000000000", Pincode = pincode, PostOfficeId = "3", IsDefault = "1" })["MobShippingAddin"][0]["ID"];
         }
 
+        /// <summary>The parameters that the store signs for a Paytm payment of an order.</summary>
+        static Dictionary<string, string> PaytmSigned(string orderNo, string custId, string amount)
+        {
+            return new Dictionary<string, string>
+            {
+                { "MID", "YOUR_PAYTM_MID" }, { "ORDER_ID", orderNo }, { "CUST_ID", custId }, { "TXN_AMOUNT", amount }, { "CHANNEL_ID", "WAP" }, { "INDUSTRY_TYPE_ID", "Retail" },
+                { "WEBSITE", "APPSTAGING" }, { "CALLBACK_URL", "http://127.0.0.1:8080/api/PaymentGateway/ReturnResponsePAYTM" }
+            };
+        }
+
         static JToken Line(JToken check, int productId)
         {
             return check["MobCheckAvailStockOP"].Single(l => (int)l["productId"] == productId);
@@ -165,12 +175,9 @@ namespace SyneLin.Tests
             string user = (string)fbo["FBONo"];
             var partial = Api.PostInfo("GenerateOrder", new { CustID = user, aS_NEWGUID = Hold(user, (4, 1)), UseWallet = "1", WalletOTP = WalletOtp(user) })[0];
             Assert.Equal(("SUCCESS", "2", "400.00"), ((string)partial["Status"], (string)partial["MopType"], (string)partial["BalPmtAmt"]));
-            var signed = new Dictionary<string, string>
-            {
-                { "MID", "YOUR_PAYTM_MID" }, { "ORDER_ID", (string)partial["OrderNo"] }, { "CUST_ID", user }, { "TXN_AMOUNT", "400.00" },
-                { "CHANNEL_ID", "WAP" }, { "INDUSTRY_TYPE_ID", "Retail" }, { "WEBSITE", "APPSTAGING" },
-                { "CALLBACK_URL", "http://127.0.0.1:8080/api/PaymentGateway/ReturnResponsePAYTM" }, { "MOBILE_NO", (string)partial["Mobile"] }, { "EMAIL", (string)partial["EMail"] }
-            };
+            var signed = PaytmSigned((string)partial["OrderNo"], user, "400.00");
+            signed.Add("MOBILE_NO", (string)partial["Mobile"]);
+            signed.Add("EMAIL", (string)partial["EMail"]);
             Assert.True(paytm.CheckSum.verifyCheckSum("YOUR_PAYTM_MERCHANT_KEY", signed, (string)partial["PostMsg"]));
 
             Api.PostInfo("UpdateFBOPaymentGateway", new { FBONo = user, PGType = "1" });
@@ -200,12 +207,7 @@ namespace SyneLin.Tests
         public void Paytm_helpers_sign_and_get_tokens_from_the_gateway()
         {
             string sum = (string)Api.PostJson("api/Common/Mobchecksum", new { OrderNo = "ORD1", CustID = "C1", BalPmtAmt = "10.00" })["checksum"];
-            var signed = new Dictionary<string, string>
-            {
-                { "MID", "YOUR_PAYTM_MID" }, { "ORDER_ID", "ORD1" }, { "CUST_ID", "C1" }, { "TXN_AMOUNT", "10.00" }, { "CHANNEL_ID", "WAP" }, { "INDUSTRY_TYPE_ID", "Retail" },
-                { "WEBSITE", "APPSTAGING" }, { "CALLBACK_URL", "http://127.0.0.1:8080/api/PaymentGateway/ReturnResponsePAYTM" }
-            };
-            Assert.True(paytm.CheckSum.verifyCheckSum("YOUR_PAYTM_MERCHANT_KEY", signed, sum));
+            Assert.True(paytm.CheckSum.verifyCheckSum("YOUR_PAYTM_MERCHANT_KEY", PaytmSigned("ORD1", "C1", "10.00"), sum));
             Assert.Equal("S", (string)Api.PostJson("api/Common/PaytmtokenTesting", new { OrderID = "T" + Api.Unique() })["body"]["resultInfo"]["resultStatus"]);
             Assert.Equal("S", (string)Api.PostJson("api/Common/PaytmTokenLive", new { OrderID = "L" + Api.Unique() })["body"]["resultInfo"]["resultStatus"]);
         }
