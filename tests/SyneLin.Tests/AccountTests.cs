@@ -22,7 +22,7 @@ namespace SyneLin.Tests
             return (email, mobile, password, (string)row["UserNo"]);
         }
 
-        static string OtpIn(string mail)
+        internal static string OtpIn(string mail)
         {
             return Regex.Match(mail, @"<b>(\d{6})</b>").Groups[1].Value;
         }
@@ -34,7 +34,8 @@ namespace SyneLin.Tests
             var row = Api.PostInfo("CustLogin", new { Type = 1, UserName = c.Email, Password = c.Password })[0];
             Assert.Equal("SUCCESS", (string)row["Res"]);
             string otp = OtpIn(Api.Mails(c.Email).Single());
-            Assert.Equal((string)row["OTP"], otp);
+            Assert.Equal(6, otp.Length);
+            Assert.DoesNotContain(otp, row.ToString());
             Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 2, UserName = c.Mobile, OTP = otp })[0]["Res"]);
             Assert.Equal("Invalid OTP", (string)Api.PostInfo("CustLogin", new { Type = 2, UserName = c.Mobile, OTP = otp })[0]["Msg"]);
         }
@@ -44,7 +45,7 @@ namespace SyneLin.Tests
         {
             var c = NewCustomer();
             var row = Api.PostInfo("CustLogin", new { Type = 1, UserName = c.Email, Password = "wrong" })[0];
-            Assert.Equal(("FAILED", "Invalid password", ""), ((string)row["Res"], (string)row["Msg"], (string)row["OTP"]));
+            Assert.Equal(("FAILED", "Invalid password"), ((string)row["Res"], (string)row["Msg"]));
             Assert.Equal("Invalid user name", (string)Api.PostInfo("CustLogin", new { Type = 1, UserName = "nobody" + Api.Unique(), Password = "x" })[0]["Msg"]);
             Assert.Empty(Api.Mails(c.Email));
             Assert.Equal(HttpStatusCode.NotFound, Api.Post("api/Common/CustLogin", new { Info = "" }).StatusCode);
@@ -54,24 +55,29 @@ namespace SyneLin.Tests
         public void CustLogin_type6_mails_a_reset_OTP_that_resets_the_password_until_it_expires()
         {
             var c = NewCustomer();
-            Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 6, UserName = c.Email })[0]["Res"]);
+            var sent = Api.PostInfo("CustLogin", new { Type = 6, UserName = c.Email })[0];
             string mail = Api.Mails(c.Email).Single();
             Assert.Contains("Subject: Your Greenleaf Shop Password Reset", mail);
+            Assert.Contains("Dear Cust,</p><p>Your OTP to reset your Greenleaf Shop password is <b>" + OtpIn(mail) + "</b>", mail);
+            Assert.Equal("SUCCESS", (string)sent["Res"]);
+            Assert.DoesNotContain(OtpIn(mail), sent.ToString());
             Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 4, UserName = c.Email, OTP = OtpIn(mail), NewPassword = "new1" })[0]["Res"]);
             Assert.Equal("SUCCESS", (string)Api.PostInfo("CustLogin", new { Type = 1, UserName = c.Email, Password = "new1" })[0]["Res"]);
 
-            string otp = (string)Api.PostInfo("CustLogin", new { Type = 6, UserName = c.Email })[0]["OTP"];
+            Api.PostInfo("CustLogin", new { Type = 6, UserName = c.Email });
+            string otp = OtpIn(Api.Mails(c.Email, 3).Last());
             Api.Sql("UPDATE OTP SET ExpiresAt = NOW() - INTERVAL 1 MINUTE WHERE OTP = '" + otp + "' AND UsedAt IS NULL;");
             var row = Api.PostInfo("CustLogin", new { Type = 4, UserName = c.Email, OTP = otp, NewPassword = "new2" })[0];
             Assert.Equal(("FAILED", "OTP expired", 1), ((string)row["Res"], (string)row["Msg"], (int)row["MOBILEOTPExpired"]));
         }
 
         [Fact]
-        public void DynamicForgotOTPSending_mails_the_template_filled()
+        public void The_OTP_mail_helpers_are_no_routes_that_mail_what_a_caller_posts()
         {
             string to = "f" + Api.Unique() + "@mail.example";
-            Api.PostQuery("api/Common/DynamicForgotOTPSending", ("Name", "Asha"), ("OTP", "123456"), ("Email", to));
-            Assert.Contains("Dear Asha,</p><p>Your OTP to reset your Greenleaf Shop password is <b>123456</b>", Api.Mails(to).Single());
+            foreach (string helper in new[] { "DynamicForgotOTPSending", "EmailverificationMailThroughApp", "EmailverificationMailThroughAppMobile", "MobileverificationMailThroughApp", "EmailverificationMailThroughApptest" })
+                Assert.Equal(HttpStatusCode.NotFound, Api.PostQuery("api/Common/" + helper, ("Name", "Asha"), ("SponFname", "Asha"), ("OTP", "123456"), ("EOTP", "123456"), ("MobileOTP", "123456"), ("Email", to)).StatusCode);
+            Assert.Empty(Api.Mails(to));
         }
 
         [Fact]
@@ -84,7 +90,9 @@ namespace SyneLin.Tests
             var mails = Api.Mails(c.Email);
             Assert.Equal(2, mails.Length);
             Assert.Contains("Subject: Your Greenleaf Shop Login OTP", mails[0]);
-            Assert.Contains("<b>" + (string)forgot["OTP"] + "</b>", mails[1]);
+            Assert.Contains("Subject: Your Greenleaf Shop Password Reset", mails[1]);
+            Assert.Equal(("", ""), ((string)login["OTP"], (string)forgot["OTP"]));
+            Assert.Equal("SUCCESS", (string)Api.PostJson("api/Common/MobCustLogin", new { Type = 2, UserName = c.Mobile, OTP = OtpIn(mails[0]) })["Res"]);
         }
 
         [Fact]
@@ -120,20 +128,11 @@ namespace SyneLin.Tests
         }
 
         [Fact]
-        public void Mail_endpoints_send_their_templates_with_the_placeholders_filled()
+        public void EmailTesting_and_checkMailMalli_send_their_test_mails()
         {
             string to = "m" + Api.Unique() + "@mail.example";
             Assert.Contains("YES MAIL RECEIVED TO :" + to, (string)Api.PostJson("api/Common/EmailTesting", new { EmailId = to })["Msg"]);
-            Api.PostQuery("api/Common/EmailverificationMailThroughApp", ("SponFname", "Asha"), ("EOTP", "111111"), ("Email", to));
-            Api.PostQuery("api/Common/EmailverificationMailThroughAppMobile", ("SponFname", "Asha"), ("EOTP", "222222"), ("Email", to), ("MobileOTP", "333333"));
-            Api.PostQuery("api/Common/MobileverificationMailThroughApp", ("SponFname", "Asha"), ("MobileOTP", "444444"), ("Email", to));
-            var mails = Api.Mails(to);
-            Assert.Equal(4, mails.Length);
-            Assert.Contains("Subject: EMAIL TESTING SOLSANIX", mails[0]);
-            Assert.Contains("Dear Asha,</p><p>Your OTP to verify the e-mail address " + to + " is <b>111111</b>", mails[1]);
-            Assert.Contains("<b>222222</b>; your mobile OTP is <b>333333</b>", mails[2]);
-            Assert.Contains("mobile number is <b>444444</b>", mails[3]);
-            Assert.DoesNotContain(mails, m => m.Contains("@SponFname") || m.Contains("@EOTP"));
+            Assert.Contains("Subject: EMAIL TESTING SOLSANIX", Api.Mails(to).Single());
             Assert.Equal(HttpStatusCode.NoContent, Api.Post("api/Common/checkMailMalli", "").StatusCode);
             Assert.NotEmpty(Api.Mails("tester@mail.example"));
         }

@@ -57,15 +57,15 @@ namespace SyneLin.Tests
             return PostJson("api/Common/" + action, new { Info = Encrypt(request) });
         }
 
-        /// <summary>The mails that the SMTP stand-in kept for an address, oldest first (waits a little for the first).</summary>
-        public static string[] Mails(string to)
+        /// <summary>The mails that the SMTP stand-in kept for an address, oldest first (waits a little for the first count).</summary>
+        public static string[] Mails(string to, int count = 1)
         {
             string dir = Path.Combine(Checkout, ".run/maildir/new");
             for (int i = 0; ; i++)
             {
                 var mails = Directory.GetFiles(dir).OrderBy(Delivered).Select(File.ReadAllText)
                     .Where(m => m.Contains("X-RcptTo: " + to)).Select(Decoded).ToArray();
-                if (mails.Length > 0 || i == 20) return mails;
+                if (mails.Length >= count || i == 20) return mails;
                 Thread.Sleep(100);
             }
         }

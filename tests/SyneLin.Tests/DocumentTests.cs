@@ -93,13 +93,5 @@ namespace SyneLin.Tests
             Assert.Contains("Dear Meera,</p><p>Welcome!", Api.Mails(to)[1]);
             Assert.Contains("your sponsor is SponFnameX (910700000001, SponEmailX, SponMobileX)", Api.Mails(to)[1]);
         }
-
-        [Fact]
-        public void EmailverificationMailThroughApptest_attaches_the_mail_rendered_as_a_PDF()
-        {
-            string to = "v" + Api.Unique() + "@mail.example";
-            Api.PostQuery("api/Common/EmailverificationMailThroughApptest", ("SponFname", "Zed"), ("EOTP", "777888"), ("Email", to));
-            Assert.Contains("Your OTP to verify the e-mail address " + to + " is 777888.", AttachedPdfText(Api.Mails(to).Single()));
-        }
     }
 }

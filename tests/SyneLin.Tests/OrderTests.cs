@@ -26,9 +26,13 @@ namespace SyneLin.Tests
             return (string)held[0]["aS_NEWGUID"];
         }
 
+        /// <summary>The wallet OTP that MobSOLSANIXWalletDeskTop mails to the user.</summary>
         internal static string WalletOtp(string user)
         {
-            return (string)Api.PostJson("api/Common/MobSOLSANIXWalletDeskTop", new { FBONo = user })["OTP"];
+            string email = Api.Sql("SELECT Email FROM Users WHERE UserNo = '" + user + "';");
+            int mails = Api.Mails(email, 0).Length;
+            Assert.Equal("", (string)Api.PostJson("api/Common/MobSOLSANIXWalletDeskTop", new { FBONo = user })["OTP"]);
+            return AccountTests.OtpIn(Api.Mails(email, mails + 1).Last());
         }
 
         internal static int ShipTo(string user, string pincode = "560034")
@@ -141,11 +145,11 @@ namespace SyneLin.Tests
             int stock = int.Parse(Api.Sql("SELECT Qty FROM Stock WHERE BranchId = 1 AND ProductId = 4"));
             var order = Api.PostJson("api/Common/MobGenerateOrder", new { CustID = user, aS_NEWGUID = Hold(user, (4, 1), (6, 1)), ShipID = ShipTo(user).ToString(), UseWallet = "1", WalletOTP = WalletOtp(user) });
             Assert.Equal(("SUCCESS", "0", "0.00", ""), ((string)order["Status"], (string)order["MopType"], (string)order["BalPmtAmt"], (string)order["PostMsg"]));
-            var mails = Api.Mails((string)fbo["Email"]);
-            Assert.Contains("Subject: Your Aloe Store Order: " + order["OrderNo"] + " (Home Delivery)", mails[0]);
-            Assert.Contains("will be delivered to:</p><p>Home, 9 Park St 560034</p><p>Invoices: INV", mails[0]);
-            Assert.Contains("Rs. 1050.00 of your SOLSANIX wallet paid for invoices INV", mails[1]);
-            Assert.Contains("Your wallet balance is now Rs. 3950.00", mails[1]);
+            var mails = Api.Mails((string)fbo["Email"], 3);
+            Assert.Contains("Subject: Your Aloe Store Order: " + order["OrderNo"] + " (Home Delivery)", mails[1]);
+            Assert.Contains("will be delivered to:</p><p>Home, 9 Park St 560034</p><p>Invoices: INV", mails[1]);
+            Assert.Contains("Rs. 1050.00 of your SOLSANIX wallet paid for invoices INV", mails[2]);
+            Assert.Contains("Your wallet balance is now Rs. 3950.00", mails[2]);
             Assert.Equal((stock - 1).ToString(), Api.Sql("SELECT Qty FROM Stock WHERE BranchId = 1 AND ProductId = 4"));
             Assert.Equal("PAID 2", Api.Sql("SELECT CONCAT(BillStatus, ' ', (SELECT COUNT(*) FROM Invoice i WHERE i.BillID = b.BillID)) FROM Bill b WHERE OrderNo = '" + order["OrderNo"] + "'"));
         }
@@ -188,7 +192,7 @@ namespace SyneLin.Tests
             string wallet = (string)FboWithWallet(5000)["FBONo"];
             var paid = Api.PostInfo("GenerateOrder", new { CustID = wallet, aS_NEWGUID = Hold(wallet, (4, 1)), UseWallet = "1", WalletOTP = WalletOtp(wallet) })[0];
             Assert.Equal(("0", ""), ((string)paid["MopType"], (string)paid["PostMsg"]));
-            Assert.Contains("(Pick Up at Counter)", Api.Mails((string)paid["EMail"])[0]);
+            Assert.Contains("(Pick Up at Counter)", Api.Mails((string)paid["EMail"], 2)[1]);
             Assert.Equal(HttpStatusCode.NotFound, Api.Post("api/Common/GenerateOrder", new { Info = "" }).StatusCode);
         }
 

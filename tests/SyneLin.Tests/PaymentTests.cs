@@ -52,10 +52,10 @@ namespace SyneLin.Tests
             Assert.Equal("http://127.0.0.1:8080/PayMentStatus?Msg=Payment%20successful&Status=SUCCESS", answer.Headers.Location.AbsoluteUri);
             Assert.Equal("PAID", BillStatus(o.OrderNo));
             Assert.Equal("0.00", Api.Sql("SELECT SUM(Amount) FROM WalletTxn WHERE UserNo = '" + o.User + "'"));
-            var mails = Api.Mails(o.Email);
-            Assert.Contains("Your Aloe Store Order: " + o.OrderNo + " (Pick Up at Counter)", mails[0]);
+            var mails = Api.Mails(o.Email, 3);
+            Assert.Contains("Your Aloe Store Order: " + o.OrderNo + " (Pick Up at Counter)", mails[1]);
             string invoice = Api.Sql("SELECT InvNo FROM Invoice i JOIN Bill b ON b.BillID = i.BillID WHERE b.OrderNo = '" + o.OrderNo + "'");
-            Assert.Contains("Rs. 500.00 of your SOLSANIX wallet paid for invoices " + invoice + ". Your wallet", mails[1]);
+            Assert.Contains("Rs. 500.00 of your SOLSANIX wallet paid for invoices " + invoice + ". Your wallet", mails[2]);
         }
 
         [Fact]
@@ -165,17 +165,20 @@ namespace SyneLin.Tests
         {
             var fbo = OrderTests.FboWithWallet(750);
             string user = (string)fbo["FBONo"];
+            string email = (string)fbo["Email"];
             var web = Api.PostInfo("SOLSANIXWalletDeskTop", new { UserNo = user })["Table"][0];
             Assert.Equal((750m, 750m), ((decimal)web["AvlAmount"], (decimal)web["TotalBal"]));
-            Assert.Contains("Your OTP to use your SOLSANIX wallet is <b>" + web["OTP"] + "</b>", Api.Mails((string)fbo["Email"]).Single());
+            Assert.Null(web["OTP"]);
+            Assert.Contains("Your OTP to use your SOLSANIX wallet is <b>", Api.Mails(email).Single());
 
             var app = Api.PostJson("api/Common/MobSOLSANIXWalletDeskTop", new { FBONo = user });
-            Assert.Equal(("750.00", "750.00"), ((string)app["NineMonthsAvl"], (string)app["TotalBal"]));
+            Assert.Equal(("750.00", "750.00", ""), ((string)app["NineMonthsAvl"], (string)app["TotalBal"], (string)app["OTP"]));
             var resent = Api.PostJson("api/Common/MobSOLSANIXWalletDeskTopROTP", new { FBONo = user });
-            Assert.Equal(2, Api.Mails((string)fbo["Email"]).Length);
+            Assert.Equal("", (string)resent["OTP"]);
+            var mails = Api.Mails(email, 3);
             string guid = OrderTests.Hold(user, (4, 1));
-            Assert.Equal("Invalid wallet OTP", (string)Api.PostJson("api/Common/MobGenerateOrder", new { CustID = user, aS_NEWGUID = guid, UseWallet = "1", WalletOTP = (string)app["OTP"] })["Msg"]);
-            Assert.Equal("SUCCESS", (string)Api.PostJson("api/Common/MobGenerateOrder", new { CustID = user, aS_NEWGUID = guid, UseWallet = "1", WalletOTP = (string)resent["OTP"] })["Status"]);
+            Assert.Equal("Invalid wallet OTP", (string)Api.PostJson("api/Common/MobGenerateOrder", new { CustID = user, aS_NEWGUID = guid, UseWallet = "1", WalletOTP = AccountTests.OtpIn(mails[1]) })["Msg"]);
+            Assert.Equal("SUCCESS", (string)Api.PostJson("api/Common/MobGenerateOrder", new { CustID = user, aS_NEWGUID = guid, UseWallet = "1", WalletOTP = AccountTests.OtpIn(mails[2]) })["Status"]);
         }
     }
 }

@@ -51,11 +51,11 @@ namespace SyneLin.Tests
         {
             string email = "r" + Api.Unique() + "@mail.example", mobile = "9" + random.Next(100000000, 999999999);
             var first = Api.PostJson("api/Common/MOBRegistationOTP", new { Email = email, MobileNo = mobile, DistName = "Newbie" });
-            Assert.Equal("SUCCESS", (string)first["result"]);
-            Assert.Contains("Dear Newbie,</p><p>Your OTP to verify the e-mail address " + email + " is <b>" + (string)first["EmailOTP"] + "</b>", Api.Mails(email).Single());
+            Assert.Equal(("SUCCESS", ""), ((string)first["result"], (string)first["EmailOTP"]));
+            Assert.Matches("Dear Newbie,</p><p>Your OTP to verify the e-mail address " + email + @" is <b>\d{6}</b>", Api.Mails(email).Single());
 
             var emailAgain = Api.PostJson("api/Common/MOBRegistationOTPEmail", new { Email = email, MobileNo = mobile, DistName = "Newbie", Type = "Emailotp" });
-            Assert.Equal(("", 2), ((string)emailAgain["OTP"], Api.Mails(email).Length));
+            Assert.Equal(("", "", 2), ((string)emailAgain["OTP"], (string)emailAgain["EmailOTP"], Api.Mails(email, 2).Length));
             var mobileAgain = Api.PostJson("api/Common/MOBRegistationOTPEmail", new { Email = email, MobileNo = mobile, Type = "Mobileotp" });
             Assert.Equal(6, ((string)mobileAgain["OTP"]).Length);
             Assert.Equal("", (string)mobileAgain["EmailOTP"]);
@@ -68,14 +68,15 @@ namespace SyneLin.Tests
         {
             string email = "r" + Api.Unique() + "@mail.example", mobile = "9" + random.Next(100000000, 999999999);
             var otp = Api.PostJson("api/Common/MOBRegistationOTP", new { Email = email, MobileNo = mobile, DistName = "N" });
-            var wrong = Api.PostJson("api/Common/MOBRegCheckInputs", new { Email = email, MobileNo = mobile, MobileOTP = "000000", EmailOTP = (string)otp["EmailOTP"] });
+            string emailOtp = AccountTests.OtpIn(Api.Mails(email).Single());
+            var wrong = Api.PostJson("api/Common/MOBRegCheckInputs", new { Email = email, MobileNo = mobile, MobileOTP = "000000", EmailOTP = emailOtp });
             Assert.Equal("Invalid mobile OTP", (string)wrong["result"]);
-            var right = Api.PostJson("api/Common/MOBRegCheckInputs", new { Email = email, MobileNo = mobile, MobileOTP = (string)otp["OTP"], EmailOTP = (string)otp["EmailOTP"] });
+            var right = Api.PostJson("api/Common/MOBRegCheckInputs", new { Email = email, MobileNo = mobile, MobileOTP = (string)otp["OTP"], EmailOTP = emailOtp });
             Assert.Equal(("SUCCESS", "0", "Courier to my address"), ((string)right["result"], (string)right["EMAILOTPExpired"], (string)right["MailingDispatch"]));
 
             string role = "admin@r" + Api.Unique() + ".example", roleMobile = "9" + random.Next(100000000, 999999999);
             otp = Api.PostJson("api/Common/MOBRegistationOTP", new { Email = role, MobileNo = roleMobile, DistName = "N" });
-            var refused = Api.PostJson("api/Common/MOBRegCheckInputs", new { Email = role, MobileNo = roleMobile, MobileOTP = (string)otp["OTP"], EmailOTP = (string)otp["EmailOTP"] });
+            var refused = Api.PostJson("api/Common/MOBRegCheckInputs", new { Email = role, MobileNo = roleMobile, MobileOTP = (string)otp["OTP"], EmailOTP = AccountTests.OtpIn(Api.Mails(role).Single()) });
             Assert.Equal("Please enter a valid email address", (string)refused["result"]);
             Assert.Contains(Api.StandInRequests(), r => (string)r["path"] == "/email/2/validation" && ((string)r["body"]).Contains(role));
         }

@@ -60,7 +60,7 @@ namespace SyneLin.Controllers
                         Objj.Msg = "Success";
                         Objj.result = ds.Tables[0].Rows[0]["result"].ToString();
                         Objj.OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
-                        Objj.EmailOTP = ds.Tables[0].Rows[0]["EmailOTP"].ToString();
+                        Objj.EmailOTP = "";
                         var OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
                         var SMSMessage = ds.Tables[0].Rows[0]["SMSMessage"].ToString();
                         var MobileNo = ds.Tables[0].Rows[0]["MobileNo"].ToString();
@@ -126,7 +126,7 @@ namespace SyneLin.Controllers
                         Objj.result = ds.Tables[0].Rows[0]["result"].ToString();
 
                         Objj.OTP = Convert.ToString(ds.Tables[0].Rows[0]["OTP"].ToString());
-                        Objj.EmailOTP = Convert.ToString(ds.Tables[0].Rows[0]["EmailOTP"].ToString());                       
+                        Objj.EmailOTP = "";
                         var SMSMessage = ds.Tables[0].Rows[0]["SMSMessage"].ToString();
                         var MobileNo = ds.Tables[0].Rows[0]["MobileNo"].ToString();
                         Objj.DisplayMsg = ds.Tables[0].Rows[0]["Msg"].ToString();
@@ -277,6 +277,7 @@ namespace SyneLin.Controllers
         }
 
         
+        [NonAction]
         public IHttpActionResult EmailverificationMailThroughApp(string SponFname, string EOTP, string Email)
         {
             string result = "";
@@ -338,6 +339,7 @@ namespace SyneLin.Controllers
             return Ok(result);
         }
 
+        [NonAction]
         public IHttpActionResult EmailverificationMailThroughAppMobile(string SponFname, string EOTP, string Email,string MobileOTP)
         {
             string result = "";
@@ -404,6 +406,7 @@ namespace SyneLin.Controllers
         }
 
 
+        [NonAction]
         public IHttpActionResult MobileverificationMailThroughApp(string SponFname,string MobileOTP, string Email)
         {
             string result = "";

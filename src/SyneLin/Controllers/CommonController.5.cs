@@ -153,6 +153,7 @@ namespace SyneLin.Controllers
         }
 
 
+        [NonAction]
         public IHttpActionResult EmailverificationMailThroughApptest(string SponFname, string EOTP, string Email)
         {
             string description = "";

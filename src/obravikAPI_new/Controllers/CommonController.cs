@@ -158,10 +158,11 @@ namespace SyneLin.Controllers
                     {
                         _op.DId = dr["DId"].ToString();
                         _op.AvlAmount = dr["AvlAmount"].ToString();
-                        _op.OTP = dr["OTP"].ToString();
+                        _op.OTP = "";
                         _op.DFBOId = dr["DFBOId"].ToString();
                         _op.NineMonthsAvl = dr["NineMonthsAvl"].ToString();
                         _op.TotalBal = dr["TotalBal"].ToString();
+                        DynamicResendOTP(dr["DName"].ToString(), dr["OTP"].ToString(), dr["Email"].ToString());
 
                     }
                 }
@@ -217,7 +218,7 @@ namespace SyneLin.Controllers
                     {
                         _op.DId = dr["DId"].ToString();
                         _op.AvlAmount = dr["AvlAmount"].ToString();
-                        _op.OTP = dr["OTP"].ToString();
+                        _op.OTP = "";
                         _op.DFBOId = dr["DFBOId"].ToString();
                         _op.MobileNo = dr["MobileNo"].ToString();
                         _op.SmsSts = dr["SmsSts"].ToString();
@@ -362,6 +363,7 @@ namespace SyneLin.Controllers
                             string FBOEmailId = ds.Tables[0].Rows[0]["Email"].ToString();
 
                             DynamicResendOTP(FBOName, OTP, FBOEmailId);
+                            ds.Tables[0].Columns.Remove("OTP");
                         }
                     }
 

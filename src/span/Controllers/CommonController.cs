@@ -85,6 +85,9 @@ namespace SyneLin.Controllers
 
                     }
 
+                    //The OTP goes only by mail.
+                    dt_result.Columns.Remove("OTP");
+                    dt_result.Columns.Remove("SMSMessage");
                     return Ok(dt_result);
                 }
                 else
@@ -103,8 +106,7 @@ namespace SyneLin.Controllers
             }
         }
 
-        [HttpPost]
-        [Route("DynamicForgotOTPSending")]
+        [NonAction]
         public IHttpActionResult DynamicForgotOTPSending(string Name, string OTP, string Email)
         {
             string strdesc = "";

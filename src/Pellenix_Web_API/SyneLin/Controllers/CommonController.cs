@@ -468,7 +468,7 @@ namespace SyneLin.Controllers
                             objClass.FirstName = ds.Tables[0].Rows[0]["FirstName"].ToString();
                             objClass.UserType = Convert.ToInt32(ds.Tables[0].Rows[0]["UserType"].ToString());
                             objClass.Pincode = ds.Tables[0].Rows[0]["Pincode"].ToString();
-                            objClass.OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
+                            objClass.OTP = "";
                             objClass.FNumber = ds.Tables[0].Rows[0]["FNumber"].ToString();
                             objClass.MOBILEOTPExpired = Convert.ToInt32(ds.Tables[0].Rows[0]["MOBILEOTPExpired"].ToString());
                             objClass.StockRDOID = ds.Tables[0].Rows[0]["StockRDOID"].ToString();
@@ -502,7 +502,7 @@ namespace SyneLin.Controllers
                         {
                             objClass.Msg = ds.Tables[0].Rows[0]["MSG"].ToString();
                             objClass.Res = ds.Tables[0].Rows[0]["Res"].ToString();
-                            objClass.OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
+                            objClass.OTP = "";
                         }
                     }
                     else

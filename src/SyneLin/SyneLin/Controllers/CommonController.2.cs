@@ -199,7 +199,7 @@ namespace SyneLin.Controllers
 							result.FirstName = dt.Tables[0].Rows[0]["FirstName"].ToString();
 							result.UserType = Convert.ToInt32(dt.Tables[0].Rows[0]["UserType"].ToString());
 							result.Pincode = dt.Tables[0].Rows[0]["Pincode"].ToString();
-							result.OTP = dt.Tables[0].Rows[0]["OTP"].ToString();
+							result.OTP = "";
 							result.FNumber = dt.Tables[0].Rows[0]["FNumber"].ToString();
 							result.MOBILEOTPExpired = Convert.ToInt32(dt.Tables[0].Rows[0]["MOBILEOTPExpired"].ToString());
 							result.StockRDOID = dt.Tables[0].Rows[0]["StockRDOID"].ToString();
@@ -237,7 +237,7 @@ namespace SyneLin.Controllers
 						{
 							result.Msg = dt.Tables[0].Rows[0]["MSG"].ToString();
 							result.Res = dt.Tables[0].Rows[0]["Res"].ToString();
-							result.OTP = dt.Tables[0].Rows[0]["OTP"].ToString();
+							result.OTP = "";
 						}
 					}
 					else
