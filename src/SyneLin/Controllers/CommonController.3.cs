@@ -302,7 +302,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = e.Message
                 };
-                return Ok(result2);
+                return ResponseMessage(result2);
             }
 
         }
@@ -328,7 +328,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = e.Message
                 };
-                return Ok(result2);
+                return ResponseMessage(result2);
             }
 
         }
@@ -353,7 +353,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = e.Message
                 };
-                return Ok(result2);
+                return ResponseMessage(result2);
             }
 
         }

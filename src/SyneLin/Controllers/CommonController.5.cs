@@ -606,7 +606,7 @@ namespace SyneLin.Controllers
                     StatusCode = System.Net.HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 

@@ -117,6 +117,7 @@ namespace SyneLin.Controllers
                             }
                             catch (Exception ex)
                             { 
+                                throw;
                             }
                         }
                         else if (Convert.ToString(ds.Tables[0].Rows[0]["PGType"]) == "1") //Atom
@@ -131,6 +132,7 @@ namespace SyneLin.Controllers
                             catch (Exception ex)
                             {
                                 var resp = new System.Net.Http.HttpResponseMessage(HttpStatusCode.InternalServerError) { ReasonPhrase = ex.Message };
+                                throw;
                             }
                         }
                         else if (Convert.ToString(ds.Tables[0].Rows[0]["MopType"]) == "0")//Complete wallet order, PGType=0
@@ -321,7 +323,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 var resp = new System.Net.Http.HttpResponseMessage(HttpStatusCode.InternalServerError) { ReasonPhrase = ex.Message };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
         #endregion

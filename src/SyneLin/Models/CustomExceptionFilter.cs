@@ -49,7 +49,7 @@ namespace SyneLin.Models
             else
             {
                 message = actionExecutedContext.Exception.Message;
-                status = HttpStatusCode.NotFound;
+                status = HttpStatusCode.InternalServerError;
             }
             actionExecutedContext.Response = new HttpResponseMessage()
             {

@@ -305,7 +305,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }
@@ -338,7 +338,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }
@@ -380,7 +380,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -494,7 +494,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }
@@ -527,7 +527,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }
@@ -804,7 +804,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }
@@ -840,7 +840,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }
@@ -873,7 +873,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }
@@ -1005,7 +1005,7 @@ namespace SyneLin.Controllers
                 {
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
 
         }

@@ -102,7 +102,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -162,7 +162,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -189,7 +189,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -217,7 +217,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -244,7 +244,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -271,7 +271,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -298,7 +298,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -325,7 +325,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -442,7 +442,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -469,7 +469,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
 
@@ -738,7 +738,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(returnval);
+                return ResponseMessage(resp);
             }
         }
 

@@ -31,7 +31,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
         #endregion
@@ -57,7 +57,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
         #endregion
@@ -83,7 +83,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
         #endregion
@@ -109,7 +109,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
         #endregion
@@ -136,7 +136,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(resp);
+                return ResponseMessage(resp);
             }
         }
         #endregion

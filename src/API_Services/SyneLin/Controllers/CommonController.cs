@@ -697,7 +697,7 @@ namespace SyneLin.Controllers
                     StatusCode = HttpStatusCode.InternalServerError,
                     ReasonPhrase = ex.Message
                 };
-                return Ok(message);
+                return ResponseMessage(message);
 
             }
             

@@ -86,6 +86,7 @@ namespace SyneLin.Controllers
                             }
                             catch (Exception ex1)
                             {
+                                throw;
                             }
                         }
                         else if (Convert.ToString(dsorder.Tables[0].Rows[0]["PGType"]) == "1")
@@ -100,6 +101,7 @@ namespace SyneLin.Controllers
                             }
                             catch (Exception)
                             {
+                                throw;
                             }
                         }
                         else if (Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]) == "0")
@@ -283,7 +285,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -303,7 +305,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -323,7 +325,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -343,7 +345,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -363,7 +365,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -383,7 +385,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -403,7 +405,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -423,7 +425,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 
@@ -443,7 +445,7 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
                 HttpResponseMessage result = new HttpResponseMessage { StatusCode = HttpStatusCode.InternalServerError, ReasonPhrase = ex.Message };
-                return Ok(result);
+                return ResponseMessage(result);
             }
         }
 

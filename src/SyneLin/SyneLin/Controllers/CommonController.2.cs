@@ -35,7 +35,7 @@ namespace SyneLin.Controllers
 				{
 					ReasonPhrase = ex.Message
 				};
-				return Ok(resp);
+				return ResponseMessage(resp);
 			}
 		}
 
@@ -59,7 +59,7 @@ namespace SyneLin.Controllers
 				{
 					ReasonPhrase = ex.Message
 				};
-				return Ok(resp);
+				return ResponseMessage(resp);
 			}
 		}
 
