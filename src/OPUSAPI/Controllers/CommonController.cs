@@ -56,7 +56,7 @@ namespace SyneLin.Controllers
                             string encrypted = doEncryption(ckecksum, key);
 
                             System.Net.ServicePointManager.Expect100Continue = true;
-                            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+                            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
                             var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TruthScreenHost"] + "/api/v2.2/idsearch");
                             httpWebRequest.ContentType = "application/json";

@@ -202,7 +202,7 @@ namespace SyneLin.Controllers
                                 streamWriter.Write(json);
                             }
 
-                            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
                             using (var response = (HttpWebResponse)httpWebRequest.GetResponse())
                             {

@@ -283,7 +283,7 @@ namespace SyneLin.Controllers
             message.IsBodyHtml = true;
             message.Body = ObjEmailData.MailBody;
             message.Attachments.Add(new System.Net.Mail.Attachment(new MemoryStream(bytes), "SOLSANIX_Registration.pdf"));
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
             System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient();
             smtp.DeliveryMethod = System.Net.Mail.SmtpDeliveryMethod.Network;
             smtp.EnableSsl = objEmailSettings.EnableSSL;

@@ -81,7 +81,7 @@ namespace SyneLin.Controllers
                                 paytmdata.Add("head", head);
                                 string jsonpostData = JsonConvert.SerializeObject(paytmdata);
                                 string urlame = paytmURL + "?mid=YOUR_PAYTM_MID&orderId=" + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]);
-                                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                                
                                 var request = (HttpWebRequest)WebRequest.Create(urlame);
 
