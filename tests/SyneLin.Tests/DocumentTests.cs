@@ -36,9 +36,13 @@ namespace SyneLin.Tests
         public void MOBGETRegistation_mails_the_sponsor_and_the_FBO_with_its_filled_form()
         {
             var sponsor = RegistrationTests.NewFbo();
-            var fbo = RegistrationTests.NewFbo((string)sponsor["FBONo"]);
+            var fbo = RegistrationTests.FboRequest((string)sponsor["FBONo"]);
+            fbo["Address1"] = "Rose & Lily Apartments";
+            fbo["FBONo"] = Api.PostJson("api/Common/MobInsUpdFBO", fbo)["FBONo"];
             Assert.Equal("Success", (string)Api.PostJson("api/Common/MOBGETRegistation", new { FBoNumber = (string)fbo["FBONo"] })["result"]);
-            Assert.Equal(2, Api.Mails((string)sponsor["Email"]).Length);
+            var congratulations = Api.Mails((string)sponsor["Email"], 2);
+            Assert.Equal(2, congratulations.Length);
+            Assert.All(congratulations, m => Assert.Contains("<p>Rose &amp; Lily Apartments<br/>", m));
             string mail = Api.Mails((string)fbo["Email"]).Single();
             Assert.Contains("Subject: NEW FBO WELCOME EMAIL - JOINING THROUGH APP", mail);
             string form = AttachedPdfText(mail);

@@ -305,6 +305,8 @@ namespace SyneLin.Controllers
             catch (Exception ex)
             {
             }
+            smtp.Dispose();
+            message.Dispose();
         }
 
         public IHttpActionResult NewFBOWelcomeEmailJoiningThroughApp(string FBOSpouseId, string SponFname, string DistFname, string DistLname, string Address1, string Statename, string Cityname, string CountryName, string Mobile1, string Mobile2, string PinCode, string Email, string SponEmail, string SponMobile)

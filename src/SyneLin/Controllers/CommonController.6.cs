@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Linq;
+using System.Net;
 using System.Net.Mail;
 using System.Web.Hosting;
 using System.Web.Http;
@@ -50,27 +51,30 @@ namespace SyneLin.Controllers
         #region Mail sending
         public static void SendMail_SOLSANIX(SMTPSettings objEmailSettings, EmailData ObjEmailData)
         {
-            MailMessage message = new MailMessage();
-            message.From = new MailAddress(objEmailSettings.FromEmailAddress);
-            foreach (string toEmail in (ObjEmailData.To ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-                message.To.Add(toEmail);
-            foreach (string ccEmail in (ObjEmailData.CC ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-                message.CC.Add(ccEmail);
-            foreach (string bccEmail in (ObjEmailData.BCC ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-                message.Bcc.Add(bccEmail);
-            message.ReplyToList.Add(new MailAddress(objEmailSettings.ReplyTo, "reply-to"));
-            message.Subject = ObjEmailData.Subject;
-            message.IsBodyHtml = true;
-            message.Body = ObjEmailData.MailBody;
-            SmtpClient smtp = new SmtpClient(objEmailSettings.SMTPServer, Convert.ToInt32(objEmailSettings.Port));
-            smtp.EnableSsl = objEmailSettings.EnableSSL;
-            smtp.Credentials = new System.Net.NetworkCredential(objEmailSettings.Username, objEmailSettings.password);
-            try
+            using (MailMessage message = new MailMessage())
+            using (SmtpClient smtp = new SmtpClient(objEmailSettings.SMTPServer, Convert.ToInt32(objEmailSettings.Port)))
             {
-                smtp.Send(message);
-            }
-            catch (Exception ex)
-            {
+                message.From = new MailAddress(objEmailSettings.FromEmailAddress);
+                foreach (string toEmail in (ObjEmailData.To ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                    message.To.Add(toEmail);
+                foreach (string ccEmail in (ObjEmailData.CC ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                    message.CC.Add(ccEmail);
+                foreach (string bccEmail in (ObjEmailData.BCC ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                    message.Bcc.Add(bccEmail);
+                message.ReplyToList.Add(new MailAddress(objEmailSettings.ReplyTo, "reply-to"));
+                message.Subject = ObjEmailData.Subject;
+                message.IsBodyHtml = true;
+                message.Body = ObjEmailData.MailBody;
+                smtp.EnableSsl = objEmailSettings.EnableSSL;
+                smtp.Credentials = new System.Net.NetworkCredential(objEmailSettings.Username, objEmailSettings.password);
+                try
+                {
+                    smtp.Send(message);
+                }
+                catch (Exception ex)
+                {
+                    // As in SendMail_SOLSANIXAppRegi, a mail that fails does not fail the job that sends it.
+                }
             }
         }
 
@@ -110,14 +114,14 @@ namespace SyneLin.Controllers
                 new[] { FBONo, SponFname, SponLname, DistFname, DistLname, Address1, Statename, Cityname, CountryName, Mobile1, Mobile2, PinCode, Email, SponEmail });
         }
 
-        /// <summary>Mails a template's description with each placeholder <![CDATA[@name]]> filled with its value.</summary>
+        /// <summary>Mails a template's description with each placeholder <![CDATA[@name]]> filled with its value, HTML-encoded.</summary>
         private static void SendTemplateMail(string template, string subject, string to, string[] names, string[] values)
         {
             XDocument doc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
             foreach (var node in doc.DescendantNodes().OfType<XCData>())
             {
                 int i = Array.IndexOf(names, node.Value.TrimStart('@'));
-                if (node.Value.StartsWith("@") && i >= 0) node.Value = values[i];
+                if (node.Value.StartsWith("@") && i >= 0) node.Value = WebUtility.HtmlEncode(values[i]);
             }
             EmailData sMail = new EmailData();
             sMail.To = to;
