@@ -103,7 +103,8 @@ namespace SyneLin.Tests
             Assert.Equal("Password changed", (string)changed["Msg"]);
             Assert.Equal("Invalid password", (string)Api.PostJson("api/Common/MobCustLogin", new { Type = 1, UserName = c.Email, Password = c.Password })["Msg"]);
             Assert.Equal("SUCCESS", (string)Api.PostJson("api/Common/MobCustLogin", new { Type = 1, UserName = c.Email, Password = "changed" })["Res"]);
-            Assert.Null((string)Api.PostJson("api/Common/MobCustLoginchangepassword", new { Type = 3, UserName = c.Email, Password = "wrong", NewPassword = "x" })["Res"]);
+            var refused = Api.PostJson("api/Common/MobCustLoginchangepassword", new { Type = 3, UserName = c.Email, Password = "wrong", NewPassword = "x" });
+            Assert.Equal(("FAILED", "Invalid password"), ((string)refused["Res"], (string)refused["Msg"]));
         }
 
         [Fact]

@@ -634,7 +634,7 @@ namespace SyneLin.Controllers
 				ipAdd1.Add(new Chunk(Longitude + ")", FontFactory.GetFont("Tahoma", 6, Font.NORMAL, color)));
 				ipAdd1.Add(new Chunk(" DTS : ", FontFactory.GetFont("Tahoma", 6, Font.BOLD, color)));
 				ipAdd1.Add(new Chunk(dtime2, FontFactory.GetFont("Tahoma", 6, Font.NORMAL, color)));
-				Cell c72 = new Cell(ipAdd) { Colspan = 25, BorderColor = colory, UseAscender = true, UseDescender = true, VerticalAlignment = Element.ALIGN_MIDDLE };
+				Cell c72 = new Cell(ipAdd1) { Colspan = 25, BorderColor = colory, UseAscender = true, UseDescender = true, VerticalAlignment = Element.ALIGN_MIDDLE };
 				cell = c72;
 				cell.SetVerticalAlignment("Right");
 				cell.SetHorizontalAlignment("Right");

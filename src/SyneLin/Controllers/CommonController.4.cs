@@ -233,6 +233,10 @@ namespace SyneLin.Controllers
                             return objj;
 
                         }
+                        objj.result = ss.Rows[0]["result"].ToString();
+                        objj.MOBILEOTPExpired = ss.Rows[0]["MOBILEOTPExpired"].ToString();
+                        objj.EMAILOTPExpired = ss.Rows[0]["EMAILOTPExpired"].ToString();
+                        objj.MailingDispatch = ss.Rows[0]["MailingDispatch"].ToString();
                     }
                     else
                     {

@@ -211,7 +211,7 @@ namespace SyneLin.Controllers
                                     SMTPSettings smtpSet = SetSMTPAloeSettings();
                                     SendMail_SOLSANIX(smtpSet, objEmail);
                                 }
-                                if (Convert.ToInt32(ds.Tables[0].Rows[0]["WalAmt"]) > 0)
+                                if (Convert.ToDecimal(ds.Tables[0].Rows[0]["WalAmt"]) > 0)
                                 {
                                     string EmailList = "";
                                     XDocument xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));

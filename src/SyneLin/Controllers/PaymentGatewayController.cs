@@ -225,7 +225,7 @@ namespace SyneLin.Controllers
                                     SMTPSettings objEmailSetting = CommonController.SetSMTPAloeSettings();
                                     CommonController.SendMail_SOLSANIX(objEmailSetting, objEmailData);
                                 }
-                                if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["WalAmt"]) > 0)
+                                if (Convert.ToDecimal(PGTOM.Tables[0].Rows[0]["WalAmt"]) > 0)
                                 {
                                     string InnerHtml = "";
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
@@ -467,7 +467,7 @@ namespace SyneLin.Controllers
                                     SMTPSettings objEmailSetting = CommonController.SetSMTPAloeSettings();
                                     CommonController.SendMail_SOLSANIX(objEmailSetting, objEmailData);
                                 }
-                                if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["WalAmt"]) > 0)
+                                if (Convert.ToDecimal(PGTOM.Tables[0].Rows[0]["WalAmt"]) > 0)
                                 {
                                     string InnerHtml = "";
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
@@ -781,15 +781,15 @@ namespace SyneLin.Controllers
                         {
                             InnerHtml = InnerHtml + "<tr><td align=\"left\" valign=\"top\"><table width=\"255\" border=\"0\" align=\"left\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"left\" valign=\"top\" style=\"font-family:'Open Sans',Verdana,Arial;font-size:13px;color:#555857;font-weight:normal;line-height:20px\"><strong>" + Convert.ToString(dr2["ProductName"]) + "</strong></td></tr></tbody></table>" +
                                 "<table width=\"120\" border=\"0\" align=\"left\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"right\" valign=\"top\" style=\"font-family:'Open Sans',Verdana,Arial;font-size:13px;color:#181818;font-weight:bold;text-transform:uppercase;line-height:30px\">" + Convert.ToString(dr2["Qty"]) + " Qty </td></tr></tbody></table>" +
-                                "<table width=\"120\" border=\"0\" align=\"right\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"right\" valign=\"top\"><table width=\"100%\" border=\"0\" align=\"left\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"right\" valign=\"top\" style=\"font-family:'Open Sans',Verdana,Arial;font-size:13px;color:#181818;font-weight:bold;text-transform:uppercase;line-height:30px\">RS. " + String.Format("{0:C}", Convert.ToDecimal(dr2["Amount"])) + "/-</td></tr></tbody></table></td></tr>" +
+                                "<table width=\"120\" border=\"0\" align=\"right\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"right\" valign=\"top\"><table width=\"100%\" border=\"0\" align=\"left\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"right\" valign=\"top\" style=\"font-family:'Open Sans',Verdana,Arial;font-size:13px;color:#181818;font-weight:bold;text-transform:uppercase;line-height:30px\">RS. " + String.Format("{0:0.00}", Convert.ToDecimal(dr2["Amount"])) + "/-</td></tr></tbody></table></td></tr>" +
                                 "<tr><td align=\"left\" valign=\"top\">&nbsp;</td></tr></tbody></table></td></tr>";
                         }
-                        InnerHtml = InnerHtml + "</tbody></table></td></tr><tr><td height=\"60\" align=\"right\" valign=\"top\" style=\"font-family:'Open Sans',Verdana,Arial;font-size:13px;color:#555857;padding:10px\">Item Subtotal: Rs." + String.Format("{0:C}", Convert.ToDecimal(Li.Tables[0].Rows[0]["GrossAmount"])) +
-                            "<br><br>Tax: Rs." + String.Format("{0:C}", Convert.ToDecimal(Li.Tables[0].Rows[0]["TaxAmt"])) +
-                            "<br><br>Discount: Rs." + String.Format("{0:C}", Convert.ToDecimal(Li.Tables[0].Rows[0]["DiscountAmt"])) +
-                            "<br><br>Delivery: -Rs." + String.Format("{0:C}", Convert.ToDecimal(Li.Tables[0].Rows[0]["DelCharges"])) +
-                            "<br><br>Shipment Total: Rs." + String.Format("{0:C}", Convert.ToDecimal(Li.Tables[0].Rows[0]["BillAmount"])) +
-                            "<br><br>Paid using Payment Gateway: Rs." + String.Format("{0:C}", Convert.ToDecimal(Li.Tables[0].Rows[0]["PGAmt"])) + "<br><br><br></td></tr>" +
+                        InnerHtml = InnerHtml + "</tbody></table></td></tr><tr><td height=\"60\" align=\"right\" valign=\"top\" style=\"font-family:'Open Sans',Verdana,Arial;font-size:13px;color:#555857;padding:10px\">Item Subtotal: Rs." + String.Format("{0:0.00}", Convert.ToDecimal(Li.Tables[0].Rows[0]["GrossAmount"])) +
+                            "<br><br>Tax: Rs." + String.Format("{0:0.00}", Convert.ToDecimal(Li.Tables[0].Rows[0]["TaxAmt"])) +
+                            "<br><br>Discount: Rs." + String.Format("{0:0.00}", Convert.ToDecimal(Li.Tables[0].Rows[0]["DiscountAmt"])) +
+                            "<br><br>Delivery: -Rs." + String.Format("{0:0.00}", Convert.ToDecimal(Li.Tables[0].Rows[0]["DelCharges"])) +
+                            "<br><br>Shipment Total: Rs." + String.Format("{0:0.00}", Convert.ToDecimal(Li.Tables[0].Rows[0]["BillAmount"])) +
+                            "<br><br>Paid using Payment Gateway: Rs." + String.Format("{0:0.00}", Convert.ToDecimal(Li.Tables[0].Rows[0]["PGAmt"])) + "<br><br><br></td></tr>" +
                             "<tr><td height=\"60\" align=\"left\" valign=\"top\" style=\"font-family:'Open Sans',Verdana,Arial;font-size:13px;color:#555857;padding:15px\"><hr><br><br>Track your order with the our App.<br>If you need further assistance with your order, please visit Customer Service.<br>We hope to see you again soon!<br>PELLENIX</td></tr></tbody></table></td></tr></tbody></table></td></tr></tbody></table>" +
                             "<table width=\"100%\" border=\"0\" align=\"center\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"center\" valign=\"top\"><table width=\"600\" border=\"0\" align=\"center\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"center\" valign=\"top\" bgcolor=\"#333333\">" +
                             "<table width=\"500\" border=\"0\" align=\"center\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td height=\"25\" align=\"center\" valign=\"top\" style=\"font-size:25px;line-height:25px\">&nbsp;</td></tr>" +
@@ -967,7 +967,7 @@ namespace SyneLin.Controllers
                             SMTPSettings objEmailSetting = CommonController.SetSMTPAloeSettings();
                             CommonController.SendMail_SOLSANIX(objEmailSetting, objEmailData);
                         }
-                        if (Convert.ToInt32(Li.Tables[0].Rows[0]["WalAmt"]) > 0)
+                        if (Convert.ToDecimal(Li.Tables[0].Rows[0]["WalAmt"]) > 0)
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
@@ -1189,7 +1189,7 @@ namespace SyneLin.Controllers
                             SMTPSettings objEmailSetting = CommonController.SetSMTPAloeSettings();
                             CommonController.SendMail_SOLSANIX(objEmailSetting, objEmailData);
                         }
-                        if (Convert.ToInt32(Li.Tables[0].Rows[0]["WalAmt"]) > 0)
+                        if (Convert.ToDecimal(Li.Tables[0].Rows[0]["WalAmt"]) > 0)
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
@@ -1424,7 +1424,7 @@ namespace SyneLin.Controllers
                                 SMTPSettings objEmailSetting = CommonController.SetSMTPAloeSettings();
                                 CommonController.SendMail_SOLSANIX(objEmailSetting, objEmailData);
                             }
-                            if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["WalAmt"]) > 0)
+                            if (Convert.ToDecimal(PGTOM.Tables[0].Rows[0]["WalAmt"]) > 0)
                             {
                                 string InnerHtml = "";
                                 XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));

@@ -16,9 +16,9 @@ namespace SyneLin.Models
         public string productid { get { return "NSE"; } }
 
         // Testing url for staging Parameters          //
-        public string ru { get { return " https://staging.shop.example/StoreApi/api/PaymentGateway/ReturnResponseAtom"; } }
+        public string ru { get { return "https://staging.shop.example/StoreApi/api/PaymentGateway/ReturnResponseAtom"; } }
 
-        public string Mobru { get { return " https://staging.shop.example/StoreApi/api/PaymentGateway/MobReturnResponseAtom"; } }
+        public string Mobru { get { return "https://staging.shop.example/StoreApi/api/PaymentGateway/MobReturnResponseAtom"; } }
         public string ReqHashKey { get { return "YOUR_ATOM_STAGING_REQUEST_HASH_KEY"; } }
 
         public string RespHashKey { get { return "YOUR_ATOM_STAGING_RESPONSE_HASH_KEY"; } }

@@ -526,8 +526,6 @@ namespace SyneLin.Controllers
 
                 payNetData = "login=" + login +
                     "&pass=" + pass +
-                    "&login=" + login +
-                    "&pass=" + pass +
                     "&ttype=" + "NBFundTransfer" +
                     "&prodid=" + prodid +
                     "&amt=" + amt +
@@ -537,9 +535,9 @@ namespace SyneLin.Controllers
                     "&txnid=" + merchTxnId +
                     "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
                     "&custacc=" + custacc +
-                    "&udf1=" + firstname +
-                    "&udf2=" + email +
-                    "&udf3=" + phone +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +
@@ -588,9 +586,9 @@ namespace SyneLin.Controllers
                     "&txnid=" + merchTxnId +
                     "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
                     "&custacc=" + custacc +
-                    "&udf1=" + firstname +
-                    "&udf2=" + email +
-                    "&udf3=" + phone +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +
@@ -647,9 +645,9 @@ namespace SyneLin.Controllers
                     "&txnid=" + merchTxnId +
                     "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
                     "&custacc=" + custacc +
-                    "&udf1=" + firstname +
-                    "&udf2=" + email +
-                    "&udf3=" + phone +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +
@@ -698,9 +696,9 @@ namespace SyneLin.Controllers
                     "&txnid=" + merchTxnId +
                     "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
                     "&custacc=" + custacc +
-                    "&udf1=" + firstname +
-                    "&udf2=" + email +
-                    "&udf3=" + phone +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +

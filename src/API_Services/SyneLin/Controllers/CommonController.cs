@@ -31,7 +31,7 @@ namespace SyneLin.Controllers
                 string guid, strres, salutan, SalutationSpouse, motherMedianIn, fboaddress, DOB, aadhaar, pan;
                 string Latitude, Longitude, IpAddress;
 
-                if (obj.AgeProof != "")
+                if (!string.IsNullOrEmpty(obj.AgeProof))
                 {
 
                     guid = Guid.NewGuid().ToString();
@@ -185,7 +185,7 @@ namespace SyneLin.Controllers
             {
 
                 string guid, strres, salutan, SalutationSpouse, motherMedianIn, fboaddress, DOB, aadhaar, pan;
-                if (obj.AgeProof != "")
+                if (!string.IsNullOrEmpty(obj.AgeProof))
                 {
 
                     guid = Guid.NewGuid().ToString();

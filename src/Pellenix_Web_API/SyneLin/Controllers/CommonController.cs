@@ -195,7 +195,7 @@ namespace SyneLin.Controllers
 
 
                                 }
-                                if (Convert.ToInt32(dsorder.Tables[0].Rows[0]["WalAmt"]) > 0)
+                                if (Convert.ToDecimal(dsorder.Tables[0].Rows[0]["WalAmt"]) > 0)
                                 {
                                     string MessageBody = "";
                                     XDocument document = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
@@ -575,6 +575,11 @@ namespace SyneLin.Controllers
                             objClass.FNumber = ds.Tables[0].Rows[0]["FNumber"].ToString();
                             objClass.OTP = "";
                             
+                        }
+                        else
+                        {
+                            objClass.Msg = ds.Tables[0].Rows[0]["MSG"].ToString();
+                            objClass.Res = ds.Tables[0].Rows[0]["Res"].ToString();
                         }
                     }
                     else

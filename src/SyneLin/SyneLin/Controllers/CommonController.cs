@@ -652,7 +652,7 @@ namespace SyneLin.Controllers
             {
                 #region //----NEW CODE ADDED FOR IMAGE UPLOAD-----
                 string GUID, strresult;
-                if (obj.AgeProof != "")
+                if (!string.IsNullOrEmpty(obj.AgeProof))
                 {
 
                     GUID = Guid.NewGuid().ToString();
