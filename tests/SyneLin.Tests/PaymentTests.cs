@@ -123,11 +123,13 @@ namespace SyneLin.Tests
             Assert.Equal(("https://staging.shop.example/PGOrderResponse.aspx?Msg=Payment%20failed&Status=FAILED", "FAILED"), (answer.Headers.Location.AbsoluteUri, BillStatus(app.OrderNo)));
 
             var mailed = PendingOrder(0, "1");
+            Api.Sql("UPDATE Users SET LastName = 'Rose & Lily' WHERE UserNo = '" + mailed.User + "';");
             int before = Api.Mails("orders@mailhost.example").Length;
             PostForm("api/PaymentGateway/ReturnResponseAtomWithEmail", ("mer_txn", mailed.OrderNo), ("amt", mailed.Amount), ("f_code", "Ok"), ("desc", "Success"));
             var mails = Api.Mails("orders@mailhost.example");
             Assert.Equal(before + 1, mails.Length);
             Assert.Contains("your order no. " + mailed.OrderNo, mails.Last());
+            Assert.Contains(" Rose &amp; Lily,</strong>", mails.Last());
             Assert.Contains("Forever Fiber", mails.Last());
         }
 
