@@ -1,378 +1,764 @@
-using SyneLin.Models;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using Paytm;
 using SSDal;
 using System;
-using System.Collections.Generic;
-using System.Configuration;
-using System.Data;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Web.Hosting;
 using System.Web.Http;
+using System.Configuration;
+using System.Data;
+using SyneLin.Models;
 using System.Xml.Linq;
+using System.Web;
+using System.Web.Hosting;
+using System.Linq;
+using iTextSharp.text.pdf;
+using System.Text;
+using System.IO;
+using System.Security.Cryptography;
+using static SyneLin.Controllers.CommonController;
+
+
 
 namespace SyneLin.Controllers
 {
+    [RoutePrefix("api/Common")]
     public partial class CommonController : ApiController
     {
-        #region Generate Order
-        [HttpPost]
-        [Route("MobGenerateOrder")]
-        public MobGenerateOrderop MobGenerateOrder(MobGenerateOrderIn obj)
+        public string GetEnvironment { get; set; }
+        public string profilepiclocation = ConfigurationManager.AppSettings["profilepiclocation"];
+        public string MobGetProductListAlllocation = ConfigurationManager.AppSettings["MobGetProductListAlllocation"];
+        public string Regpdfimageslocation = ConfigurationManager.AppSettings["Regpdfimageslocation"];
+        public string MobGetBannerImages = ConfigurationManager.AppSettings["MobGetBannerImages"];
+        public string KYCfileupload = @"D:\Inetpub\vhosts\uat.erp.retail.example\erp.retail.example\FBO_Documents\KYC\";
+        public string pdfTemplate = ConfigurationManager.AppSettings["pdfTemplate"];
+        public string newFile = @"D:\Inetpub\vhosts\uat.erp.retail.example\shop.example\EmailImages\SOLSANIX_Registration.pdf";
+
+        public CommonController()
         {
-            MobGenerateOrderop op = new MobGenerateOrderop();
-            try
-            {
-                if (string.IsNullOrEmpty(obj.CustID.ToString()) == false)
-                {
-                    DataTable dt = new DataTable();
-                    dt.Clear();
-                    dt.Columns.Add("Status");
-                    dt.Columns.Add("Msg");
-                    dt.Columns.Add("BillID");
-                    dt.Columns.Add("OrderNo");
-                    dt.Columns.Add("BalPmtAmt");
-                    dt.Columns.Add("OrderDate");
-                    dt.Columns.Add("MopType");
-                    dt.Columns.Add("CustID");
-                    dt.Columns.Add("PostMsg");
-
-                    string postResult = "";
-                    DataSet ds = SSDal.SSDal.Instance.CommonService.MobGenerateOrder(GetEnvironment, obj);
-
-                    if (Convert.ToString(ds.Tables[0].Rows[0]["Status"]) == "SUCCESS")
-                    {
-                        if (Convert.ToString(ds.Tables[0].Rows[0]["PGType"]) == "2")//PayTM
-                        {
-                            try
-                            {
-                                Dictionary<string, string> paytmParams = new Dictionary<string, string>();
-                                string paytmMID = ConfigurationManager.AppSettings["PaytmMerchantid"].ToString();
-                                string paytmMerchantKey = ConfigurationManager.AppSettings["PaytmMerchantKey"].ToString();
-                                string paytmCHANNEL_ID = ConfigurationManager.AppSettings["PaytmCHANNEL_ID"].ToString();
-                                string paytmINDUSTRY_TYPE_ID = ConfigurationManager.AppSettings["PaytmINDUSTRY_TYPE_ID"].ToString();
-                                string paytmWEBSITE = ConfigurationManager.AppSettings["PaytmWEBSITE"].ToString();
-                                
-                                string PGW_API_url = ConfigurationManager.AppSettings["redirect_PGW_API_url"].ToString();
-                                string paytmURL = ConfigurationManager.AppSettings["PaytmStagingHost"] + "/theia/api/v1/initiateTransaction";
-                                string redirect_PGW_API_url = PGW_API_url + "PaymentGateway/MobReturnResponsePAYTM";
-                                Dictionary<string, object> body = new Dictionary<string, object>();
-
-                                Dictionary<string, string> head = new Dictionary<string, string>();
-
-                                Dictionary<string, object> paytmdata = new Dictionary<string, object>();
-
-                                body.Add("requestType", "Payment");
-                                body.Add("mid", "YOUR_PAYTM_MID");
-                                body.Add("websiteName", "APPSTAGING");
-                                body.Add("orderId", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]));
-                                body.Add("txnAmount", new Dictionary<string, string> { { "value", Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]) }, { "currency", "INR" } });
-                                body.Add("userInfo", new Dictionary<string, string> { { "custId", Convert.ToString(ds.Tables[0].Rows[0]["FBONo"]) } });
-
-                                body.Add("callbackUrl", "https://securegw-stage.paytm.in/theia/paytmCallback?ORDER_ID=" + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]));
-
-                                string checksumHash = Paytm.Checksum.generateSignature(JsonConvert.SerializeObject(body), "YOUR_PAYTM_MERCHANT_KEY");
-                                head.Add("signature", checksumHash);
-                                paytmdata.Add("body", body);
-                                paytmdata.Add("head", head);
-                                string jsonpostData = JsonConvert.SerializeObject(paytmdata);
-                                string urlame = paytmURL + "?mid=YOUR_PAYTM_MID&orderId=" + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]);
-                                System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                               
-                                var request = (HttpWebRequest)WebRequest.Create(urlame);
-
-                                request.Method = "POST";
-                                request.ContentType = "application/json";
-                                request.ContentLength = jsonpostData.Length;
-
-                                using (var streamWriter = new StreamWriter(request.GetRequestStream()))
-                                {
-                                    streamWriter.Write(jsonpostData);
-                                }
-
-                                string result = string.Empty;
-                                using (var streamReader = new StreamReader(request.GetResponse().GetResponseStream()))
-                                {
-                                    result = streamReader.ReadToEnd();
-                                }
-
-                                dynamic obj1 = JObject.Parse(result);
-                                if (obj1.body.resultInfo.resultStatus == "S")
-                                {
-                                    postResult = obj1.body.txnToken;
-                                }
-                                else
-                                {
-                                    postResult = "";
-                                }
-
-
-                                List<PGProcessOrderResult> objres = new List<PGProcessOrderResult>();
-                                if (Convert.ToString(ds.Tables[0].Rows[0]["MopType"]) != "0")
-                                    objres = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, paytmMID, Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(ds.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", "", "", "", "", postResult, "", "", "", "", "", "");
-                            }
-                            catch (Exception ex)
-                            { 
-                                throw;
-                            }
-                        }
-                        else if (Convert.ToString(ds.Tables[0].Rows[0]["PGType"]) == "1") //Atom
-                        {
-                            try
-                            {
-                                var result2 = GetAtomPostData(Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), Convert.ToString(ds.Tables[0].Rows[0]["FBONo"]),"Atom", Convert.ToString(ds.Tables[0].Rows[0]["Name"]), Convert.ToString(ds.Tables[0].Rows[0]["EMail"]), Convert.ToString(ds.Tables[0].Rows[0]["PGMobile"]));
-                                postResult = result2.Item2;
-                                List<PGProcessOrderResult> objres = new List<PGProcessOrderResult>();
-                                objres = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(ds.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", "", "", "", "", postResult, "", "", "", "", "", "");
-                            }
-                            catch (Exception ex)
-                            {
-                                var resp = new System.Net.Http.HttpResponseMessage(HttpStatusCode.InternalServerError) { ReasonPhrase = ex.Message };
-                                throw;
-                            }
-                        }
-                        else if (Convert.ToString(ds.Tables[0].Rows[0]["MopType"]) == "0")//Complete wallet order, PGType=0
-                        {
-                            try
-                            {
-
-                                if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) > 0 || Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) == 0)
-                                {
-                                    string EmailList = "";
-                                    XDocument xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> emails = null;
-                                    if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) > 0)
-                                    {
-                                        emails = from haber in xdoc.Descendants("EmailTemplates").Descendants("CounterEmail") select haber;
-                                    }
-                                    else if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) == 0)
-                                    {
-                                        emails = from haber in xdoc.Descendants("EmailTemplates").Descendants("NonCounterEmail") select haber;
-                                    }
-
-                                    IEnumerable<XCData> commentss = from node in xdoc.DescendantNodes()
-                                                                    where node is XCData
-                                                                    select (XCData)node;
-                                    string links = string.Empty;
-                                    string invno = string.Empty;
-                                    foreach (XCData cdatamsg in commentss)
-                                    {
-                                        links = string.Empty;
-                                        invno=string.Empty;    
-                                        if (cdatamsg.ToString() == "<![CDATA[@FBOName]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["FBOName"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@OrderNo]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@FBOID]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["FBONo"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@Address]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["Address"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@InvNos]]>")
-                                        {
-                                            foreach (DataRow invs in ds.Tables[2].Rows)
-                                            {
-                                                invno = invno + Convert.ToString(invs["InvNo"]) + ", ";
-                                            }
-                                            invno = invno.Substring(0, invno.Length - 2);  // commas count -2
-                                            cdatamsg.Value = invno;
-                                        }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@InvLink]]>")
-                                        {
-                                            foreach (DataRow invs in ds.Tables[2].Rows)
-                                            {
-                                                links = links + "<a href=\"" + Convert.ToString(invs["InvUrl"]) + "\">" + Convert.ToString(invs["InvNo"]) + "</a>, ";
-                                            }
-                                            links = links.Substring(0, links.Length - 2);  // commas count -2
-                                            cdatamsg.Value = links;
-                                        }
-                                      
-                                    }
-                                    foreach (XElement haber in emails)
-                                    {
-                                        EmailList = (string)haber.Element("description");
-                                    }
-
-                                    EmailData objEmail = new EmailData();
-                                    objEmail.To = Convert.ToString(ds.Tables[0].Rows[0]["Email"]);
-                                    if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) > 0)
-                                    { objEmail.Subject = "Your Aloe Store Order: " + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]) + " (Pick Up at Counter)"; }
-                                    else if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) == 0)
-                                    { objEmail.Subject = "Your Aloe Store Order: " + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]) + " (Home Delivery)"; }
-                                    objEmail.MailBody = EmailList;
-                                    SMTPSettings smtpSet = SetSMTPAloeSettings();
-                                    SendMail_SOLSANIX(smtpSet, objEmail);
-                                }
-                                if (Convert.ToDecimal(ds.Tables[0].Rows[0]["WalAmt"]) > 0)
-                                {
-                                    string EmailList = "";
-                                    XDocument xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> emails = from haber in xdoc.Descendants("EmailTemplates").Descendants("WalletUsage") select haber;
-                                    IEnumerable<XCData> commentss = from node in xdoc.DescendantNodes()
-                                                                    where node is XCData
-                                                                    select (XCData)node;
-                                    string invno = string.Empty;
-                                    foreach (XCData cdatamsg in commentss)
-                                    {
-                                        invno = string.Empty;
-                                        if (cdatamsg.ToString() == "<![CDATA[@FBOName]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["FBOName"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@WalAmt]]>")
-                                        { cdatamsg.Value = Convert.ToDecimal(string.Format("{0:0.00}", ds.Tables[0].Rows[0]["WalAmt"])).ToString(); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@NewWalletBalance]]>")
-                                        { cdatamsg.Value = Convert.ToDecimal(string.Format("{0:0.00}", ds.Tables[0].Rows[0]["NewWalletBalance"])).ToString(); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@OTP]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["OTP"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@FBOID]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["FBONo"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@Address]]>")
-                                        { cdatamsg.Value = Convert.ToString(ds.Tables[0].Rows[0]["Address"]); }
-
-                                        if (cdatamsg.ToString() == "<![CDATA[@InvNos]]>")
-                                        {
-                                            foreach (DataRow invs in ds.Tables[2].Rows)
-                                            {
-                                                invno = invno + Convert.ToString(invs["InvNo"]) + ", ";
-                                            }
-                                            invno = invno.Substring(0, invno.Length - 2);  // commas count -2
-                                            cdatamsg.Value = invno;
-                                        }
-                                    }
-                                    foreach (XElement haber in emails)
-                                    {
-                                        EmailList = (string)haber.Element("description");
-                                    }
-
-                                    EmailData objEmail = new EmailData();
-                                    objEmail.To = Convert.ToString(ds.Tables[0].Rows[0]["Email"]);
-                                    objEmail.Subject = "Your SOLSANIX Wallet has been utilized";
-                                    objEmail.MailBody = EmailList;
-                                    SMTPSettings smtpSet = SetSMTPAloeSettings();
-                                    SendMail_SOLSANIX(smtpSet, objEmail);
-                                }
-                            }
-                            catch
-                            {
-                            }
-                        }
-                    }
-
-                    DataRow dr = dt.NewRow();
-                    dr["Status"] = Convert.ToString(ds.Tables[0].Rows[0]["Status"]);
-                    dr["Msg"] = Convert.ToString(ds.Tables[0].Rows[0]["Msg"]);
-                    dr["BillID"] = Convert.ToString(ds.Tables[0].Rows[0]["BillID"]);
-                    dr["OrderNo"] = Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]);
-                    dr["BalPmtAmt"] = Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]);
-                    dr["OrderDate"] = Convert.ToString(ds.Tables[0].Rows[0]["OrderDate"]);
-                    dr["MopType"] = Convert.ToString(ds.Tables[0].Rows[0]["MopType"]);
-                    dr["CustID"] = Convert.ToString(ds.Tables[0].Rows[0]["CustID"]);
-                    dr["PostMsg"] = postResult;
-                    dt.Rows.Add(dr);
-
-                    op.Status = Convert.ToString(ds.Tables[0].Rows[0]["Status"]);
-                    op.Msg = Convert.ToString(ds.Tables[0].Rows[0]["Msg"]);
-                    op.BillID = Convert.ToString(ds.Tables[0].Rows[0]["BillID"]);
-                    op.OrderNo = Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]);
-                    op.BalPmtAmt = Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]);
-                    op.OrderDate = Convert.ToString(ds.Tables[0].Rows[0]["OrderDate"]);
-                    op.MopType = Convert.ToString(ds.Tables[0].Rows[0]["MopType"]);
-                    op.CustID = Convert.ToString(ds.Tables[0].Rows[0]["CustID"]);
-                    op.PostMsg = postResult;
-
-                }
-                return op;
-            }
-            catch (Exception ex)
-            {
-                op.Msg = "Error occured" + ex.Message;
-            }
-            return op;
+            GetEnvironment = ConfigurationManager.AppSettings["Environment"].ToString();
         }
-        #endregion
 
-        #region UpdateFBOPaymentGateway
         [HttpPost]
-        [Route("UpdateFBOPaymentGateway")]
-        public System.Web.Http.IHttpActionResult UpdateFBOPaymentGateway(EncParam encInfo)
+        [Route("CustLogin")]
+        public IHttpActionResult CustLogin(SSDal.EncParam encInfo)
         {
             try
             {
                 if (!string.IsNullOrEmpty(encInfo.Info))
                 {
+                    DataTable dt_result = SSDal.SSDal.Instance.CommonService.CustLogin(GetEnvironment, encInfo);
+                    var inputi = Util.GetObject<CustLogin_Input>(encInfo);
 
-                    DataTable dt = SSDal.SSDal.Instance.CommonService.UpdateFBOPaymentGateway(GetEnvironment, encInfo);
+                    try
+                    {
+                        //OTP Email verification for new user login and forgot password.
+                        if (inputi.Type == 1)
+                        {
+                            if (dt_result.Rows.Count > 0)
+                            {
+                                if (Convert.ToString(dt_result.Rows[0]["Res"]) == "SUCCESS" && Convert.ToString(dt_result.Rows[0]["Email"]) != "")
+                                {
+                                    string Emailid = dt_result.Rows[0]["Email"].ToString();
+                                    string name = dt_result.Rows[0]["FirstName"].ToString();
+                                    string OTP = dt_result.Rows[0]["OTP"].ToString();
+                                    DynamicOTPSending(name, OTP, Emailid);
+                                }
+                            }
 
-                    return Ok(dt);
+                        }
+                        else if (inputi.Type == 6)
+                        {
+                            if (dt_result.Rows.Count > 0)
+                            {
+                                if (Convert.ToString(dt_result.Rows[0]["Res"]) == "SUCCESS" && Convert.ToString(dt_result.Rows[0]["Email"]) != "")
+                                {
+                                    string name = dt_result.Rows[0]["FirstName"].ToString();
+                                    string OTP = dt_result.Rows[0]["OTP"].ToString();
+                                    string Emailid = dt_result.Rows[0]["Email"].ToString();
+                                    DynamicForgotOTPSending(name, OTP, Emailid);
+                                }
+                            }
+                        }
+
+                    }
+                    catch (Exception ex)
+                    {
+
+                    }
+
+                    //The OTP goes only by mail.
+                    dt_result.Columns.Remove("OTP");
+                    dt_result.Columns.Remove("SMSMessage");
+                    return Ok(dt_result);
                 }
                 else
+                {
                     return NotFound();
+                }
             }
             catch (Exception ex)
             {
-                var resp = new System.Net.Http.HttpResponseMessage(HttpStatusCode.InternalServerError) { ReasonPhrase = ex.Message };
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
                 return ResponseMessage(resp);
             }
         }
-        #endregion
 
-        #region Get Filters Categories
-        [HttpPost]
-        [Route("MobGetFiltersCategory")]
-        public MobGetFiltersCategoryop MobGetFiltersCategory()
+        [NonAction]
+        public IHttpActionResult DynamicForgotOTPSending(string Name, string OTP, string Email)
         {
-            MobGetFiltersCategoryop op = new MobGetFiltersCategoryop();
-            DataSet ds = new DataSet();
-            ds = SSDal.SSDal.Instance.CommonService.MobGetFiltersCategory(GetEnvironment);
-
-            if (ds.Tables.Count > 0)
+            string strdesc = "";
+            var xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
+            var nodes = from haber in xdoc.Descendants("EmailTemplates").Descendants("ForgotOTPEmail")
+                        select haber;
+            var cdata = xdoc.DescendantNodes().OfType<XCData>();
+            foreach (var data in cdata)
             {
-                if (ds.Tables[0].Rows.Count > 0)
+                if (data.ToString() == "<![CDATA[@DistName]]>")
                 {
-                    //Categories
-                    foreach (DataRow dr in ds.Tables[0].Rows)
-                    {
-                        MobGetFiltersCategory mobGetFiltersCategory = new MobGetFiltersCategory();
-                        mobGetFiltersCategory.Id = Convert.ToInt32(dr["Id"].ToString());
-                        mobGetFiltersCategory.Name = dr["Name"].ToString();
-                        op.Category.Add(mobGetFiltersCategory);
-                    }
+                    data.Value = Name;
+                }
+                if (data.ToString() == "<![CDATA[@OTP]]>")
+                {
+                    data.Value = OTP;
+                }
 
-                    //Sizes
-                    foreach (DataRow dr in ds.Tables[1].Rows)
-                    {
-                        MobGetFiltersCategoryopSizes mobGetFiltersCategoryopsizes = new MobGetFiltersCategoryopSizes();
-                        mobGetFiltersCategoryopsizes.SizesId = Convert.ToInt32(dr["SizesId"].ToString());
-                        mobGetFiltersCategoryopsizes.SizesName = dr["SizesName"].ToString();
-                        op.Sizes.Add(mobGetFiltersCategoryopsizes);
-                    }
+            }
+            foreach (var node in nodes)
+            {
+                strdesc = (string)node.Element("description");
+            }
+            var newsession = new EmailData();
+            newsession.To = Email;
+            newsession.Subject = "Your Greenleaf Shop Password Reset";
+            newsession.MailBody = strdesc;
+            var session = SetSMTPAloeSettings();
+            SendMail_SOLSANIX(session, newsession);
+            return Ok(strdesc);
+        }
 
-                    //SubCategories
-                    foreach (DataRow dr in ds.Tables[2].Rows)
-                    {
-                        MobGetFiltersCat mobGetFiltersCat = new MobGetFiltersCat();
-                        mobGetFiltersCat.subcatId = Convert.ToInt32(dr["Id"].ToString());
-                        mobGetFiltersCat.subcatName = dr["Name"].ToString();
-                        mobGetFiltersCat.CatId = Convert.ToInt32(dr["CatId"].ToString());
-                        mobGetFiltersCat.CatName = dr["CatName"].ToString();
-                        op.CategorysubCategory.Add(mobGetFiltersCat);
-                    }
+        [HttpPost]
+        [Route("CustRegister")]
+        public IHttpActionResult CustRegister(SSDal.EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    DataTable dt_result = SSDal.SSDal.Instance.CommonService.CustRegister(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
                 }
             }
-            return op;
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
         }
-        #endregion
+
+        [HttpPost]
+        [Route("FBOLinkShare")]
+        public IHttpActionResult FBOLinkShare (EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    DataTable dt_result = SSDal.SSDal.Instance.CommonService.FBOLinkShare(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+
+        [HttpPost]
+        [Route("GetProductList")]
+        public IHttpActionResult GetProductList(SSDal.EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    var dt_result = SSDal.SSDal.Instance.CommonService.GetProductList(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+        [HttpPost]
+        [Route("GetBestSeller")]
+        public IHttpActionResult GetBestSeller(SSDal.EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    var dt_result = SSDal.SSDal.Instance.CommonService.GetBestSeller(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+        [HttpPost]
+        [Route("GetProductsLite")]
+        public IHttpActionResult GetProductsLite(SSDal.EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    var dt_result = SSDal.SSDal.Instance.CommonService.GetProductsLite(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+        [HttpPost]
+        [Route("GetProductDetails")]
+        public IHttpActionResult GetProductDetails(EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    var dt_result = SSDal.SSDal.Instance.CommonService.GetProductDetails(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+        [HttpPost]
+        [Route("GetRelatedProducts")]
+        public IHttpActionResult GetRelatedProducts(EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    var dt_result = SSDal.SSDal.Instance.CommonService.GetRelatedProducts(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+
+        [HttpPost]
+        [Route("MobGetProductListAll")]
+        public MobCatTagProdcuts MobGetProductListAll(MobGetProductListAll obj)
+        {
+            MobCatTagProdcuts mobCatTagProdcuts = new MobCatTagProdcuts();
+            try
+            {
+                DataTable dt = SSDal.SSDal.Instance.CommonService.MobGetProductListAll(GetEnvironment, obj);
+                if (dt.Rows.Count > 0)
+                {
+                    if (dt.Rows.Count > 0)
+                    {
+                        foreach (DataRow row in dt.Rows)
+                        {
+                            BestsellerProducts BestsellerProducts = new BestsellerProducts();
+                            BestsellerProducts.ProductId = row["ProductId"].ToString();
+                            BestsellerProducts.TradeMarks = row["TradeMarks"].ToString();
+                            BestsellerProducts.DisplayName = row["DisplayName"].ToString();
+                            BestsellerProducts.MRP = row["MRP"].ToString();
+                            BestsellerProducts.ImgUrl = MobGetProductListAlllocation + row["ImgUrl"].ToString();
+                            BestsellerProducts.MasterSKU = row["MasterSKU"].ToString();
+                            BestsellerProducts.Rating = row["Rating"].ToString();
+                            BestsellerProducts.IsFav = row["IsFav"].ToString();
+                            BestsellerProducts.IsStockAvail = row["IsStockAvail"].ToString();
+                            BestsellerProducts.StockMsg = row["StockMsg"].ToString();
+                            BestsellerProducts.AvailQty = row["AvailQty"].ToString();
+                            BestsellerProducts.CategoryId = row["CategoryId"].ToString();
+                            BestsellerProducts.SubCatId = row["SubCatId"].ToString();
+                            BestsellerProducts.CaseCreditsPerUnit = row["CaseCreditsPerUnit"].ToString();
+                            mobCatTagProdcuts.CatTagProdcuts.Add(BestsellerProducts);
+
+                        }
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                BestsellerProducts BestsellerProducts = new BestsellerProducts();
+                BestsellerProducts.DisplayName = ex.Message;
+                BestsellerProducts.MRP = "";
+                BestsellerProducts.ImgUrl = "";
+                BestsellerProducts.MasterSKU = "";
+                BestsellerProducts.Rating = "";
+                BestsellerProducts.IsFav = "";
+                BestsellerProducts.IsStockAvail = "";
+                BestsellerProducts.StockMsg = "";
+                mobCatTagProdcuts.CatTagProdcuts.Add(BestsellerProducts);
+                return mobCatTagProdcuts;
+            }
+            return mobCatTagProdcuts;
+        }
+
+
+        [HttpPost]
+        [Route("MobGetProductListPname")]
+        public MobGetProductListPname MobGetProductListPname(MobGetProductListAll obj)
+        {
+            MobGetProductListPname mobGetProductListPname = new MobGetProductListPname();
+            try
+            {
+                DataTable dt = SSDal.SSDal.Instance.CommonService.MobGetProductListAll(GetEnvironment, obj);
+                if (dt.Rows.Count > 0)
+                {
+                    if (dt.Rows.Count > 0)
+                    {
+                        foreach (DataRow row in dt.Rows)
+                        {
+                            MobGetProductListPnamelist mobGetProductListPnamelist = new MobGetProductListPnamelist();
+                            mobGetProductListPnamelist.DisplayName = row["DisplayName"].ToString();
+                            mobGetProductListPnamelist.MasterSKU = row["MasterSKU"].ToString();
+                            mobGetProductListPname.ProductsList.Add(mobGetProductListPnamelist);
+
+                        }
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                MobGetProductListPnamelist BestsellerProducts = new MobGetProductListPnamelist();
+                BestsellerProducts.DisplayName = ex.Message;
+                BestsellerProducts.MasterSKU = "";
+                mobGetProductListPname.ProductsList.Add(BestsellerProducts);
+                return mobGetProductListPname;
+            }
+            return mobGetProductListPname;
+        }
+
+        [HttpPost]
+        [Route("GetCommonDropDownsFilter")]
+        public IHttpActionResult GetCommonDropDownsFilter(SSDal.EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    DataTable dt_result = SSDal.SSDal.Instance.CommonService.GetCommonDropDownsFilter(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch(Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+        [HttpPost]
+        [Route("GetCountries")]
+        public IHttpActionResult GetCountries(SSDal.EncParam encInfo)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(encInfo.Info))
+                {
+                    DataTable dt_result = SSDal.SSDal.Instance.CommonService.GetCountries(GetEnvironment, encInfo);
+                    return Ok(dt_result);
+                }
+                else
+                {
+                    return NotFound();
+                }
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+        public static string byteToHexString(byte[] byData)
+        {
+            StringBuilder sb = new StringBuilder((byData.Length * 2));
+            for (int i = 0; (i < byData.Length); i++)
+            {
+                int v = (byData[i] & 0xff);
+                if ((v < 16))
+                {
+                    sb.Append('0');
+                }
+
+                sb.Append(v.ToString("X"));
+
+            }
+
+            return sb.ToString();
+        }
+
+
+        protected Tuple<string, string> GetAtomPostData(string OrderNo, string NetAmt, string Regid, string OrderFrom, string firstname, string email, string phone)
+        {
+            string postEncoded = string.Empty;
+            string payNetData = string.Empty;
+
+            string PGWConnectionType = ConfigurationManager.AppSettings["PGWConnectionType"];
+            if (PGWConnectionType == "Staging")
+            {
+                var atomdt = new AtomFields_Staging();
+
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(atomdt.ATOM_BASE_URL);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
+
+                string login = atomdt.login; // Merchant ID 
+                string pass = atomdt.password; // Merchant Password
+                string prodid = atomdt.productid; // Mention Valid Login ID 
+                string merchTxnId = OrderNo; // Mention Unique ID 
+                string amt = NetAmt;
+                string custacc = atomdt.custacc;
+                string OrderFrom_ = "SOLSANIX";
+                string ru = atomdt.ru; // Merchant Return URL
+
+                string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
+                string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
+                string encryptedstrReq = "";
+                byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
+                var hmac = new HMACSHA512(hashKeybytes);
+                byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
+                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+
+                payNetData = "login=" + login +
+                    "&pass=" + pass +
+                    "&ttype=" + "NBFundTransfer" +
+                    "&prodid=" + prodid +
+                    "&amt=" + amt +
+                    "&txncurr=" + "INR" +
+                    "&txnscamt=" + "0" +
+                    "&clientcode=" + "001" +
+                    "&txnid=" + merchTxnId +
+                    "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
+                    "&custacc=" + custacc +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
+                    "&udf4=" + OrderFrom_ +
+                    "&udf5=" + OrderFrom +
+                    "&ru=" + ru +
+                    "&signature=" + encryptedstrReq;
+
+                byte[] data = Encoding.UTF8.GetBytes(payNetData);
+                postEncoded = Convert.ToBase64String(data);
+
+
+
+            }
+            else if (PGWConnectionType == "Live")
+            {
+                var atomdt = new AtomFields_Live();
+
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(atomdt.ATOM_BASE_URL);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
+
+                string login = atomdt.login; // Merchant ID 
+                string pass = atomdt.password; // Merchant Password
+                string prodid = atomdt.productid; // Mention Valid Login ID 
+                string merchTxnId = OrderNo; // Mention Unique ID 
+                string amt = NetAmt;
+                string custacc = atomdt.custacc;
+                string OrderFrom_ = "abc";
+                string ru = atomdt.ru; // Merchant Return URL
+
+                string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
+                string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
+                string encryptedstrReq = "";
+                byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
+                var hmac = new HMACSHA512(hashKeybytes);
+                byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
+                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+
+                payNetData = "login=" + login +
+                    "&pass=" + pass +
+                    "&ttype=" + "NBFundTransfer" +
+                    "&prodid=" + prodid +
+                    "&amt=" + amt +
+                    "&txncurr=" + "INR" +
+                    "&txnscamt=" + "0" +
+                    "&clientcode=" + EncodeTo64UTF8(Regid) +
+                    "&txnid=" + merchTxnId +
+                    "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
+                    "&custacc=" + custacc +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
+                    "&udf4=" + OrderFrom_ +
+                    "&udf5=" + OrderFrom +
+                    "&ru=" + ru +
+                    "&signature=" + encryptedstrReq;
+
+                byte[] data = Encoding.UTF8.GetBytes(payNetData);
+                postEncoded = Convert.ToBase64String(data);
+            }
+            return Tuple.Create(postEncoded, payNetData);
+
+        }
+
+
+        protected Tuple<string, string> MobGetAtomPostData(string OrderNo, string NetAmt, string Regid, string OrderFrom, string firstname, string email, string phone)
+        {
+            string postEncoded = string.Empty;
+            string payNetData = string.Empty;
+
+            string PGWConnectionType = ConfigurationManager.AppSettings["PGWConnectionType"];
+            if (PGWConnectionType == "Staging")
+            {
+                var atomdt = new AtomFields_Staging();
+
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(atomdt.ATOM_BASE_URL);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
+
+                string login = atomdt.login; // Merchant ID 
+                string pass = atomdt.password; // Merchant Password
+                string prodid = atomdt.productid; // Mention Valid Login ID 
+                string merchTxnId = OrderNo; // Mention Unique ID 
+                string amt = NetAmt;
+                string custacc = atomdt.custacc;
+                string ru = atomdt.Mobru; // Merchant Return URL
+                string OrderFrom_ = "abc";// Mobile reference hard coded abc.
+
+                string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
+                string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
+                string encryptedstrReq = "";
+                byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
+                var hmac = new HMACSHA512(hashKeybytes);
+                byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
+                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+
+                payNetData = "login=" + login +
+                    "&pass=" + pass +
+                    "&ttype=" + "NBFundTransfer" +
+                    "&prodid=" + prodid +
+                    "&amt=" + amt +
+                    "&txncurr=" + "INR" +
+                    "&txnscamt=" + "0" +
+                    "&clientcode=" + "001" +
+                    "&txnid=" + merchTxnId +
+                    "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
+                    "&custacc=" + custacc +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
+                    "&udf4=" + OrderFrom_ +
+                    "&udf5=" + OrderFrom +
+                    "&ru=" + ru +
+                    "&signature=" + encryptedstrReq;
+
+                byte[] data = Encoding.UTF8.GetBytes(payNetData);
+                postEncoded = Convert.ToBase64String(data);
+
+
+
+            }
+            else if (PGWConnectionType == "Live")
+            {
+                var atomdt = new AtomFields_Live();
+
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(atomdt.ATOM_BASE_URL);
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.2; SV1; CK={CVxk71YSfgiE6+6P6ftT7lWzblrdvMbRqavYf/6OcMIH8wfE6iK7TNkcwFAsxeChX7qRAlQhvPWso3KI6Jthvnvls9scl+OnAEhsgv+tuvs=}; .NET CLR 1.1.4322; .NET CLR 2.0.50727)";
+
+                string login = atomdt.login; // Merchant ID 
+                string pass = atomdt.password; // Merchant Password
+                string prodid = atomdt.productid; // Mention Valid Login ID 
+                string merchTxnId = OrderNo; // Mention Unique ID 
+                string amt = NetAmt;
+                string custacc = atomdt.custacc;
+                string ru = atomdt.Mobru; // Merchant Return URL
+                string OrderFrom_ = "abc"; // Mobile reference hard coded abc.
+
+                string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
+                string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
+                string encryptedstrReq = "";
+                byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
+                var hmac = new HMACSHA512(hashKeybytes);
+                byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
+                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+
+                payNetData = "login=" + login +
+                    "&pass=" + pass +
+                    "&ttype=" + "NBFundTransfer" +
+                    "&prodid=" + prodid +
+                    "&amt=" + amt +
+                    "&txncurr=" + "INR" +
+                    "&txnscamt=" + "0" +
+                    "&clientcode=" + "001" +
+                    "&txnid=" + merchTxnId +
+                    "&date=" + DateTime.Now.ToString("dd'/'MM'/'yyyy HH:mm:ss") +
+                    "&custacc=" + custacc +
+                    "&udf1=" + HttpUtility.UrlEncode(firstname) +
+                    "&udf2=" + HttpUtility.UrlEncode(email) +
+                    "&udf3=" + HttpUtility.UrlEncode(phone) +
+                    "&udf4=" + OrderFrom_ +
+                    "&udf5=" + OrderFrom +
+                    "&ru=" + ru +
+                    "&signature=" + encryptedstrReq;
+
+                byte[] data = Encoding.UTF8.GetBytes(payNetData);
+                postEncoded = Convert.ToBase64String(data);
+            }
+            return Tuple.Create(postEncoded, payNetData);
+
+        }
+
+        private static string EncodeTo64UTF8(string str)
+        {
+            byte[] encbuff = System.Text.Encoding.UTF8.GetBytes(str);
+            string completeHtmlEncoded = Convert.ToBase64String(encbuff);
+            return completeHtmlEncoded;
+        }
+
+        [HttpPost]
+        [Route("Paymentchecking")]
+        public IHttpActionResult Paymentchecking()
+        {
+            string returnval = string.Empty;
+            try
+            {
+                var encparam = GetAtomPostData("ORD12345", "100", "123", "Atom", "testuser", "testuser", "5550100000");
+                returnval = encparam.Item2;
+                return Ok(returnval);
+            }
+            catch (Exception ex)
+            {
+                var resp = new HttpResponseMessage
+                {
+                    StatusCode = HttpStatusCode.InternalServerError,
+                    ReasonPhrase = ex.Message
+                };
+                return ResponseMessage(resp);
+            }
+        }
+
+        [HttpPost]
+        [Route("checkMailMalli")]
+        public void checkMailMalli()
+        {
+
+            try
+            {
+
+                var newsession = new EmailData();
+                newsession.To = Convert.ToString("tester@mail.example");
+                newsession.Subject = "Your Greenleaf Shop Order1:  (Pick Up at Counter)";
+                newsession.MailBody = "Test Mail Func";
+                var session = SetSMTPAloeSettings();
+                SendMail_SOLSANIX(session, newsession);
+            }
+            catch
+            {
+
+            }
+        }
     }
 }
