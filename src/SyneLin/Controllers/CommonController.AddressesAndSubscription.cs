@@ -150,12 +150,12 @@ namespace SyneLin.Controllers
         {
             List<MobGetShippingDetailsOutput> listOutput = new List<MobGetShippingDetailsOutput>();
 
-            var cCustList = SSDal.SSDal.Instance.CommonService.MobGetShippingDetails(GetEnvironment, obj);
-            if (cCustList.Tables.Count > 0)
+            var ds = SSDal.SSDal.Instance.CommonService.MobGetShippingDetails(GetEnvironment, obj);
+            if (ds.Tables.Count > 0)
             {
-                if (cCustList.Tables[0].Rows.Count > 0)
+                if (ds.Tables[0].Rows.Count > 0)
                 {
-                    foreach (System.Data.DataRow dr in cCustList.Tables[0].Rows)
+                    foreach (System.Data.DataRow dr in ds.Tables[0].Rows)
                     {
                         MobGetShippingDetailsOutput cOutput = new MobGetShippingDetailsOutput();
                         cOutput.ShipID = dr["ShipID"].ToString();

@@ -251,7 +251,7 @@ namespace SyneLin.Controllers
         public GetPostalCodes MobGetPostalCodes(MobGetPostalCodes_Inputs obj)
         {
 
-            GetPostalCodes _emp = new GetPostalCodes();
+            GetPostalCodes _GetPostalCodes = new GetPostalCodes();
 
             DataSet ds = SSDal.SSDal.Instance.CommonService.MobGetPostalCodes(GetEnvironment, obj);
 
@@ -264,14 +264,14 @@ namespace SyneLin.Controllers
                 {
                     foreach (DataRow dr in ds.Tables[0].Rows)
                     {
-                        MobGetPostalCodes_output objAboutSemina = new MobGetPostalCodes_output();
-                        objAboutSemina.Text = dr["Text"].ToString();
-                        objAboutSemina.Value = dr["Value"].ToString();
-                        _emp.MobGetPostalCodesoutput.Add(objAboutSemina);
+                        MobGetPostalCodes_output _MobGetPostalCodes_output = new MobGetPostalCodes_output();
+                        _MobGetPostalCodes_output.Text = dr["Text"].ToString();
+                        _MobGetPostalCodes_output.Value = dr["Value"].ToString();
+                        _GetPostalCodes.MobGetPostalCodesoutput.Add(_MobGetPostalCodes_output);
                     }
                 }
             }
-            return _emp;
+            return _GetPostalCodes;
 
 
 
@@ -434,25 +434,25 @@ namespace SyneLin.Controllers
                 {
                     foreach (DataRow dr in ds.Tables[0].Rows)
                     {
-                        MobGetFBOInvList _MobGetBranchNameRegion = new MobGetFBOInvList();
-                        _MobGetBranchNameRegion.OrderNo = dr["OrderNo"].ToString();
-                        _MobGetBranchNameRegion.VoucherNo = dr["VoucherNo"].ToString();
-                        _MobGetBranchNameRegion.InvDate = dr["InvDate"].ToString();
-                        _MobGetBranchNameRegion.BranchName = dr["BranchName"].ToString();
-                        _MobGetBranchNameRegion.TotQty = dr["TotQty"].ToString();
-                        _MobGetBranchNameRegion.TotItemsCC = dr["TotItemsCC"].ToString();
-                        _MobGetBranchNameRegion.DeliveryCharges = dr["DeliveryCharges"].ToString();
-                        _MobGetBranchNameRegion.NetAmt = dr["NetAmt"].ToString();
-                        _MobGetBranchNameRegion.InvPriceType = dr["InvPriceType"].ToString();
-                        _MobGetBranchNameRegion.InvDeliveryType = dr["InvDeliveryType"].ToString();
-                        _MobGetBranchNameRegion.InvDeliveryStatus = dr["InvDeliveryStatus"].ToString();
-                        _MobGetBranchNameRegion.PaymentStatusResult = dr["PaymentStatusResult"].ToString();
-                        _MobGetBranchNameRegion.DeliveryPatner = dr["CourierName"].ToString();
-                        _MobGetBranchNameRegion.TrackNo = dr["ReferenceNo"].ToString();
-                        _MobGetBranchNameRegion.InvId = dr["InvId"].ToString();
-                        _MobGetBranchNameRegion.EncryInvId = dr["EncryInvId"].ToString();
+                        MobGetFBOInvList _MobGetFBOInvList = new MobGetFBOInvList();
+                        _MobGetFBOInvList.OrderNo = dr["OrderNo"].ToString();
+                        _MobGetFBOInvList.VoucherNo = dr["VoucherNo"].ToString();
+                        _MobGetFBOInvList.InvDate = dr["InvDate"].ToString();
+                        _MobGetFBOInvList.BranchName = dr["BranchName"].ToString();
+                        _MobGetFBOInvList.TotQty = dr["TotQty"].ToString();
+                        _MobGetFBOInvList.TotItemsCC = dr["TotItemsCC"].ToString();
+                        _MobGetFBOInvList.DeliveryCharges = dr["DeliveryCharges"].ToString();
+                        _MobGetFBOInvList.NetAmt = dr["NetAmt"].ToString();
+                        _MobGetFBOInvList.InvPriceType = dr["InvPriceType"].ToString();
+                        _MobGetFBOInvList.InvDeliveryType = dr["InvDeliveryType"].ToString();
+                        _MobGetFBOInvList.InvDeliveryStatus = dr["InvDeliveryStatus"].ToString();
+                        _MobGetFBOInvList.PaymentStatusResult = dr["PaymentStatusResult"].ToString();
+                        _MobGetFBOInvList.DeliveryPatner = dr["CourierName"].ToString();
+                        _MobGetFBOInvList.TrackNo = dr["ReferenceNo"].ToString();
+                        _MobGetFBOInvList.InvId = dr["InvId"].ToString();
+                        _MobGetFBOInvList.EncryInvId = dr["EncryInvId"].ToString();
 
-                        _MobGetFBOInvList_output.MobGetFBOInvList.Add(_MobGetBranchNameRegion);
+                        _MobGetFBOInvList_output.MobGetFBOInvList.Add(_MobGetFBOInvList);
                     }
                 }
 
@@ -576,7 +576,7 @@ namespace SyneLin.Controllers
             string PaytmINDUSTRY_TYPE_ID = System.Configuration.ConfigurationManager.AppSettings["PaytmINDUSTRY_TYPE_ID"].ToString();
             string PaytmWEBSITE = System.Configuration.ConfigurationManager.AppSettings["PaytmWEBSITE"].ToString();
             string redirect = System.Configuration.ConfigurationManager.AppSettings["redirect_PGW_API_url"].ToString();
-            string x = redirect + "PaymentGateway/ReturnResponsePAYTM";
+            string callbackUrl = redirect + "PaymentGateway/ReturnResponsePAYTM";
             parameters.Add("MID", PaytmMerchantID);
             parameters.Add("ORDER_ID", Convert.ToString(obj.OrderNo));
             parameters.Add("CUST_ID", Convert.ToString(obj.CustID));
@@ -584,7 +584,7 @@ namespace SyneLin.Controllers
             parameters.Add("CHANNEL_ID", PaytmCHANNEL_ID);
             parameters.Add("INDUSTRY_TYPE_ID", PaytmINDUSTRY_TYPE_ID);
             parameters.Add("WEBSITE", PaytmWEBSITE);
-            parameters.Add("CALLBACK_URL", x);
+            parameters.Add("CALLBACK_URL", callbackUrl);
 
             _op.checksum = paytm.CheckSum.generateCheckSum(PaytmMerchantKey, parameters);
 
@@ -888,7 +888,7 @@ namespace SyneLin.Controllers
         public MobGetBulkApprovaloutput MobGetBulkApproval(MobGetBulkApproval_input obj)
         {
 
-            MobGetBulkApprovaloutput _GetDynamicOrderApproval = new MobGetBulkApprovaloutput();
+            MobGetBulkApprovaloutput _MobGetBulkApprovaloutput = new MobGetBulkApprovaloutput();
             DataSet ds = SSDal.SSDal.Instance.CommonService.MobGetBulkApproval(GetEnvironment, obj);
 
 
@@ -901,13 +901,13 @@ namespace SyneLin.Controllers
                         MobGetBulkApproval _GetbulkApproval = new MobGetBulkApproval();
 
                         _GetbulkApproval.BulkApprovalResponse = dr["BulkApprovalResponse"].ToString();
-                        _GetDynamicOrderApproval.MobGetBulkApproval.Add(_GetbulkApproval);
+                        _MobGetBulkApprovaloutput.MobGetBulkApproval.Add(_GetbulkApproval);
                     }
                 }
 
             }
 
-            return _GetDynamicOrderApproval;
+            return _MobGetBulkApprovaloutput;
         }
 
 

@@ -73,31 +73,31 @@ namespace SyneLin.Controllers
 			{
 				foreach (DataRow dr in dt.Rows)
 				{
-					MobgetFBODetails obj11 = new MobgetFBODetails();
-					obj11.FBoId = dr["FBoId"].ToString();
-					obj11.FirstName = dr["FirstName"].ToString();
-					obj11.Email = dr["Email"].ToString();
-					obj11.Mobile1 = dr["Mobile1"].ToString();
-					obj11.Mobile2 = dr["Mobile2"].ToString();
-					obj11.Address1 = dr["Address1"].ToString();
-					obj11.Address2 = dr["Address2"].ToString();
-					obj11.Pincode = dr["Pincode"].ToString();
-					obj11.StateId = dr["StateId"].ToString();
-					obj11.CountryId = dr["CountryId"].ToString();
-					obj11.CityId = dr["CityId"].ToString();
-					obj11.CountryName = dr["CountryName"].ToString();
-					obj11.StateName = dr["StateName"].ToString();
-					obj11.CityName = dr["CityName"].ToString();
-					obj11.Level = dr["Level"].ToString();
-					obj11.PANNo = dr["PANNo"].ToString();
-					obj11.DateOfBirth = dr["DateOfBirth"].ToString();
-					obj11.DateOfJoin = dr["DateOfJoin"].ToString();
-					obj11.FBOAvalBal = dr["FBOAvalBal"].ToString();
-					obj11.AAdharCardNo = dr["AAdharCardNo"].ToString();
-					obj11.KYCStatus = dr["KYCStatus"].ToString();
-					obj11.ProfPic = dr["ProfPic"].ToString();
-					obj11.FullAddress = dr["FullAddress"].ToString();
-					result.getFBODetails.Add(obj11);
+					MobgetFBODetails fboDetails = new MobgetFBODetails();
+					fboDetails.FBoId = dr["FBoId"].ToString();
+					fboDetails.FirstName = dr["FirstName"].ToString();
+					fboDetails.Email = dr["Email"].ToString();
+					fboDetails.Mobile1 = dr["Mobile1"].ToString();
+					fboDetails.Mobile2 = dr["Mobile2"].ToString();
+					fboDetails.Address1 = dr["Address1"].ToString();
+					fboDetails.Address2 = dr["Address2"].ToString();
+					fboDetails.Pincode = dr["Pincode"].ToString();
+					fboDetails.StateId = dr["StateId"].ToString();
+					fboDetails.CountryId = dr["CountryId"].ToString();
+					fboDetails.CityId = dr["CityId"].ToString();
+					fboDetails.CountryName = dr["CountryName"].ToString();
+					fboDetails.StateName = dr["StateName"].ToString();
+					fboDetails.CityName = dr["CityName"].ToString();
+					fboDetails.Level = dr["Level"].ToString();
+					fboDetails.PANNo = dr["PANNo"].ToString();
+					fboDetails.DateOfBirth = dr["DateOfBirth"].ToString();
+					fboDetails.DateOfJoin = dr["DateOfJoin"].ToString();
+					fboDetails.FBOAvalBal = dr["FBOAvalBal"].ToString();
+					fboDetails.AAdharCardNo = dr["AAdharCardNo"].ToString();
+					fboDetails.KYCStatus = dr["KYCStatus"].ToString();
+					fboDetails.ProfPic = dr["ProfPic"].ToString();
+					fboDetails.FullAddress = dr["FullAddress"].ToString();
+					result.getFBODetails.Add(fboDetails);
 				}
 
 			}
@@ -153,25 +153,25 @@ namespace SyneLin.Controllers
 			{
 				foreach (DataRow dr in dt.Rows)
 				{
-					MobGetFBOInvList list = new MobGetFBOInvList();
-					list.OrderNo = dr["OrderNo"].ToString();
-					list.VoucherNo = dr["VoucherNo"].ToString();
-					list.InvDate = dr["InvDate"].ToString();
-					list.BranchName = dr["BranchName"].ToString();
-					list.TotQty = dr["TotQty"].ToString();
-					list.TotItemsCC = dr["TotItemsCC"].ToString();
-					list.DeliveryCharges = dr["DeliveryCharges"].ToString();
-					list.NetAmt = dr["NetAmt"].ToString();
-					list.InvPriceType = dr["InvPriceType"].ToString();
-					list.InvDeliveryType = dr["InvDeliveryType"].ToString();
-					list.InvDeliveryStatus = dr["InvDeliveryStatus"].ToString();
-					list.PaymentStatusResult = dr["PaymentStatusResult"].ToString();
-					list.DeliveryPatner = dr["CourierName"].ToString();
-					list.TrackNo = dr["ReferenceNo"].ToString();
+					MobGetFBOInvList invoice = new MobGetFBOInvList();
+					invoice.OrderNo = dr["OrderNo"].ToString();
+					invoice.VoucherNo = dr["VoucherNo"].ToString();
+					invoice.InvDate = dr["InvDate"].ToString();
+					invoice.BranchName = dr["BranchName"].ToString();
+					invoice.TotQty = dr["TotQty"].ToString();
+					invoice.TotItemsCC = dr["TotItemsCC"].ToString();
+					invoice.DeliveryCharges = dr["DeliveryCharges"].ToString();
+					invoice.NetAmt = dr["NetAmt"].ToString();
+					invoice.InvPriceType = dr["InvPriceType"].ToString();
+					invoice.InvDeliveryType = dr["InvDeliveryType"].ToString();
+					invoice.InvDeliveryStatus = dr["InvDeliveryStatus"].ToString();
+					invoice.PaymentStatusResult = dr["PaymentStatusResult"].ToString();
+					invoice.DeliveryPatner = dr["CourierName"].ToString();
+					invoice.TrackNo = dr["ReferenceNo"].ToString();
 
-					list.InvId = dr["InvId"].ToString();
-					list.EncryInvId = dr["EncryInvId"].ToString();
-					result.MobGetFBOInvList.Add(list);
+					invoice.InvId = dr["InvId"].ToString();
+					invoice.EncryInvId = dr["EncryInvId"].ToString();
+					result.MobGetFBOInvList.Add(invoice);
 				}
 
 			}
@@ -185,37 +185,37 @@ namespace SyneLin.Controllers
 			MobCustLoginResult result = new MobCustLoginResult();
 			try
 			{
-				DataSet dt = SSDal.SSDal.Instance.CommonService.MobCustLoginPwd(GetEnvironment, obj);
-				if (dt.Tables.Count > 0)
+				DataSet ds = SSDal.SSDal.Instance.CommonService.MobCustLoginPwd(GetEnvironment, obj);
+				if (ds.Tables.Count > 0)
 				{
-					if (dt.Tables[0].Rows.Count > 0)
+					if (ds.Tables[0].Rows.Count > 0)
 					{
-						if (dt.Tables[0].Rows[0]["Res"].ToString() == "SUCCESS")
+						if (ds.Tables[0].Rows[0]["Res"].ToString() == "SUCCESS")
 						{
-							result.Res = dt.Tables[0].Rows[0]["Res"].ToString();
-							result.Msg = dt.Tables[0].Rows[0]["Msg"].ToString();
-							result.Id = Convert.ToInt32(dt.Tables[0].Rows[0]["Id"].ToString());
-							result.UserNo = dt.Tables[0].Rows[0]["UserNo"].ToString();
-							result.FirstName = dt.Tables[0].Rows[0]["FirstName"].ToString();
-							result.UserType = Convert.ToInt32(dt.Tables[0].Rows[0]["UserType"].ToString());
-							result.Pincode = dt.Tables[0].Rows[0]["Pincode"].ToString();
+							result.Res = ds.Tables[0].Rows[0]["Res"].ToString();
+							result.Msg = ds.Tables[0].Rows[0]["Msg"].ToString();
+							result.Id = Convert.ToInt32(ds.Tables[0].Rows[0]["Id"].ToString());
+							result.UserNo = ds.Tables[0].Rows[0]["UserNo"].ToString();
+							result.FirstName = ds.Tables[0].Rows[0]["FirstName"].ToString();
+							result.UserType = Convert.ToInt32(ds.Tables[0].Rows[0]["UserType"].ToString());
+							result.Pincode = ds.Tables[0].Rows[0]["Pincode"].ToString();
 							result.OTP = "";
-							result.FNumber = dt.Tables[0].Rows[0]["FNumber"].ToString();
-							result.MOBILEOTPExpired = Convert.ToInt32(dt.Tables[0].Rows[0]["MOBILEOTPExpired"].ToString());
-							result.StockRDOID = dt.Tables[0].Rows[0]["StockRDOID"].ToString();
+							result.FNumber = ds.Tables[0].Rows[0]["FNumber"].ToString();
+							result.MOBILEOTPExpired = Convert.ToInt32(ds.Tables[0].Rows[0]["MOBILEOTPExpired"].ToString());
+							result.StockRDOID = ds.Tables[0].Rows[0]["StockRDOID"].ToString();
 
-							if (dt.Tables[0].Rows[0]["OTP"].ToString() != "")
+							if (ds.Tables[0].Rows[0]["OTP"].ToString() != "")
 							{
-								string MobileNo = dt.Tables[0].Rows[0]["MobileNo"].ToString();
-								string msg = dt.Tables[0].Rows[0]["SMSMessage"].ToString();
+								string MobileNo = ds.Tables[0].Rows[0]["MobileNo"].ToString();
+								string msg = ds.Tables[0].Rows[0]["SMSMessage"].ToString();
 
 								if (obj.Type == 1)
 								{
-									if (dt.Tables[0].Rows[0]["Email"].ToString() != "")
+									if (ds.Tables[0].Rows[0]["Email"].ToString() != "")
 									{
-										string FirstName = dt.Tables[0].Rows[0]["FirstName"].ToString();
-										string OTP = dt.Tables[0].Rows[0]["OTP"].ToString();
-										string Email = dt.Tables[0].Rows[0]["Email"].ToString();
+										string FirstName = ds.Tables[0].Rows[0]["FirstName"].ToString();
+										string OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
+										string Email = ds.Tables[0].Rows[0]["Email"].ToString();
 										DynamicOTPSending(FirstName, OTP, Email);
 									}
 								}
@@ -223,11 +223,11 @@ namespace SyneLin.Controllers
 
 								if (obj.Type == 5)
 								{
-									if (dt.Tables[0].Rows[0]["Email"].ToString() != "")
+									if (ds.Tables[0].Rows[0]["Email"].ToString() != "")
 									{
-										string FirstName = dt.Tables[0].Rows[0]["FirstName"].ToString();
-										string OTP = dt.Tables[0].Rows[0]["OTP"].ToString();
-										string Email = dt.Tables[0].Rows[0]["Email"].ToString();
+										string FirstName = ds.Tables[0].Rows[0]["FirstName"].ToString();
+										string OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
+										string Email = ds.Tables[0].Rows[0]["Email"].ToString();
 										DynamicForgotOTPSending(FirstName, OTP, Email);
 									}
 								}
@@ -235,8 +235,8 @@ namespace SyneLin.Controllers
 						}
 						else
 						{
-							result.Msg = dt.Tables[0].Rows[0]["MSG"].ToString();
-							result.Res = dt.Tables[0].Rows[0]["Res"].ToString();
+							result.Msg = ds.Tables[0].Rows[0]["MSG"].ToString();
+							result.Res = ds.Tables[0].Rows[0]["Res"].ToString();
 							result.OTP = "";
 						}
 					}

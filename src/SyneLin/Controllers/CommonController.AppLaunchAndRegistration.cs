@@ -650,7 +650,7 @@ namespace SyneLin.Controllers
             MobInsUpdFBOOutput MInsUpdFBOOutputRes = new MobInsUpdFBOOutput();
             try
             {
-                #region //----NEW CODE ADDED FOR IMAGE UPLOAD-----
+                #region Age proof image upload
                 string GUID, strresult;
                 if (!string.IsNullOrEmpty(obj.AgeProof))
                 {
@@ -681,7 +681,7 @@ namespace SyneLin.Controllers
                 #endregion
                 string strName = obj.Salutation + " " + obj.FirstName + " " + obj.LastName;
                 string strSalutation = obj.Salutation;
-                string strFatherHusbandName = obj.mothermedian;
+                string strMotherMaidenName = obj.mothermedian;
                 string strMaritalStatus = "";
                 if (obj.MaritalStatus == 1)
                 {
@@ -717,9 +717,9 @@ namespace SyneLin.Controllers
                                 MInsUpdFBOOutputRes.PurchaseLimitFromMaster = ds.Tables[0].Rows[0]["PurchaseLimitFromMaster"].ToString();
                                 #region //sponsor and Distributor Email and sms API
                                 string strFBONO = ds.Tables[0].Rows[0]["FBONo"].ToString();
-                                string strSpnFName = ds.Tables[0].Rows[0]["SponFname"].ToString() + " " + ds.Tables[0].Rows[0]["SponLname"].ToString();
+                                string strSpnFullName = ds.Tables[0].Rows[0]["SponFname"].ToString() + " " + ds.Tables[0].Rows[0]["SponLname"].ToString();
                                 string strSpnLName = ds.Tables[0].Rows[0]["SponLname"].ToString();
-                                string strDistFName = ds.Tables[0].Rows[0]["DistFname"].ToString() + " " + ds.Tables[0].Rows[0]["DistLname"].ToString();
+                                string strDistFullName = ds.Tables[0].Rows[0]["DistFname"].ToString() + " " + ds.Tables[0].Rows[0]["DistLname"].ToString();
                                 string strDistLName = ds.Tables[0].Rows[0]["DistLname"].ToString();
                                 string strStateName = ds.Tables[0].Rows[0]["Statename"].ToString();
                                 string strCityName = ds.Tables[0].Rows[0]["Cityname"].ToString();
@@ -743,7 +743,7 @@ namespace SyneLin.Controllers
                                 string strSponFname = ds.Tables[0].Rows[0]["SponFname"].ToString();
                                 string strDistFname = ds.Tables[0].Rows[0]["DistFname"].ToString();
                                 string strMailerDispatch = ds.Tables[0].Rows[0]["MailerDispatch"].ToString();
-                                CongratulateSponsorApp(strFBONO, strSpnFName, strSpnLName, strDistFName, strDistLName, strAddress1, strStateName, strCityName, strCountry, strMobile1, strMobile2, strPinCode, strEmail, strSponsorEmail);
+                                CongratulateSponsorApp(strFBONO, strSpnFullName, strSpnLName, strDistFullName, strDistLName, strAddress1, strStateName, strCityName, strCountry, strMobile1, strMobile2, strPinCode, strEmail, strSponsorEmail);
                                 #endregion
                             }
                             else

@@ -80,10 +80,10 @@ namespace SyneLin.Controllers
                                 paytmdata.Add("body", body);
                                 paytmdata.Add("head", head);
                                 string jsonpostData = JsonConvert.SerializeObject(paytmdata);
-                                string urlame = paytmURL + "?mid=YOUR_PAYTM_MID&orderId=" + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]);
+                                string requestUrl = paytmURL + "?mid=YOUR_PAYTM_MID&orderId=" + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]);
                                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                                
-                                var request = (HttpWebRequest)WebRequest.Create(urlame);
+                                var request = (HttpWebRequest)WebRequest.Create(requestUrl);
 
                                 request.Method = "POST";
                                 request.ContentType = "application/json";
@@ -100,10 +100,10 @@ namespace SyneLin.Controllers
                                     result = streamReader.ReadToEnd();
                                 }
 
-                                dynamic obj1 = JObject.Parse(result);
-                                if (obj1.body.resultInfo.resultStatus == "S")
+                                dynamic paytmResponse = JObject.Parse(result);
+                                if (paytmResponse.body.resultInfo.resultStatus == "S")
                                 {
-                                    postResult = obj1.body.txnToken;
+                                    postResult = paytmResponse.body.txnToken;
                                 }
                                 else
                                 {
@@ -124,8 +124,8 @@ namespace SyneLin.Controllers
                         {
                             try
                             {
-                                var result2 = GetAtomPostData(Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), Convert.ToString(ds.Tables[0].Rows[0]["FBONo"]),"Atom", Convert.ToString(ds.Tables[0].Rows[0]["Name"]), Convert.ToString(ds.Tables[0].Rows[0]["EMail"]), Convert.ToString(ds.Tables[0].Rows[0]["PGMobile"]));
-                                postResult = result2.Item2;
+                                var atomPostData = GetAtomPostData(Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), Convert.ToString(ds.Tables[0].Rows[0]["FBONo"]),"Atom", Convert.ToString(ds.Tables[0].Rows[0]["Name"]), Convert.ToString(ds.Tables[0].Rows[0]["EMail"]), Convert.ToString(ds.Tables[0].Rows[0]["PGMobile"]));
+                                postResult = atomPostData.Item2;
                                 List<PGProcessOrderResult> objres = new List<PGProcessOrderResult>();
                                 objres = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(ds.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", "", "", "", "", postResult, "", "", "", "", "", "");
                             }
@@ -142,24 +142,24 @@ namespace SyneLin.Controllers
 
                                 if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) > 0 || Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) == 0)
                                 {
-                                    string EmailList = "";
+                                    string mailBody = "";
                                     XDocument xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                                     IEnumerable<XElement> emails = null;
                                     if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) > 0)
                                     {
-                                        emails = from haber in xdoc.Descendants("EmailTemplates").Descendants("CounterEmail") select haber;
+                                        emails = from template in xdoc.Descendants("EmailTemplates").Descendants("CounterEmail") select template;
                                     }
                                     else if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) == 0)
                                     {
-                                        emails = from haber in xdoc.Descendants("EmailTemplates").Descendants("NonCounterEmail") select haber;
+                                        emails = from template in xdoc.Descendants("EmailTemplates").Descendants("NonCounterEmail") select template;
                                     }
 
-                                    IEnumerable<XCData> commentss = from node in xdoc.DescendantNodes()
+                                    IEnumerable<XCData> cdataNodes = from node in xdoc.DescendantNodes()
                                                                     where node is XCData
                                                                     select (XCData)node;
                                     string links = string.Empty;
                                     string invno = string.Empty;
-                                    foreach (XCData cdatamsg in commentss)
+                                    foreach (XCData cdatamsg in cdataNodes)
                                     {
                                         links = string.Empty;
                                         invno=string.Empty;    
@@ -196,9 +196,9 @@ namespace SyneLin.Controllers
                                         }
                                       
                                     }
-                                    foreach (XElement haber in emails)
+                                    foreach (XElement template in emails)
                                     {
-                                        EmailList = (string)haber.Element("description");
+                                        mailBody = (string)template.Element("description");
                                     }
 
                                     EmailData objEmail = new EmailData();
@@ -207,20 +207,20 @@ namespace SyneLin.Controllers
                                     { objEmail.Subject = "Your Aloe Store Order: " + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]) + " (Pick Up at Counter)"; }
                                     else if (Convert.ToInt32(ds.Tables[0].Rows[0]["POS"]) == 0)
                                     { objEmail.Subject = "Your Aloe Store Order: " + Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]) + " (Home Delivery)"; }
-                                    objEmail.MailBody = EmailList;
+                                    objEmail.MailBody = mailBody;
                                     SMTPSettings smtpSet = SetSMTPAloeSettings();
                                     SendMail_SOLSANIX(smtpSet, objEmail);
                                 }
                                 if (Convert.ToDecimal(ds.Tables[0].Rows[0]["WalAmt"]) > 0)
                                 {
-                                    string EmailList = "";
+                                    string mailBody = "";
                                     XDocument xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> emails = from haber in xdoc.Descendants("EmailTemplates").Descendants("WalletUsage") select haber;
-                                    IEnumerable<XCData> commentss = from node in xdoc.DescendantNodes()
+                                    IEnumerable<XElement> emails = from template in xdoc.Descendants("EmailTemplates").Descendants("WalletUsage") select template;
+                                    IEnumerable<XCData> cdataNodes = from node in xdoc.DescendantNodes()
                                                                     where node is XCData
                                                                     select (XCData)node;
                                     string invno = string.Empty;
-                                    foreach (XCData cdatamsg in commentss)
+                                    foreach (XCData cdatamsg in cdataNodes)
                                     {
                                         invno = string.Empty;
                                         if (cdatamsg.ToString() == "<![CDATA[@FBOName]]>")
@@ -251,15 +251,15 @@ namespace SyneLin.Controllers
                                             cdatamsg.Value = invno;
                                         }
                                     }
-                                    foreach (XElement haber in emails)
+                                    foreach (XElement template in emails)
                                     {
-                                        EmailList = (string)haber.Element("description");
+                                        mailBody = (string)template.Element("description");
                                     }
 
                                     EmailData objEmail = new EmailData();
                                     objEmail.To = Convert.ToString(ds.Tables[0].Rows[0]["Email"]);
                                     objEmail.Subject = "Your SOLSANIX Wallet has been utilized";
-                                    objEmail.MailBody = EmailList;
+                                    objEmail.MailBody = mailBody;
                                     SMTPSettings smtpSet = SetSMTPAloeSettings();
                                     SendMail_SOLSANIX(smtpSet, objEmail);
                                 }

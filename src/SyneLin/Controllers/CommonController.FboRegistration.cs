@@ -25,10 +25,10 @@ namespace SyneLin.Controllers
         [Route("MobInsUpdFBORegi")]
         public MobInsUpdFBOOutput MobInsUpdFBOReg(MobInsUpdFBOIn obj)
         {
-            MobInsUpdFBOOutput a = new MobInsUpdFBOOutput();
+            MobInsUpdFBOOutput output = new MobInsUpdFBOOutput();
             try
             {
-                string guid, strres, salutan, SalutationSpouse, motherMedianIn, fboaddress, DOB, aadhaar, pan;
+                string guid, strres, fullName, salutation, motherMaidenName, fboaddress, DOB, aadhaar, pan;
                 string Latitude, Longitude, IpAddress;
 
                 if (!string.IsNullOrEmpty(obj.AgeProof))
@@ -43,8 +43,8 @@ namespace SyneLin.Controllers
                     strres = UploadFiles(bytes, obj.AgeProof);
                     if (strres != "OK")
                     {
-                        a.result = strres;
-                        return a;
+                        output.result = strres;
+                        return output;
                     }
                 }
                 else
@@ -52,9 +52,9 @@ namespace SyneLin.Controllers
                     obj.AgeProof = "";
                     strres = null;
                 }
-                salutan = obj.Salutation + " " + obj.FirstName + " " + obj.LastName;
-                SalutationSpouse = obj.Salutation;
-                motherMedianIn = obj.mothermedian;
+                fullName = obj.Salutation + " " + obj.FirstName + " " + obj.LastName;
+                salutation = obj.Salutation;
+                motherMaidenName = obj.mothermedian;
                 string strmrd = "";
                 if (obj.MaritalStatus == 0)
                 {
@@ -85,11 +85,11 @@ namespace SyneLin.Controllers
                         if (ds.Tables[0].Rows.Count > 0)
                         {
 
-                            a.result = ds.Tables[0].Rows[0]["result"].ToString();
+                            output.result = ds.Tables[0].Rows[0]["result"].ToString();
                             if (ds.Tables[0].Rows[0]["result"].ToString() == "Success")
                             {
-                                a.FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
-                                a.PurchaseLimitFromMaster = ds.Tables[0].Rows[0]["PurchaseLimitFromMaster"].ToString();
+                                output.FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
+                                output.PurchaseLimitFromMaster = ds.Tables[0].Rows[0]["PurchaseLimitFromMaster"].ToString();
                                 string FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
                                 string SponsorName = ds.Tables[0].Rows[0]["SponFname"].ToString() + " " + ds.Tables[0].Rows[0]["SponLname"].ToString();
                                 string SponsorLastName = ds.Tables[0].Rows[0]["SponLname"].ToString();
@@ -120,29 +120,29 @@ namespace SyneLin.Controllers
                             }
                             else
                             {
-                                a.FBONo = "";
+                                output.FBONo = "";
                             }
                         }
                     }
                 }
                 else
                 {
-                    a.result = "PAN/Mobile/Email is Empty Please try again";
+                    output.result = "PAN/Mobile/Email is Empty Please try again";
                 }
             }
             catch (Exception ex)
             {
-                a.result = "Error occured" + ex.Message;
+                output.result = "Error occured" + ex.Message;
             }
 
-            return a;
+            return output;
         }
 
         [HttpPost]
         [Route("InsUpdFBOJson")]
         public MobInsUpdFBOOutput InsUpdFBOJson(MobInsUpdFBOIn obj)
         {
-            MobInsUpdFBOOutput a = new MobInsUpdFBOOutput();
+            MobInsUpdFBOOutput output = new MobInsUpdFBOOutput();
 
             try
             {
@@ -153,25 +153,25 @@ namespace SyneLin.Controllers
                 {
                     if (ds.Tables[0].Rows.Count > 0)
                     {
-                        a.result = ds.Tables[0].Rows[0]["result"].ToString();
+                        output.result = ds.Tables[0].Rows[0]["result"].ToString();
                         if (ds.Tables[0].Rows[0]["result"].ToString() == "Success")
                         {
-                            a.FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
-                            a.PurchaseLimitFromMaster = ds.Tables[0].Rows[0]["PurchaseLimitFromMaster"].ToString();
+                            output.FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
+                            output.PurchaseLimitFromMaster = ds.Tables[0].Rows[0]["PurchaseLimitFromMaster"].ToString();
                         }
                         else
                         {
-                            a.FBONo = "";
+                            output.FBONo = "";
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                a.result = "Error occured" + ex.Message;
+                output.result = "Error occured" + ex.Message;
             }
 
-            return a;
+            return output;
         }
 
 
@@ -179,12 +179,12 @@ namespace SyneLin.Controllers
         [Route("MobInsUpdFBOTest")]
         public MobInsUpdFBOOutput MobInsUpdFBOTest(MobInsUpdFBOIn obj)
         {
-            MobInsUpdFBOOutput a = new MobInsUpdFBOOutput();
+            MobInsUpdFBOOutput output = new MobInsUpdFBOOutput();
 
             try
             {
 
-                string guid, strres, salutan, SalutationSpouse, motherMedianIn, fboaddress, DOB, aadhaar, pan;
+                string guid, strres, fullName, salutation, motherMaidenName, fboaddress, DOB, aadhaar, pan;
                 if (!string.IsNullOrEmpty(obj.AgeProof))
                 {
 
@@ -197,8 +197,8 @@ namespace SyneLin.Controllers
                     strres = UploadFiles(bytes, obj.AgeProof);
                     if (strres != "OK")
                     {
-                        a.result = strres;
-                        return a;
+                        output.result = strres;
+                        return output;
                     }
                 }
                 else
@@ -206,9 +206,9 @@ namespace SyneLin.Controllers
                     obj.AgeProof = "";
                     strres = null;
                 }
-                salutan = obj.Salutation + " " + obj.FirstName + " " + obj.LastName;
-                SalutationSpouse = obj.Salutation;
-                motherMedianIn = obj.mothermedian;
+                fullName = obj.Salutation + " " + obj.FirstName + " " + obj.LastName;
+                salutation = obj.Salutation;
+                motherMaidenName = obj.mothermedian;
                 string strmrd = "";
                 if (obj.MaritalStatus == 0)
                 {
@@ -228,9 +228,9 @@ namespace SyneLin.Controllers
                 aadhaar = obj.AAdharCardNo;
                 pan = obj.PANNo;
 
-                a.result = "Sucess";
-                a.FBONo = "910700000311";
-                a.PurchaseLimitFromMaster = "10cc";
+                output.result = "Sucess";
+                output.FBONo = "910700000311";
+                output.PurchaseLimitFromMaster = "10cc";
                 string FBONo = "910700000311";
                 string SponsorName = "SponFname SponLname";
                 string SponsorLastName = "SponLname";
@@ -265,8 +265,8 @@ namespace SyneLin.Controllers
                 CongratulateSponsorApp(FBONo, SponsorName, SponsorLastName, DirectorName, DirectorLastName, Address1, State, City, Nationality, Mobile, AlternativeContact, PostalCode, FBOEmail, SponsorEmail);
 
                 NewFBOWelcomeEmailJoiningThroughAppwithPDF12(SecondApplicantCode, SponsorName, DirectorName, DirectorLastName, Address1, State,
-                 City, Nationality, Mobile, AlternativeContact, PostalCode, FBOEmail, SponsorEmail, SponsorMobile, salutan, motherMedianIn, strmrd,
-                 fboaddress, DOB, aadhaar, pan, SponsorLastName, FBONo, SalutationSpouse, SponsorSalutation, PostalOffice, SponsorFathersName,
+                 City, Nationality, Mobile, AlternativeContact, PostalCode, FBOEmail, SponsorEmail, SponsorMobile, fullName, motherMaidenName, strmrd,
+                 fboaddress, DOB, aadhaar, pan, SponsorLastName, FBONo, salutation, SponsorSalutation, PostalOffice, SponsorFathersName,
                  DirectorFathersname, Address1, Address2, Address3, Address4,
                  SponsorAddress, SponsorFName, DirectorFName, MailerDispatch, Latitude, Longitude, IpAddress);
 
@@ -274,10 +274,10 @@ namespace SyneLin.Controllers
             }
             catch (Exception ex)
             {
-                a.result = "Error occured" + ex.Message;
+                output.result = "Error occured" + ex.Message;
             }
 
-            return a;
+            return output;
         }
 
 
@@ -285,7 +285,7 @@ namespace SyneLin.Controllers
         [Route("MOBGETRegistation")]
         public MobInsUpdFBOOutput MOBGETRegistation(MobInsUpdFBOIn obj)
         {
-            MobInsUpdFBOOutput a = new MobInsUpdFBOOutput();
+            MobInsUpdFBOOutput output = new MobInsUpdFBOOutput();
 
             try
             {
@@ -296,11 +296,11 @@ namespace SyneLin.Controllers
                 {
                     if (ds.Tables[0].Rows.Count > 0)
                     {
-                        a.result = ds.Tables[0].Rows[0]["result"].ToString();
+                        output.result = ds.Tables[0].Rows[0]["result"].ToString();
                         if (ds.Tables[0].Rows[0]["result"].ToString() == "Success")
                         {
 
-                            a.FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
+                            output.FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
                             string FBONo = ds.Tables[0].Rows[0]["FBONo"].ToString();
                             string SponsorName = ds.Tables[0].Rows[0]["SponFname"].ToString() + " " + ds.Tables[0].Rows[0]["SponLname"].ToString();
                             string SponsorLastName = ds.Tables[0].Rows[0]["SponLname"].ToString();
@@ -328,8 +328,8 @@ namespace SyneLin.Controllers
                             string SponsorFName = ds.Tables[0].Rows[0]["SponFname"].ToString();
                             string DirectorFName = ds.Tables[0].Rows[0]["DistFname"].ToString();
                             string MailerDispatch = ds.Tables[0].Rows[0]["MailerDispatch"].ToString();
-                            string salutan = ds.Tables[0].Rows[0]["FBOSalutation"].ToString();
-                            string motherMedianIn = ds.Tables[0].Rows[0]["FBOMotherMaidenName"].ToString();
+                            string salutation = ds.Tables[0].Rows[0]["FBOSalutation"].ToString();
+                            string motherMaidenName = ds.Tables[0].Rows[0]["FBOMotherMaidenName"].ToString();
                             string DOB = ds.Tables[0].Rows[0]["FBODateOfBirth"].ToString();
                             string aadhaar = ds.Tables[0].Rows[0]["FBOAAdharCardNo"].ToString();
                             string pan = ds.Tables[0].Rows[0]["FBOPANNo"].ToString();
@@ -337,13 +337,13 @@ namespace SyneLin.Controllers
                             string Longitude = ds.Tables[0].Rows[0]["FBOLongitude"].ToString();
                             string IpAddress = ds.Tables[0].Rows[0]["FBOIpAddress"].ToString();
                             string FboCreatedDate = ds.Tables[0].Rows[0]["FBoCreatedDate"].ToString();
-                            int? res = Convert.ToInt32(ds.Tables[0].Rows[0]["FBOMaritalStatus"].ToString());
+                            int? maritalStatus = Convert.ToInt32(ds.Tables[0].Rows[0]["FBOMaritalStatus"].ToString());
                             string strmrd = "";
-                            if (res == 1)
+                            if (maritalStatus == 1)
                             {
                                 strmrd = "Single";
                             }
-                            else if (res == 2)
+                            else if (maritalStatus == 2)
                             {
                                 strmrd = "Married";
                             }
@@ -355,8 +355,8 @@ namespace SyneLin.Controllers
                             CongratulateSponsorApp(FBONo, SponsorName, SponsorLastName, DirectorName, DirectorLastName, Address1, State, City, Nationality, Mobile, AlternativeContact, PostalCode, FBOEmail, SponsorEmail);
 
                             NewFBOWelcomeEmailJoiningThroughAppwithPDF18(SecondApplicantCode, SponsorName, DirectorName, DirectorLastName, Address1, State,
-                             City, Nationality, Mobile, AlternativeContact, PostalCode, FBOEmail, SponsorEmail, SponsorMobile, motherMedianIn, strmrd, DOB, aadhaar, pan,
-                             SponsorLastName, FBONo, salutan, SponsorSalutation, PostalOffice, SponsorFathersName, DirectorFathersname, Address1, Address2, Address3,
+                             City, Nationality, Mobile, AlternativeContact, PostalCode, FBOEmail, SponsorEmail, SponsorMobile, motherMaidenName, strmrd, DOB, aadhaar, pan,
+                             SponsorLastName, FBONo, salutation, SponsorSalutation, PostalOffice, SponsorFathersName, DirectorFathersname, Address1, Address2, Address3,
                              Address4, SponsorAddress, SponsorFName, DirectorFName, MailerDispatch, Latitude, Longitude, IpAddress, FboCreatedDate);
 
 
@@ -364,17 +364,17 @@ namespace SyneLin.Controllers
                         }
                         else
                         {
-                            a.FBONo = "";
+                            output.FBONo = "";
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                a.result = "Error occured" + ex.Message;
+                output.result = "Error occured" + ex.Message;
             }
 
-            return a;
+            return output;
         }
 
         [HttpGet]
@@ -425,8 +425,8 @@ namespace SyneLin.Controllers
                             string SponsorFName = ds.Tables[0].Rows[0]["SponFname"].ToString();
                             string DirectorFName = ds.Tables[0].Rows[0]["DistFname"].ToString();
                             string MailerDispatch = ds.Tables[0].Rows[0]["MailerDispatch"].ToString();
-                            string salutan = ds.Tables[0].Rows[0]["FBOSalutation"].ToString();
-                            string motherMedianIn = ds.Tables[0].Rows[0]["FBOMotherMaidenName"].ToString();
+                            string salutation = ds.Tables[0].Rows[0]["FBOSalutation"].ToString();
+                            string motherMaidenName = ds.Tables[0].Rows[0]["FBOMotherMaidenName"].ToString();
                             string DOB = ds.Tables[0].Rows[0]["FBODateOfBirth"].ToString();
                             string aadhaar = ds.Tables[0].Rows[0]["FBOAAdharCardNo"].ToString();
                             string pan = ds.Tables[0].Rows[0]["FBOPANNo"].ToString();
@@ -434,14 +434,14 @@ namespace SyneLin.Controllers
                             string Longitude = ds.Tables[0].Rows[0]["FBOLongitude"].ToString();
                             string IpAddress = ds.Tables[0].Rows[0]["FBOIpAddress"].ToString();
                             string FboCreatedDate = ds.Tables[0].Rows[0]["FBoCreatedDate"].ToString();
-                            int? res = Convert.ToInt32(ds.Tables[0].Rows[0]["FBOMaritalStatus"].ToString());
+                            int? maritalStatus = Convert.ToInt32(ds.Tables[0].Rows[0]["FBOMaritalStatus"].ToString());
                             string strmrd = "";
                             byte[] bytes = new byte[0];
-                            if (res == 1)
+                            if (maritalStatus == 1)
                             {
                                 strmrd = "Single";
                             }
-                            else if (res == 2)
+                            else if (maritalStatus == 2)
                             {
                                 strmrd = "Married";
                             }
@@ -467,7 +467,7 @@ namespace SyneLin.Controllers
                                 string DOB_MM = dtDOB.Month.ToString();
                                 string DOB_YYYY = dtDOB.Year.ToString();
                                 stamper.AcroFields.SetFieldProperty("Applicant_Title", "textsize", 10f, null);
-                                pdfFormFields.SetField("Applicant_Title", salutan);
+                                pdfFormFields.SetField("Applicant_Title", salutation);
 
                                 stamper.AcroFields.SetFieldProperty("Dt_Join_YYYY", "textsize", 10f, null);
                                 pdfFormFields.SetField("Dt_Join_YYYY", dt_join_YYYY);
@@ -555,7 +555,7 @@ namespace SyneLin.Controllers
                                 stamper.AcroFields.SetFieldProperty("Submission_DtTime", "textsize", 6f, null);
                                 pdfFormFields.SetField("Submission_DtTime", "DTS:" + dtFCD.ToString());
                                 stamper.AcroFields.SetFieldProperty("Mothers Maiden Name", "textsize", 10f, null);
-                                pdfFormFields.SetField("Mothers Maiden Name", motherMedianIn);
+                                pdfFormFields.SetField("Mothers Maiden Name", motherMaidenName);
                                 stamper.AcroFields.SetFieldProperty("Mailer Dispatch Mode", "textsize", 10f, null);
                                 pdfFormFields.SetField("Mailer Dispatch Mode", MailerDispatch);
                                 stamper.AcroFields.SetFieldProperty("AddressLN1", "textsize", 10f, null);
@@ -614,7 +614,7 @@ namespace SyneLin.Controllers
         [Route("MobInsUpdFBOAddressProof")]
         public MobInsUpdFBOInAddressProofName MobInsUpdFBOAddressProof(MobInsUpdFBOInAddressProof obj)
         {
-            MobInsUpdFBOInAddressProofName a = new MobInsUpdFBOInAddressProofName();
+            MobInsUpdFBOInAddressProofName output = new MobInsUpdFBOInAddressProofName();
 
             try
             {
@@ -632,15 +632,15 @@ namespace SyneLin.Controllers
                     strres = UploadFiles(bytes, obj.AddressProof);
                     if (strres != "OK")
                     {
-                        a.result = strres;
-                        a.AddressProofName = "";
-                        return a;
+                        output.result = strres;
+                        output.AddressProofName = "";
+                        return output;
                     }
                     else
                     {
-                        a.result = strres;
-                        a.AddressProofName = obj.AddressProof;
-                        return a;
+                        output.result = strres;
+                        output.AddressProofName = obj.AddressProof;
+                        return output;
                     }
                 }
                 else
@@ -651,10 +651,10 @@ namespace SyneLin.Controllers
             }
             catch (Exception ex)
             {
-                a.result = "Error occured" + ex.Message;
+                output.result = "Error occured" + ex.Message;
             }
 
-            return a;
+            return output;
         }
 
 

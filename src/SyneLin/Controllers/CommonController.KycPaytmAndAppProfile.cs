@@ -27,7 +27,7 @@ namespace SyneLin.Controllers
         [Route("GetMobFBOKYCNew")]
         public GetMobFBOKYCOP GetMobFBOKYCNew(GetMobFBOKYCIN obj)
         {
-            GetMobFBOKYCOP gammfvio = new GetMobFBOKYCOP();
+            GetMobFBOKYCOP kycResponse = new GetMobFBOKYCOP();
             try
             {
                 string guid;
@@ -41,8 +41,8 @@ namespace SyneLin.Controllers
                     imgstatus = UploadKYCFiles(base64Data, obj.ImageAddressAliasName);
                     if (imgstatus != "OK")
                     {
-                        gammfvio.result = imgstatus;
-                        return gammfvio;
+                        kycResponse.result = imgstatus;
+                        return kycResponse;
                     }
                 }
                 else
@@ -59,8 +59,8 @@ namespace SyneLin.Controllers
                     imgstatus1 = UploadKYCFiles(base64Data, obj.ImageAddressAliasNameback);
                     if (imgstatus1 != "OK")
                     {
-                        gammfvio.result = imgstatus1;
-                        return gammfvio;
+                        kycResponse.result = imgstatus1;
+                        return kycResponse;
                     }
                 }
                 else
@@ -78,8 +78,8 @@ namespace SyneLin.Controllers
                     imgstatus2 = UploadKYCFiles(base64Data, obj.ImageAgeAliasName);
                     if (imgstatus2 != "OK")
                     {
-                        gammfvio.result = imgstatus2;
-                        return gammfvio;
+                        kycResponse.result = imgstatus2;
+                        return kycResponse;
                     }
                 }
                 else
@@ -97,8 +97,8 @@ namespace SyneLin.Controllers
                     imgstatus3 = UploadKYCFiles(base64Data, obj.ImageAgeAliasNameback);
                     if (imgstatus3 != "OK")
                     {
-                        gammfvio.result = imgstatus3;
-                        return gammfvio;
+                        kycResponse.result = imgstatus3;
+                        return kycResponse;
                     }
                 }
                 else
@@ -115,8 +115,8 @@ namespace SyneLin.Controllers
                     imgstatus4 = UploadKYCFiles(base64Data, obj.Imagescancopy);
                     if (imgstatus4 != "OK")
                     {
-                        gammfvio.result = imgstatus4;
-                        return gammfvio;
+                        kycResponse.result = imgstatus4;
+                        return kycResponse;
                     }
                 }
                 else
@@ -132,24 +132,24 @@ namespace SyneLin.Controllers
                     string Result = dt.Rows[0]["result"].ToString();
                     if (Result == "SUCCESS")
                     {
-                        gammfvio.Msg = dt.Rows[0]["Msg"].ToString();
-                        gammfvio.result = dt.Rows[0]["result"].ToString();
-                        gammfvio.FBOId = tempfid;
+                        kycResponse.Msg = dt.Rows[0]["Msg"].ToString();
+                        kycResponse.result = dt.Rows[0]["result"].ToString();
+                        kycResponse.FBOId = tempfid;
                     }
                     else
                     {
-                        gammfvio.Msg = dt.Rows[0]["Msg"].ToString();
-                        gammfvio.result = dt.Rows[0]["result"].ToString();
-                        gammfvio.FBOId = "";
+                        kycResponse.Msg = dt.Rows[0]["Msg"].ToString();
+                        kycResponse.result = dt.Rows[0]["result"].ToString();
+                        kycResponse.FBOId = "";
                     }
                 }
 
             }
             catch (Exception ex)
             {
-                gammfvio.Msg = "Something Went Wrong Please Try Again";
+                kycResponse.Msg = "Something Went Wrong Please Try Again";
             }
-            return gammfvio;
+            return kycResponse;
         }
 
 
@@ -158,9 +158,9 @@ namespace SyneLin.Controllers
         {
             string description = "";
             XDocument doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-            var items = from haber in
+            var items = from template in
                doc.Descendants("EmailTemplates").Descendants("EmailverificationMailThroughApptest")
-                        select haber;
+                        select template;
 
             var embeddedvariables = doc.DescendantNodes().OfType<XCData>();
             foreach (var node in embeddedvariables)
@@ -313,9 +313,9 @@ namespace SyneLin.Controllers
         {
             string description = "";
             XDocument doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-            var items = from haber in
+            var items = from template in
                doc.Descendants("EmailTemplates").Descendants("NewFBOWelcomeEmailJoiningThroughApp")
-                        select haber;
+                        select template;
 
             var embeddedvariables = doc.DescendantNodes().OfType<XCData>();
             foreach (var node in embeddedvariables)
@@ -355,20 +355,20 @@ namespace SyneLin.Controllers
         [Route("Getstatecitypostal")]
         public Getstatecitypostal Getstatecitypostal(GetstatecitypostalIn obj)
         {
-            Getstatecitypostal gspj = new Getstatecitypostal();
+            Getstatecitypostal stateCityPostal = new Getstatecitypostal();
             DataTable dt = SSDal.SSDal.Instance.CommonService.Getstatecitypostal(GetEnvironment, obj);
             if (dt.Rows.Count > 0)
             {
-                foreach (DataRow ot in dt.Rows)
+                foreach (DataRow dr in dt.Rows)
                 {
-                    GetstatecitypostalOp tmpjj = new GetstatecitypostalOp();
-                    tmpjj.StateName = ot["StateName"].ToString();
-                    tmpjj.CityName = ot["CityName"].ToString();
-                    tmpjj.PostalName = ot["PostalName"].ToString();
-                    gspj.GetstatecitypostalOp.Add(tmpjj);
+                    GetstatecitypostalOp postalLocation = new GetstatecitypostalOp();
+                    postalLocation.StateName = dr["StateName"].ToString();
+                    postalLocation.CityName = dr["CityName"].ToString();
+                    postalLocation.PostalName = dr["PostalName"].ToString();
+                    stateCityPostal.GetstatecitypostalOp.Add(postalLocation);
                 }
             }
-            return gspj;
+            return stateCityPostal;
         }
 
 
@@ -376,50 +376,50 @@ namespace SyneLin.Controllers
         [Route("MOBGetAddressAgeProof")]
         public MOBGetAddressAgeProofop MOBGetAddressAgeProof(MOBGetAddressAgeProof obj)
         {
-            MOBGetAddressAgeProofop moba = new MOBGetAddressAgeProofop();
+            MOBGetAddressAgeProofop addressAgeProof = new MOBGetAddressAgeProofop();
             DataSet ds = SSDal.SSDal.Instance.CommonService.MOBGetAddressAgeProof(GetEnvironment, obj);
             if (ds.Tables.Count > 0)
             {
                 if (ds.Tables[0].Rows.Count > 0)
                 {
-                    foreach (DataRow ot in ds.Tables[0].Rows)
+                    foreach (DataRow dr in ds.Tables[0].Rows)
                     {
-                        MOBGetAddressProofop tmpjj = new MOBGetAddressProofop();
-                        tmpjj.AddressProofId = Convert.ToInt32(ot["AddressProofId"].ToString());
-                        tmpjj.Name = ot["Name"].ToString();
-                        tmpjj.Type = ot["Type"].ToString();
-                        moba.MOBGetAddressProofop.Add(tmpjj);
+                        MOBGetAddressProofop addressProof = new MOBGetAddressProofop();
+                        addressProof.AddressProofId = Convert.ToInt32(dr["AddressProofId"].ToString());
+                        addressProof.Name = dr["Name"].ToString();
+                        addressProof.Type = dr["Type"].ToString();
+                        addressAgeProof.MOBGetAddressProofop.Add(addressProof);
                     }
                 }
                 if (ds.Tables[1].Rows.Count > 0)
                 {
-                    foreach (DataRow ot in ds.Tables[1].Rows)
+                    foreach (DataRow dr in ds.Tables[1].Rows)
                     {
-                        MOBGetAgeProofop tmpjj = new MOBGetAgeProofop();
-                        tmpjj.AgeProofId = Convert.ToInt32(ot["AddressProofId"].ToString());
-                        tmpjj.Name = ot["Name"].ToString();
-                        tmpjj.Type = ot["Type"].ToString();
-                        moba.MOBGetAgeProofop.Add(tmpjj);
+                        MOBGetAgeProofop ageProof = new MOBGetAgeProofop();
+                        ageProof.AgeProofId = Convert.ToInt32(dr["AddressProofId"].ToString());
+                        ageProof.Name = dr["Name"].ToString();
+                        ageProof.Type = dr["Type"].ToString();
+                        addressAgeProof.MOBGetAgeProofop.Add(ageProof);
                     }
                 }
                 if (ds.Tables[2].Rows.Count > 0)
                 {
-                    foreach (DataRow ot in ds.Tables[2].Rows)
+                    foreach (DataRow dr in ds.Tables[2].Rows)
                     {
-                        KYCItemsStatus tmpjj = new KYCItemsStatus();
-                        tmpjj.Result = ot["Result"].ToString();
-                        tmpjj.Msg = ot["Msg"].ToString();
-                        tmpjj.TypeId = Convert.ToInt32(ot["TypeId"].ToString());
-                        tmpjj.KYCItemStatus = ot["KYCItemStatus"].ToString();
-                        tmpjj.KYCItemStatusId = Convert.ToInt32(ot["KYCItemStatusId"].ToString());
-                        tmpjj.KYCStatus = ot["KYCStatus"].ToString();
-                        tmpjj.Remarks = ot["Remarks"].ToString();
-                        tmpjj.TypeName = ot["TypeName"].ToString();
-                        moba.KYCItemsStatusop.Add(tmpjj);
+                        KYCItemsStatus kycItemStatus = new KYCItemsStatus();
+                        kycItemStatus.Result = dr["Result"].ToString();
+                        kycItemStatus.Msg = dr["Msg"].ToString();
+                        kycItemStatus.TypeId = Convert.ToInt32(dr["TypeId"].ToString());
+                        kycItemStatus.KYCItemStatus = dr["KYCItemStatus"].ToString();
+                        kycItemStatus.KYCItemStatusId = Convert.ToInt32(dr["KYCItemStatusId"].ToString());
+                        kycItemStatus.KYCStatus = dr["KYCStatus"].ToString();
+                        kycItemStatus.Remarks = dr["Remarks"].ToString();
+                        kycItemStatus.TypeName = dr["TypeName"].ToString();
+                        addressAgeProof.KYCItemsStatusop.Add(kycItemStatus);
                     }
                 }
             }
-            return moba;
+            return addressAgeProof;
         }
 
 
@@ -500,22 +500,22 @@ namespace SyneLin.Controllers
 
 
             //Nested Object
-            Dictionary<string, string> transAmountTest = new Dictionary<string, string>();
-            transAmountTest.Add("value", "1.00");
-            transAmountTest.Add("currency", "INR");
+            Dictionary<string, string> transAmount = new Dictionary<string, string>();
+            transAmount.Add("value", "1.00");
+            transAmount.Add("currency", "INR");
 
 
             // For User Info
-            Dictionary<string, string> userInfoTest = new Dictionary<string, string>();
-            userInfoTest.Add("custId", "cust_001");
+            Dictionary<string, string> userInfo = new Dictionary<string, string>();
+            userInfo.Add("custId", "cust_001");
 
 
             body1.Add("requestType", "Payment");
             body1.Add("mid", "YOUR_LIVE_MID");
             body1.Add("websiteName", "DEFAULT");
             body1.Add("orderId", encInfo.OrderID);
-            body1.Add("txnAmount", transAmountTest);
-            body1.Add("userInfo", userInfoTest);
+            body1.Add("txnAmount", transAmount);
+            body1.Add("userInfo", userInfo);
             body1.Add("callbackUrl", "https://securegw.paytm.in/theia/paytmCallback?ORDER_ID" + encInfo.OrderID);
 
             string paytmChecksum = Paytm.Checksum.generateSignature(JsonConvert.SerializeObject(body1), "YOUR_LIVE_MERCHANT_KEY");
@@ -616,7 +616,7 @@ namespace SyneLin.Controllers
         [Route("MobUpdateProfilePic")]
         public PaymentPGWResponseOP MobUpdateProfilePic(MobProfilePic obj)
         {
-            PaymentPGWResponseOP gfdgsfa = new PaymentPGWResponseOP();
+            PaymentPGWResponseOP profilePicResponse = new PaymentPGWResponseOP();
             try
             {
                 if (!string.IsNullOrEmpty(obj.FBONo))
@@ -637,50 +637,50 @@ namespace SyneLin.Controllers
                             ms.Close();
                             file.Close();
                             file.Dispose();
-                            gfdgsfa.Status = "OK";
+                            profilePicResponse.Status = "OK";
                         }
                         catch (Exception ex)
                         {
-                            gfdgsfa.Status = "FAILED";
-                            gfdgsfa.Msg = ex.Message.ToString();
+                            profilePicResponse.Status = "FAILED";
+                            profilePicResponse.Msg = ex.Message.ToString();
                         }
 
-                        if (gfdgsfa.Status == "OK")
+                        if (profilePicResponse.Status == "OK")
                         {
                             DataTable dt = SSDal.SSDal.Instance.CommonService.MobUpdateProfilePic(GetEnvironment, obj);
                             if (dt.Rows.Count > 0)
                             {
-                                gfdgsfa.Status = Convert.ToString(dt.Rows[0]["Result"]);
-                                gfdgsfa.Msg = Convert.ToString(dt.Rows[0]["Message"]);
-                                gfdgsfa.imagePath = Convert.ToString(profilepiclocation + obj.ImageData);
+                                profilePicResponse.Status = Convert.ToString(dt.Rows[0]["Result"]);
+                                profilePicResponse.Msg = Convert.ToString(dt.Rows[0]["Message"]);
+                                profilePicResponse.imagePath = Convert.ToString(profilepiclocation + obj.ImageData);
                             }
                             else
                             {
-                                gfdgsfa.Status = "FAILED";
-                                gfdgsfa.Msg = "Something Went Wrong";
-                                gfdgsfa.imagePath = "";
+                                profilePicResponse.Status = "FAILED";
+                                profilePicResponse.Msg = "Something Went Wrong";
+                                profilePicResponse.imagePath = "";
                             }
                         }
                     }
                     else
                     {
-                        gfdgsfa.Status = "FAILED";
-                        gfdgsfa.Msg = "Invalid Input";
+                        profilePicResponse.Status = "FAILED";
+                        profilePicResponse.Msg = "Invalid Input";
                     }
                 }
                 else
                 {
-                    gfdgsfa.Status = "FAILED";
-                    gfdgsfa.Msg = "Invalid Input";
+                    profilePicResponse.Status = "FAILED";
+                    profilePicResponse.Msg = "Invalid Input";
                 }
 
             }
-            catch (Exception ex10)
+            catch (Exception ex)
             {
-                gfdgsfa.Status = "FAILED";
-                gfdgsfa.Msg = ex10.Message;
+                profilePicResponse.Status = "FAILED";
+                profilePicResponse.Msg = ex.Message;
             }
-            return gfdgsfa;
+            return profilePicResponse;
         }
 
 

@@ -31,13 +31,13 @@ namespace SyneLin.Controllers
             MOBPancheckOP OutPut = new MOBPancheckOP();
             try
             {
-                DataSet dt = SSDal.SSDal.Instance.CommonService.MOBPancheck(GetEnvironment, obj);
+                DataSet ds = SSDal.SSDal.Instance.CommonService.MOBPancheck(GetEnvironment, obj);
 
-                if (dt.Tables.Count > 0)
+                if (ds.Tables.Count > 0)
                 {
-                    if (dt.Tables[0].Rows.Count > 0)
+                    if (ds.Tables[0].Rows.Count > 0)
                     {
-                        foreach (DataRow dr in dt.Tables[0].Rows)
+                        foreach (DataRow dr in ds.Tables[0].Rows)
                         {
                             OutPut.result = dr["result"].ToString();
                         }
@@ -49,11 +49,11 @@ namespace SyneLin.Controllers
                         {
 
                             Random rnd = new Random();
-                            string ckecksum = "{\"transID\":\"" + Convert.ToString(rnd.NextDouble()) + "\",\"docType\":\"2\",\"docNumber\":\"" + obj.PANNo + "\"}";
+                            string requestJson = "{\"transID\":\"" + Convert.ToString(rnd.NextDouble()) + "\",\"docType\":\"2\",\"docNumber\":\"" + obj.PANNo + "\"}";
 
                             string key = "YOUR_API_KEY";
 
-                            string encrypted = doEncryption(ckecksum, key);
+                            string encrypted = doEncryption(requestJson, key);
 
                             System.Net.ServicePointManager.Expect100Continue = true;
                             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
@@ -76,21 +76,21 @@ namespace SyneLin.Controllers
                             {
                                 result = streamReader1.ReadToEnd();
                             }
-                            dynamic stuff = JObject.Parse(result);
-                            string decrypted = doDecryption(Convert.ToString(stuff.responseData), key);
+                            dynamic responseJson = JObject.Parse(result);
+                            string decrypted = doDecryption(Convert.ToString(responseJson.responseData), key);
 
-                            dynamic stuff2 = JObject.Parse(decrypted); 
-                            if (Convert.ToString(stuff2.status) == "1")
+                            dynamic panResult = JObject.Parse(decrypted); 
+                            if (Convert.ToString(panResult.status) == "1")
                             {
                                 OutPut.PANResp = "SUCCESS";
-                                OutPut.PANname = Convert.ToString(stuff2.msg.Name);
+                                OutPut.PANname = Convert.ToString(panResult.msg.Name);
                             }
                             else
                             {
 
-                                OutPut.PANResp = Convert.ToString(stuff2.msg);
+                                OutPut.PANResp = Convert.ToString(panResult.msg);
                                 OutPut.PANname = "";
-                                OutPut.result = Convert.ToString(stuff2.msg);
+                                OutPut.result = Convert.ToString(panResult.msg);
                             }
                           
 
@@ -104,9 +104,9 @@ namespace SyneLin.Controllers
                         }
 
 
-                        if (dt.Tables[1].Rows.Count > 0)
+                        if (ds.Tables[1].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[1].Rows)
+                            foreach (DataRow dr in ds.Tables[1].Rows)
                             {
                                 FboDispatch fbo = new FboDispatch();
                                 fbo.Did = dr["Did"].ToString();
@@ -115,9 +115,9 @@ namespace SyneLin.Controllers
                             }
                         }
 
-                        if (dt.Tables[2].Rows.Count > 0)
+                        if (ds.Tables[2].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[2].Rows)
+                            foreach (DataRow dr in ds.Tables[2].Rows)
                             {
                                 FboSecuQuestions fbo = new FboSecuQuestions();
                                 fbo.SQId = dr["SQId"].ToString();
@@ -125,9 +125,9 @@ namespace SyneLin.Controllers
                                 OutPut.FboSecuQuestions.Add(fbo);
                             }
                         }
-                        if (dt.Tables[3].Rows.Count > 0)
+                        if (ds.Tables[3].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[3].Rows)
+                            foreach (DataRow dr in ds.Tables[3].Rows)
                             {
                                 FBONationality fbo = new FBONationality();
                                 fbo.Code = dr["Code"].ToString();
@@ -135,9 +135,9 @@ namespace SyneLin.Controllers
                                 OutPut.FBONationality.Add(fbo);
                             }
                         }
-                        if (dt.Tables[4].Rows.Count > 0)
+                        if (ds.Tables[4].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[4].Rows)
+                            foreach (DataRow dr in ds.Tables[4].Rows)
                             {
                                 NationalityOthers fbo = new NationalityOthers();
                                 fbo.NOId = dr["NOId"].ToString();
@@ -164,13 +164,13 @@ namespace SyneLin.Controllers
             MOBPancheckOP OutPut = new MOBPancheckOP();
             try
             {
-                DataSet dt = SSDal.SSDal.Instance.CommonService.MOBPancheck(GetEnvironment, obj);
+                DataSet ds = SSDal.SSDal.Instance.CommonService.MOBPancheck(GetEnvironment, obj);
 
-                if (dt.Tables.Count > 0)
+                if (ds.Tables.Count > 0)
                 {
-                    if (dt.Tables[0].Rows.Count > 0)
+                    if (ds.Tables[0].Rows.Count > 0)
                     {
-                        foreach (DataRow dr in dt.Tables[0].Rows)
+                        foreach (DataRow dr in ds.Tables[0].Rows)
                         {
                             OutPut.result = dr["result"].ToString();
                         }
@@ -181,9 +181,9 @@ namespace SyneLin.Controllers
 
                         OutPut.result = "Success";
 
-                        if (dt.Tables[1].Rows.Count > 0)
+                        if (ds.Tables[1].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[1].Rows)
+                            foreach (DataRow dr in ds.Tables[1].Rows)
                             {
                                 FboDispatch fbo = new FboDispatch();
                                 fbo.Did = dr["Did"].ToString();
@@ -192,9 +192,9 @@ namespace SyneLin.Controllers
                             }
                         }
 
-                        if (dt.Tables[2].Rows.Count > 0)
+                        if (ds.Tables[2].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[2].Rows)
+                            foreach (DataRow dr in ds.Tables[2].Rows)
                             {
                                 FboSecuQuestions fbo = new FboSecuQuestions();
                                 fbo.SQId = dr["SQId"].ToString();
@@ -202,9 +202,9 @@ namespace SyneLin.Controllers
                                 OutPut.FboSecuQuestions.Add(fbo);
                             }
                         }
-                        if (dt.Tables[3].Rows.Count > 0)
+                        if (ds.Tables[3].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[3].Rows)
+                            foreach (DataRow dr in ds.Tables[3].Rows)
                             {
                                 FBONationality fbo = new FBONationality();
                                 fbo.Code = dr["Code"].ToString();
@@ -212,9 +212,9 @@ namespace SyneLin.Controllers
                                 OutPut.FBONationality.Add(fbo);
                             }
                         }
-                        if (dt.Tables[4].Rows.Count > 0)
+                        if (ds.Tables[4].Rows.Count > 0)
                         {
-                            foreach (DataRow dr in dt.Tables[4].Rows)
+                            foreach (DataRow dr in ds.Tables[4].Rows)
                             {
                                 NationalityOthers fbo = new NationalityOthers();
                                 fbo.NOId = dr["NOId"].ToString();
@@ -238,19 +238,19 @@ namespace SyneLin.Controllers
         protected static string getIV()
         {
             string chars = "1234567890!@#$%^";
-            StringBuilder passwordBuilder = new StringBuilder();
+            StringBuilder ivBuilder = new StringBuilder();
             using (RandomNumberGenerator random = RandomNumberGenerator.Create())
             {
                 byte[] randomByte = new byte[1];
-                while (passwordBuilder.Length < 16)
+                while (ivBuilder.Length < 16)
                 {
                     random.GetBytes(randomByte);
                     int index = randomByte[0] % chars.Length;
-                    passwordBuilder.Append(chars[index]);
+                    ivBuilder.Append(chars[index]);
                 }
             }
-            System.Diagnostics.Debug.WriteLine("MyIV", passwordBuilder.ToString());
-            return passwordBuilder.ToString();
+            System.Diagnostics.Debug.WriteLine("MyIV", ivBuilder.ToString());
+            return ivBuilder.ToString();
         }
 
 
@@ -295,13 +295,13 @@ namespace SyneLin.Controllers
                     byte[] ivByte = Convert.FromBase64String(encryptArr[1]);
                     string encryptStr = encryptArr[0];
                     byte[] keyBytes = UTF8Encoding.UTF8.GetBytes(mKey);
-                    RijndaelManaged rol = new RijndaelManaged();
-                    rol.Key = keyBytes;
-                    rol.IV = ivByte;
-                    rol.Mode = CipherMode.CBC;
-                    ICryptoTransform desdecrypt = rol.CreateDecryptor();
+                    RijndaelManaged rijAlg = new RijndaelManaged();
+                    rijAlg.Key = keyBytes;
+                    rijAlg.IV = ivByte;
+                    rijAlg.Mode = CipherMode.CBC;
+                    ICryptoTransform decryptor = rijAlg.CreateDecryptor();
                     byte[] cipherTextBytes = Convert.FromBase64String(encryptStr);
-                    byte[] plainText = desdecrypt.TransformFinalBlock(cipherTextBytes, 0, cipherTextBytes.Length);
+                    byte[] plainText = decryptor.TransformFinalBlock(cipherTextBytes, 0, cipherTextBytes.Length);
                     return UTF8Encoding.UTF8.GetString(plainText);
                 }
             }

@@ -176,12 +176,12 @@ namespace SyneLin.Controllers
             {           
 
                 
-                var ss = SSDal.SSDal.Instance.CommonService.MOBRegCheckInputs(GetEnvironment, obj);
+                var dt = SSDal.SSDal.Instance.CommonService.MOBRegCheckInputs(GetEnvironment, obj);
                 
 
-                if (ss.Rows.Count > 0)
+                if (dt.Rows.Count > 0)
                 {
-                    var result = Convert.ToString(ss.Rows[0]["result"].ToString());
+                    var result = Convert.ToString(dt.Rows[0]["result"].ToString());
 
                     if (result == "SUCCESS")
                     {
@@ -212,10 +212,10 @@ namespace SyneLin.Controllers
                                     MyEmailData mydata = JsonConvert.DeserializeObject<MyEmailData>(json);
                                     if (mydata.validMailbox == "true" && mydata.validSyntax == "true" && mydata.catchAll == "false" && mydata.disposable == "false" && mydata.roleBased == "false")
                                     {
-                                        objj.result = ss.Rows[0]["result"].ToString();
-                                        objj.MOBILEOTPExpired = ss.Rows[0]["MOBILEOTPExpired"].ToString();
-                                        objj.EMAILOTPExpired = ss.Rows[0]["EMAILOTPExpired"].ToString();
-                                        objj.MailingDispatch = ss.Rows[0]["MailingDispatch"].ToString();
+                                        objj.result = dt.Rows[0]["result"].ToString();
+                                        objj.MOBILEOTPExpired = dt.Rows[0]["MOBILEOTPExpired"].ToString();
+                                        objj.EMAILOTPExpired = dt.Rows[0]["EMAILOTPExpired"].ToString();
+                                        objj.MailingDispatch = dt.Rows[0]["MailingDispatch"].ToString();
                                     }
                                     else
                                     {
@@ -233,14 +233,14 @@ namespace SyneLin.Controllers
                             return objj;
 
                         }
-                        objj.result = ss.Rows[0]["result"].ToString();
-                        objj.MOBILEOTPExpired = ss.Rows[0]["MOBILEOTPExpired"].ToString();
-                        objj.EMAILOTPExpired = ss.Rows[0]["EMAILOTPExpired"].ToString();
-                        objj.MailingDispatch = ss.Rows[0]["MailingDispatch"].ToString();
+                        objj.result = dt.Rows[0]["result"].ToString();
+                        objj.MOBILEOTPExpired = dt.Rows[0]["MOBILEOTPExpired"].ToString();
+                        objj.EMAILOTPExpired = dt.Rows[0]["EMAILOTPExpired"].ToString();
+                        objj.MailingDispatch = dt.Rows[0]["MailingDispatch"].ToString();
                     }
                     else
                     {
-                        objj.result = ss.Rows[0]["result"].ToString();
+                        objj.result = dt.Rows[0]["result"].ToString();
                     }
                 }
 
@@ -288,8 +288,8 @@ namespace SyneLin.Controllers
 
             var doc = XDocument.Load(HostingEnvironment.MapPath(@"~/XmlSource/PelleNixEmailTemplates.config"));
 
-            var newTempDesc = from haber in doc.Descendants("EmailTemplates").Descendants("EmailverificationMailThroughApp")
-                              select haber;
+            var newTempDesc = from template in doc.Descendants("EmailTemplates").Descendants("EmailverificationMailThroughApp")
+                              select template;
 
             IEnumerable<XCData> cdatas = doc.DescendantNodes().OfType<XCData>();
 
@@ -350,8 +350,8 @@ namespace SyneLin.Controllers
 
             var doc = XDocument.Load(HostingEnvironment.MapPath(@"~/XmlSource/PelleNixEmailTemplates.config"));
 
-            var newTempDesc = from haber in doc.Descendants("EmailTemplates").Descendants("EmailverificationMailThroughAppMobile")
-                              select haber;
+            var newTempDesc = from template in doc.Descendants("EmailTemplates").Descendants("EmailverificationMailThroughAppMobile")
+                              select template;
 
             IEnumerable<XCData> cdatas = doc.DescendantNodes().OfType<XCData>();
 
@@ -417,8 +417,8 @@ namespace SyneLin.Controllers
 
             var doc = XDocument.Load(HostingEnvironment.MapPath(@"~/XmlSource/PelleNixEmailTemplates.config"));
 
-            var newTempDesc = from haber in doc.Descendants("EmailTemplates").Descendants("MobileverificationMailThroughApp")
-                              select haber;
+            var newTempDesc = from template in doc.Descendants("EmailTemplates").Descendants("MobileverificationMailThroughApp")
+                              select template;
 
             IEnumerable<XCData> cdatas = doc.DescendantNodes().OfType<XCData>();
 

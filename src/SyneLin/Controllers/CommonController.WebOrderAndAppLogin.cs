@@ -55,15 +55,15 @@ namespace SyneLin.Controllers
                             {
                                 Dictionary<string, string> paytmParams = new Dictionary<string, string>();
 
-                                string merchantKey = System.Configuration.ConfigurationManager.AppSettings["PaytmMerchantid"].ToString();
-                                string merchantMid = System.Configuration.ConfigurationManager.AppSettings["PaytmMerchantKey"].ToString();
+                                string paytmMID = System.Configuration.ConfigurationManager.AppSettings["PaytmMerchantid"].ToString();
+                                string paytmMerchantKey = System.Configuration.ConfigurationManager.AppSettings["PaytmMerchantKey"].ToString();
                                 string CHANNEL_ID = System.Configuration.ConfigurationManager.AppSettings["PaytmCHANNEL_ID"].ToString();
                                 string INDUSTRY_TYPE_ID = System.Configuration.ConfigurationManager.AppSettings["PaytmINDUSTRY_TYPE_ID"].ToString();
                                 string WEBSITE = System.Configuration.ConfigurationManager.AppSettings["PaytmWEBSITE"].ToString();
                                 string PgWAPIURL = System.Configuration.ConfigurationManager.AppSettings["redirect_PGW_API_url"].ToString();
                                 string CALLBACK_URL = PgWAPIURL + "PaymentGateway/ReturnResponsePAYTM";
 
-                                paytmParams.Add("MID", merchantKey);
+                                paytmParams.Add("MID", paytmMID);
                                 paytmParams.Add("ORDER_ID", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]));
                                 paytmParams.Add("CUST_ID", Convert.ToString(dsorder.Tables[0].Rows[0]["FBONo"]));
                                 paytmParams.Add("TXN_AMOUNT", Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]));
@@ -74,14 +74,14 @@ namespace SyneLin.Controllers
                                 paytmParams.Add("MOBILE_NO", Convert.ToString(dsorder.Tables[0].Rows[0]["PGMobile"]));
                                 paytmParams.Add("EMAIL", Convert.ToString(dsorder.Tables[0].Rows[0]["EMail"]));
 
-                                PostMsg = paytm.CheckSum.generateCheckSum(merchantMid, paytmParams);
-                                string PGreqData = "MID=" + merchantKey + ",ORDER_ID=" + Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]) + ",CUST_ID=" + Convert.ToString(dsorder.Tables[0].Rows[0]["FBONo"]) + ",TXN_AMOUNT=" + Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]) + ",CHANNEL_ID=" + CHANNEL_ID + ",INDUSTRY_TYPE_ID=" + INDUSTRY_TYPE_ID + ",WEBSITE=" + WEBSITE + ",CALLBACK_URL=" + CALLBACK_URL + ",MOBILE_NO=" + Convert.ToString(dsorder.Tables[0].Rows[0]["PGMobile"]) + ",EMAIL=" + Convert.ToString(dsorder.Tables[0].Rows[0]["EMail"]);
-                                bool isValidChecksum = paytm.CheckSum.verifyCheckSum(merchantMid, paytmParams, PostMsg);
+                                PostMsg = paytm.CheckSum.generateCheckSum(paytmMerchantKey, paytmParams);
+                                string PGreqData = "MID=" + paytmMID + ",ORDER_ID=" + Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]) + ",CUST_ID=" + Convert.ToString(dsorder.Tables[0].Rows[0]["FBONo"]) + ",TXN_AMOUNT=" + Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]) + ",CHANNEL_ID=" + CHANNEL_ID + ",INDUSTRY_TYPE_ID=" + INDUSTRY_TYPE_ID + ",WEBSITE=" + WEBSITE + ",CALLBACK_URL=" + CALLBACK_URL + ",MOBILE_NO=" + Convert.ToString(dsorder.Tables[0].Rows[0]["PGMobile"]) + ",EMAIL=" + Convert.ToString(dsorder.Tables[0].Rows[0]["EMail"]);
+                                bool isValidChecksum = paytm.CheckSum.verifyCheckSum(paytmMerchantKey, paytmParams, PostMsg);
 
                                 List<PGProcessOrderResult> obj1 = new List<PGProcessOrderResult>();
                                 if (Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]) != "0")
                                 {
-                                    obj1 = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, merchantKey, Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(dsorder.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), PGreqData.ToString(), "", "", "", "", "", PostMsg, "", "", "", "", "", "");
+                                    obj1 = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, paytmMID, Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(dsorder.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), PGreqData.ToString(), "", "", "", "", "", PostMsg, "", "", "", "", "", "");
                                 }
                             }
                             catch (Exception ex1)
@@ -112,17 +112,17 @@ namespace SyneLin.Controllers
                                 {
                                     string MessageBody = "";
                                     XDocument document = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> SMTPLoginSet1 = null;
+                                    IEnumerable<XElement> emailTemplates = null;
 
                                     if (Convert.ToInt32(dsorder.Tables[0].Rows[0]["POS"]) > 0)
                                     {
-                                        SMTPLoginSet1 =
+                                        emailTemplates =
                                             from el in document.Descendants("EmailTemplates").Descendants("CounterEmail")
                                             select el;
                                     }
                                     else if (Convert.ToInt32(dsorder.Tables[0].Rows[0]["POS"]) == 0)
                                     {
-                                        SMTPLoginSet1 =
+                                        emailTemplates =
                                             from el in document.Descendants("EmailTemplates").Descendants("NonCounterEmail")
                                             select el;
                                     }
@@ -172,7 +172,7 @@ namespace SyneLin.Controllers
                                         }
                                     }
 
-                                    foreach (XElement current in SMTPLoginSet1)
+                                    foreach (XElement current in emailTemplates)
                                     {
                                         MessageBody = (string)current.Element("description");
                                     }
@@ -199,7 +199,7 @@ namespace SyneLin.Controllers
                                 {
                                     string MessageBody = "";
                                     XDocument document = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> SMTPLoginSet1 = from el in document.Descendants("EmailTemplates").Descendants("WalletUsage") select el;
+                                    IEnumerable<XElement> emailTemplates = from el in document.Descendants("EmailTemplates").Descendants("WalletUsage") select el;
                                     IEnumerable<XCData> textNodes = document.DescendantNodes().OfType<XCData>();
                                     string InvNo = string.Empty;
 
@@ -242,7 +242,7 @@ namespace SyneLin.Controllers
                                         }
                                     }
 
-                                    foreach (XElement current in SMTPLoginSet1)
+                                    foreach (XElement current in emailTemplates)
                                     {
                                         MessageBody = (string)current.Element("description");
                                     }
@@ -297,8 +297,8 @@ namespace SyneLin.Controllers
             {
                 if (!string.IsNullOrEmpty(encInfo.Info))
                 {
-                    string dt = SSDal.SSDal.Instance.CommonService.Getfilters(GetEnvironment);
-                    return Ok(dt);
+                    string filtersJson = SSDal.SSDal.Instance.CommonService.Getfilters(GetEnvironment);
+                    return Ok(filtersJson);
                 }
                 return NotFound();
             }
@@ -377,8 +377,8 @@ namespace SyneLin.Controllers
             {
                 if (!string.IsNullOrEmpty(encInfo.Info))
                 {
-                    DataSet dt = SSDal.SSDal.Instance.CommonService.SOLSANIXGetReviewDetailsByID(GetEnvironment, encInfo);
-                    return Ok(dt);
+                    DataSet ds = SSDal.SSDal.Instance.CommonService.SOLSANIXGetReviewDetailsByID(GetEnvironment, encInfo);
+                    return Ok(ds);
                 }
                 return NotFound();
             }
@@ -437,8 +437,8 @@ namespace SyneLin.Controllers
             {
                 if (!string.IsNullOrEmpty(encInfo.Info))
                 {
-                    string dt = SSDal.SSDal.Instance.CommonService.UpdateFBODetails(GetEnvironment, encInfo);
-                    return Ok(dt);
+                    string msg = SSDal.SSDal.Instance.CommonService.UpdateFBODetails(GetEnvironment, encInfo);
+                    return Ok(msg);
                 }
                 return NotFound();
             }

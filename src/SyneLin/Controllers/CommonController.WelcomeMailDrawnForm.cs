@@ -32,8 +32,8 @@ namespace SyneLin.Controllers
             string strResult = ""; 
             XDocument xDoc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
             IEnumerable<XElement> welcomeList =
-                from haber in xDoc.Descendants("EmailTemplates").Descendants("NewFBOWelcomeEmailJoiningThroughApp")
-                select haber;
+                from template in xDoc.Descendants("EmailTemplates").Descendants("NewFBOWelcomeEmailJoiningThroughApp")
+                select template;
             var nodes = xDoc.DescendantNodes().OfType<XCData>();
             foreach (XCData node in nodes)
             {
@@ -163,20 +163,20 @@ namespace SyneLin.Controllers
 				mainTable.AddCell(cell);
 
 
-				Phrase uname = new Phrase();
-				uname.Add(new Chunk("|", FontFactory.GetFont("Tahoma", 14, Font.BOLD, colorw)));
-				uname.Add(new Chunk(" " + Salutations, FontFactory.GetFont("Tahoma", 8, Font.NORMAL, color)));
+				Phrase title = new Phrase();
+				title.Add(new Chunk("|", FontFactory.GetFont("Tahoma", 14, Font.BOLD, colorw)));
+				title.Add(new Chunk(" " + Salutations, FontFactory.GetFont("Tahoma", 8, Font.NORMAL, color)));
 
-				Cell c5 = new Cell(uname) { Colspan = 3 , Border = Rectangle.BOX, BorderColor = colory, UseAscender = true, UseDescender = true, VerticalAlignment = Element.ALIGN_MIDDLE };
+				Cell c5 = new Cell(title) { Colspan = 3 , Border = Rectangle.BOX, BorderColor = colory, UseAscender = true, UseDescender = true, VerticalAlignment = Element.ALIGN_MIDDLE };
 				cell = c5;
 
 				cell.SetVerticalAlignment("center");
 				cell.SetHorizontalAlignment("center");
 				mainTable.AddCell(cell);
-				Phrase name = new Phrase();
-				name.Add(new Chunk("|", FontFactory.GetFont("Tahoma", 14, Font.BOLD, colorw)));
-				name.Add(new Chunk(" " + DistLname, FontFactory.GetFont("Tahoma", 8, Font.NORMAL, color)));
-				Cell c6 = new Cell(name) { Colspan = 6, Border = Rectangle.BOX, BorderColor = colory, UseAscender = true, UseDescender = true, VerticalAlignment = Element.ALIGN_MIDDLE };
+				Phrase lname = new Phrase();
+				lname.Add(new Chunk("|", FontFactory.GetFont("Tahoma", 14, Font.BOLD, colorw)));
+				lname.Add(new Chunk(" " + DistLname, FontFactory.GetFont("Tahoma", 8, Font.NORMAL, color)));
+				Cell c6 = new Cell(lname) { Colspan = 6, Border = Rectangle.BOX, BorderColor = colory, UseAscender = true, UseDescender = true, VerticalAlignment = Element.ALIGN_MIDDLE };
 				cell = c6;
 				cell.SetVerticalAlignment("center");
 				cell.SetHorizontalAlignment("center");

@@ -40,7 +40,7 @@ namespace SyneLin.Controllers
             System.Xml.Linq.XDocument xmlIN =
                 System.Xml.Linq.XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
 
-            IEnumerable<XElement> xmlInfoOut = from haber in xmlIN.Descendants("EmailTemplates").Descendants("NewFBOWelcomeEmailJoiningThroughApp") select haber;
+            IEnumerable<XElement> xmlInfoOut = from template in xmlIN.Descendants("EmailTemplates").Descendants("NewFBOWelcomeEmailJoiningThroughApp") select template;
             var nodes = xmlIN.DescendantNodes().OfType<XCData>();
             foreach (var node in nodes)
             {
@@ -104,18 +104,18 @@ namespace SyneLin.Controllers
 
                 // For Date
                 string sDate = FBoCreatedDate.ToString();
-                DateTime datevalue = Convert.ToDateTime(sDate.ToString());
+                DateTime joiningDate = Convert.ToDateTime(sDate.ToString());
 
-                string mmDay = datevalue.Day.ToString();
-                string mmMonth = datevalue.Month.ToString();
-                string mmYear = datevalue.Year.ToString();
+                string mmDay = joiningDate.Day.ToString();
+                string mmMonth = joiningDate.Month.ToString();
+                string mmYear = joiningDate.Year.ToString();
 
 
-                DateTime datevalue1 = Convert.ToDateTime(sDateOfBirth.ToString());
+                DateTime dateOfBirth = Convert.ToDateTime(sDateOfBirth.ToString());
 
-                string mmDob_Day = datevalue1.Day.ToString();
-                string mmDob_Month = datevalue1.Month.ToString();
-                string mmDob_Year = datevalue1.Year.ToString();
+                string mmDob_Day = dateOfBirth.Day.ToString();
+                string mmDob_Month = dateOfBirth.Month.ToString();
+                string mmDob_Year = dateOfBirth.Year.ToString();
 
 
                 stamper.AcroFields.SetFieldProperty("Applicant_Title", "textsize", 10f, null);
@@ -223,7 +223,7 @@ namespace SyneLin.Controllers
                 form.SetField("PostalOffice", PostalOfficeName);
 
                 stamper.AcroFields.SetFieldProperty("Submission_DtTime", "textsize", 6f, null);
-                form.SetField("Submission_DtTime", "DTS:" + datevalue.ToString());
+                form.SetField("Submission_DtTime", "DTS:" + joiningDate.ToString());
 
                 stamper.AcroFields.SetFieldProperty("Mothers Maiden Name", "textsize", 10f, null);
                 form.SetField("Mothers Maiden Name", smothermedian);

@@ -46,12 +46,12 @@ namespace SyneLin.Controllers
                 if (!string.IsNullOrEmpty(encInfo.Info))
                 {
                     DataTable dt_result = SSDal.SSDal.Instance.CommonService.CustLogin(GetEnvironment, encInfo);
-                    var inputi = Util.GetObject<CustLogin_Input>(encInfo);
+                    var loginInput = Util.GetObject<CustLogin_Input>(encInfo);
 
                     try
                     {
                         //OTP Email verification for new user login and forgot password.
-                        if (inputi.Type == 1)
+                        if (loginInput.Type == 1)
                         {
                             if (dt_result.Rows.Count > 0)
                             {
@@ -65,7 +65,7 @@ namespace SyneLin.Controllers
                             }
 
                         }
-                        else if (inputi.Type == 6)
+                        else if (loginInput.Type == 6)
                         {
                             if (dt_result.Rows.Count > 0)
                             {
@@ -111,8 +111,8 @@ namespace SyneLin.Controllers
         {
             string strdesc = "";
             var xdoc = XDocument.Load(HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-            var nodes = from haber in xdoc.Descendants("EmailTemplates").Descendants("ForgotOTPEmail")
-                        select haber;
+            var nodes = from template in xdoc.Descendants("EmailTemplates").Descendants("ForgotOTPEmail")
+                        select template;
             var cdata = xdoc.DescendantNodes().OfType<XCData>();
             foreach (var data in cdata)
             {
@@ -130,12 +130,12 @@ namespace SyneLin.Controllers
             {
                 strdesc = (string)node.Element("description");
             }
-            var newsession = new EmailData();
-            newsession.To = Email;
-            newsession.Subject = "Your Greenleaf Shop Password Reset";
-            newsession.MailBody = strdesc;
-            var session = SetSMTPAloeSettings();
-            SendMail_SOLSANIX(session, newsession);
+            var emailData = new EmailData();
+            emailData.To = Email;
+            emailData.Subject = "Your Greenleaf Shop Password Reset";
+            emailData.MailBody = strdesc;
+            var smtpSettings = SetSMTPAloeSettings();
+            SendMail_SOLSANIX(smtpSettings, emailData);
             return Ok(strdesc);
         }
 
@@ -410,10 +410,10 @@ namespace SyneLin.Controllers
             }
             catch (Exception ex)
             {
-                MobGetProductListPnamelist BestsellerProducts = new MobGetProductListPnamelist();
-                BestsellerProducts.DisplayName = ex.Message;
-                BestsellerProducts.MasterSKU = "";
-                mobGetProductListPname.ProductsList.Add(BestsellerProducts);
+                MobGetProductListPnamelist mobGetProductListPnamelist = new MobGetProductListPnamelist();
+                mobGetProductListPnamelist.DisplayName = ex.Message;
+                mobGetProductListPnamelist.MasterSKU = "";
+                mobGetProductListPname.ProductsList.Add(mobGetProductListPnamelist);
                 return mobGetProductListPname;
             }
             return mobGetProductListPname;
@@ -518,11 +518,11 @@ namespace SyneLin.Controllers
 
                 string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
                 string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
-                string encryptedstrReq = "";
+                string signature = "";
                 byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
                 var hmac = new HMACSHA512(hashKeybytes);
                 byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
-                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+                signature = byteToHexString(hmacResult).ToLower();
 
                 payNetData = "login=" + login +
                     "&pass=" + pass +
@@ -541,7 +541,7 @@ namespace SyneLin.Controllers
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +
-                    "&signature=" + encryptedstrReq;
+                    "&signature=" + signature;
 
                 byte[] data = Encoding.UTF8.GetBytes(payNetData);
                 postEncoded = Convert.ToBase64String(data);
@@ -569,11 +569,11 @@ namespace SyneLin.Controllers
 
                 string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
                 string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
-                string encryptedstrReq = "";
+                string signature = "";
                 byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
                 var hmac = new HMACSHA512(hashKeybytes);
                 byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
-                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+                signature = byteToHexString(hmacResult).ToLower();
 
                 payNetData = "login=" + login +
                     "&pass=" + pass +
@@ -592,7 +592,7 @@ namespace SyneLin.Controllers
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +
-                    "&signature=" + encryptedstrReq;
+                    "&signature=" + signature;
 
                 byte[] data = Encoding.UTF8.GetBytes(payNetData);
                 postEncoded = Convert.ToBase64String(data);
@@ -628,11 +628,11 @@ namespace SyneLin.Controllers
 
                 string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
                 string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
-                string encryptedstrReq = "";
+                string signature = "";
                 byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
                 var hmac = new HMACSHA512(hashKeybytes);
                 byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
-                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+                signature = byteToHexString(hmacResult).ToLower();
 
                 payNetData = "login=" + login +
                     "&pass=" + pass +
@@ -651,7 +651,7 @@ namespace SyneLin.Controllers
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +
-                    "&signature=" + encryptedstrReq;
+                    "&signature=" + signature;
 
                 byte[] data = Encoding.UTF8.GetBytes(payNetData);
                 postEncoded = Convert.ToBase64String(data);
@@ -679,11 +679,11 @@ namespace SyneLin.Controllers
 
                 string ReqHashKey = atomdt.ReqHashKey; //Your REQUEST_HASH_KEY_VALUE
                 string reqHashSequence = login + pass + "NBFundTransfer" + prodid + merchTxnId + amt + "INR";
-                string encryptedstrReq = "";
+                string signature = "";
                 byte[] hashKeybytes = System.Text.Encoding.UTF8.GetBytes(ReqHashKey);
                 var hmac = new HMACSHA512(hashKeybytes);
                 byte[] hmacResult = hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(reqHashSequence));
-                encryptedstrReq = byteToHexString(hmacResult).ToLower();
+                signature = byteToHexString(hmacResult).ToLower();
 
                 payNetData = "login=" + login +
                     "&pass=" + pass +
@@ -702,7 +702,7 @@ namespace SyneLin.Controllers
                     "&udf4=" + OrderFrom_ +
                     "&udf5=" + OrderFrom +
                     "&ru=" + ru +
-                    "&signature=" + encryptedstrReq;
+                    "&signature=" + signature;
 
                 byte[] data = Encoding.UTF8.GetBytes(payNetData);
                 postEncoded = Convert.ToBase64String(data);
@@ -725,8 +725,8 @@ namespace SyneLin.Controllers
             string returnval = string.Empty;
             try
             {
-                var encparam = GetAtomPostData("ORD12345", "100", "123", "Atom", "testuser", "testuser", "5550100000");
-                returnval = encparam.Item2;
+                var atomPostData = GetAtomPostData("ORD12345", "100", "123", "Atom", "testuser", "testuser", "5550100000");
+                returnval = atomPostData.Item2;
                 return Ok(returnval);
             }
             catch (Exception ex)
@@ -748,12 +748,12 @@ namespace SyneLin.Controllers
             try
             {
 
-                var newsession = new EmailData();
-                newsession.To = Convert.ToString("tester@mail.example");
-                newsession.Subject = "Your Greenleaf Shop Order1:  (Pick Up at Counter)";
-                newsession.MailBody = "Test Mail Func";
-                var session = SetSMTPAloeSettings();
-                SendMail_SOLSANIX(session, newsession);
+                var emailData = new EmailData();
+                emailData.To = Convert.ToString("tester@mail.example");
+                emailData.Subject = "Your Greenleaf Shop Order1:  (Pick Up at Counter)";
+                emailData.MailBody = "Test Mail Func";
+                var smtpSettings = SetSMTPAloeSettings();
+                SendMail_SOLSANIX(smtpSettings, emailData);
             }
             catch
             {

@@ -127,13 +127,13 @@ namespace SyneLin.Controllers
                 string BANKNAME = Params["BANKNAME"] == null ? "" : Params["BANKNAME"];
                 string CHECKSUMHASH = Params["CHECKSUMHASH"] == null ? "" : Params["CHECKSUMHASH"];
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
-                string paytmChecksum = ConfigurationManager.AppSettings["PaytmMerchantKey"].ToString();
-                string paytmResponse = "";
+                string merchantKey = ConfigurationManager.AppSettings["PaytmMerchantKey"].ToString();
+                string receivedChecksum = "";
                 foreach (string key in Params.Keys)
                 {
                     if (key.Equals("CHECKSUMHASH"))
                     {
-                        paytmResponse = Params[key];
+                        receivedChecksum = Params[key];
                     }
                     else
                     {
@@ -141,7 +141,7 @@ namespace SyneLin.Controllers
                     }
                 }
 
-                Boolean checkSumValidation = Paytm.Checksum.verifySignature(parameters, paytmChecksum, paytmResponse);
+                Boolean checkSumValidation = Paytm.Checksum.verifySignature(parameters, merchantKey, receivedChecksum);
                 if (checkSumValidation)
                 {
                     if (STATUS == "TXN_SUCCESS")
@@ -160,9 +160,9 @@ namespace SyneLin.Controllers
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                                     IEnumerable<XElement> allElements = null;
                                     if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) == 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(haber => haber);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
                                     else if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) > 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(haber => haber);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
 
 
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -229,7 +229,7 @@ namespace SyneLin.Controllers
                                 {
                                     string InnerHtml = "";
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(haber => haber);
+                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                                     string InvNos = string.Empty;
                                     foreach (XCData xCD in queryCDATAXML)
@@ -369,13 +369,13 @@ namespace SyneLin.Controllers
                 string BANKNAME = Params["BANKNAME"] == null ? "" : Params["BANKNAME"];
                 string CHECKSUMHASH = Params["CHECKSUMHASH"] == null ? "" : Params["CHECKSUMHASH"];
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
-                string paytmChecksum = ConfigurationManager.AppSettings["PaytmMerchantKey"].ToString();
-                string paytmResponse = "";
+                string merchantKey = ConfigurationManager.AppSettings["PaytmMerchantKey"].ToString();
+                string receivedChecksum = "";
                 foreach (string key in Params.Keys)
                 {
                     if (key.Equals("CHECKSUMHASH"))
                     {
-                        paytmResponse = Params[key];
+                        receivedChecksum = Params[key];
                     }
                     else
                     {
@@ -383,7 +383,7 @@ namespace SyneLin.Controllers
                     }
                 }
 
-                Boolean checkSumValidation = Paytm.Checksum.verifySignature(parameters, paytmChecksum, paytmResponse);
+                Boolean checkSumValidation = Paytm.Checksum.verifySignature(parameters, merchantKey, receivedChecksum);
                 if (checkSumValidation)
                 {
                     if (STATUS == "TXN_SUCCESS")
@@ -402,9 +402,9 @@ namespace SyneLin.Controllers
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                                     IEnumerable<XElement> allElements = null;
                                     if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) == 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(haber => haber);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
                                     else if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) > 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(haber => haber);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
 
 
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -471,7 +471,7 @@ namespace SyneLin.Controllers
                                 {
                                     string InnerHtml = "";
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(haber => haber);
+                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                                     string InvNos = string.Empty;
                                     foreach (XCData xCD in queryCDATAXML)
@@ -902,9 +902,9 @@ namespace SyneLin.Controllers
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                             IEnumerable<XElement> allElements = null;
                             if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) == 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(haber => haber);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
                             else if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) > 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(haber => haber);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
 
                             
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -971,7 +971,7 @@ namespace SyneLin.Controllers
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(haber => haber);
+                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                             string InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
@@ -1124,9 +1124,9 @@ namespace SyneLin.Controllers
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                             IEnumerable<XElement> allElements = null;
                             if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) == 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(haber => haber);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
                             else if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) > 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(haber => haber);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
 
 
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -1193,7 +1193,7 @@ namespace SyneLin.Controllers
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(haber => haber);
+                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                             string InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
@@ -1358,9 +1358,9 @@ namespace SyneLin.Controllers
                                 XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                                 IEnumerable<XElement> allElements = null;
                                 if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) > 0)
-                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(haber => haber);
+                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
                                 else if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) == 0)
-                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(haber => haber);
+                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
 
 
                                 IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -1428,7 +1428,7 @@ namespace SyneLin.Controllers
                             {
                                 string InnerHtml = "";
                                 XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(haber => haber);
+                                IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
                                 IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                                 string InvNos = string.Empty;
                                 foreach (XCData xCD in queryCDATAXML)
@@ -1600,7 +1600,7 @@ namespace SyneLin.Controllers
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                             IEnumerable<XElement> allElements = null;
-                            allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(haber => haber);
+                            allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                             string InvNos = string.Empty;
                             string InvLink = string.Empty;
