@@ -578,9 +578,9 @@ namespace SyneLin.Controllers
             string redirect = System.Configuration.ConfigurationManager.AppSettings["redirect_PGW_API_url"].ToString();
             string callbackUrl = redirect + "PaymentGateway/ReturnResponsePAYTM";
             parameters.Add("MID", PaytmMerchantID);
-            parameters.Add("ORDER_ID", Convert.ToString(obj.OrderNo));
-            parameters.Add("CUST_ID", Convert.ToString(obj.CustID));
-            parameters.Add("TXN_AMOUNT", Convert.ToString(obj.BalPmtAmt));
+            parameters.Add("ORDER_ID", obj.OrderNo);
+            parameters.Add("CUST_ID", obj.CustID);
+            parameters.Add("TXN_AMOUNT", obj.BalPmtAmt);
             parameters.Add("CHANNEL_ID", PaytmCHANNEL_ID);
             parameters.Add("INDUSTRY_TYPE_ID", PaytmINDUSTRY_TYPE_ID);
             parameters.Add("WEBSITE", PaytmWEBSITE);

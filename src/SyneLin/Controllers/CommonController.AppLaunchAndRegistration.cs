@@ -4,7 +4,6 @@ using System.Data;
 using System.Web;
 using System.Web.Http;
 using static System.Net.Mime.MediaTypeNames;
-using System.Configuration;
 using System.Drawing;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
@@ -733,8 +732,8 @@ namespace SyneLin.Controllers
                                 string strSponsorMobile = ds.Tables[0].Rows[0]["SponMobile"].ToString();
                                 string strSponSalutation = ds.Tables[0].Rows[0]["SponSalutation"].ToString();
                                 string strPostalOfficeName = ds.Tables[0].Rows[0]["PostalOfficeName"].ToString();
-                                string strSponMname = Convert.ToString(ds.Tables[0].Rows[0]["SponMname"].ToString());
-                                string strDistMname = Convert.ToString(ds.Tables[0].Rows[0]["DistMname"].ToString());
+                                string strSponMname = ds.Tables[0].Rows[0]["SponMname"].ToString();
+                                string strDistMname = ds.Tables[0].Rows[0]["DistMname"].ToString();
                                 string strAddress1 = ds.Tables[0].Rows[0]["FboAddress1"].ToString();
                                 string strAddress2 = ds.Tables[0].Rows[0]["FboAddress2"].ToString();
                                 string strAddress3 = ds.Tables[0].Rows[0]["FboAddress3"].ToString();

@@ -126,12 +126,10 @@ namespace SyneLin.Controllers
                             {
                                 var atomPostData = GetAtomPostData(Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), Convert.ToString(ds.Tables[0].Rows[0]["FBONo"]),"Atom", Convert.ToString(ds.Tables[0].Rows[0]["Name"]), Convert.ToString(ds.Tables[0].Rows[0]["EMail"]), Convert.ToString(ds.Tables[0].Rows[0]["PGMobile"]));
                                 postResult = atomPostData.Item2;
-                                List<PGProcessOrderResult> objres = new List<PGProcessOrderResult>();
-                                objres = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(ds.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", "", "", "", "", postResult, "", "", "", "", "", "");
+                                List<PGProcessOrderResult> objres = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(ds.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(ds.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(ds.Tables[0].Rows[0]["OrderNo"]), "", "", "", "", "", "", postResult, "", "", "", "", "", "");
                             }
                             catch (Exception ex)
                             {
-                                var resp = new System.Net.Http.HttpResponseMessage(HttpStatusCode.InternalServerError) { ReasonPhrase = ex.Message };
                                 throw;
                             }
                         }
@@ -334,8 +332,7 @@ namespace SyneLin.Controllers
         public MobGetFiltersCategoryop MobGetFiltersCategory()
         {
             MobGetFiltersCategoryop op = new MobGetFiltersCategoryop();
-            DataSet ds = new DataSet();
-            ds = SSDal.SSDal.Instance.CommonService.MobGetFiltersCategory(GetEnvironment);
+            DataSet ds = SSDal.SSDal.Instance.CommonService.MobGetFiltersCategory(GetEnvironment);
 
             if (ds.Tables.Count > 0)
             {

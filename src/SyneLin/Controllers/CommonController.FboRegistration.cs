@@ -107,8 +107,8 @@ namespace SyneLin.Controllers
                                 string SponsorMobile = ds.Tables[0].Rows[0]["SponMobile"].ToString();
                                 string SponsorSalutation = ds.Tables[0].Rows[0]["SponSalutation"].ToString();
                                 string PostalOffice = ds.Tables[0].Rows[0]["PostalOfficeName"].ToString();
-                                string SponsorFathersName = Convert.ToString(ds.Tables[0].Rows[0]["SponMname"].ToString());
-                                string DirectorFathersname = Convert.ToString(ds.Tables[0].Rows[0]["DistMname"].ToString());
+                                string SponsorFathersName = ds.Tables[0].Rows[0]["SponMname"].ToString();
+                                string DirectorFathersname = ds.Tables[0].Rows[0]["DistMname"].ToString();
                                 string Address1 = ds.Tables[0].Rows[0]["FboAddress1"].ToString();
                                 string Address2 = ds.Tables[0].Rows[0]["FboAddress2"].ToString();
                                 string Address3 = ds.Tables[0].Rows[0]["FboAddress3"].ToString();
@@ -318,8 +318,8 @@ namespace SyneLin.Controllers
                             string SponsorMobile = ds.Tables[0].Rows[0]["SponMobile"].ToString();
                             string SponsorSalutation = ds.Tables[0].Rows[0]["SponSalutation"].ToString();
                             string PostalOffice = ds.Tables[0].Rows[0]["PostalOfficeName"].ToString();
-                            string SponsorFathersName = Convert.ToString(ds.Tables[0].Rows[0]["SponMname"].ToString());
-                            string DirectorFathersname = Convert.ToString(ds.Tables[0].Rows[0]["DistMname"].ToString());
+                            string SponsorFathersName = ds.Tables[0].Rows[0]["SponMname"].ToString();
+                            string DirectorFathersname = ds.Tables[0].Rows[0]["DistMname"].ToString();
                             string Address1 = ds.Tables[0].Rows[0]["FboAddress1"].ToString();
                             string Address2 = ds.Tables[0].Rows[0]["FboAddress2"].ToString();
                             string Address3 = ds.Tables[0].Rows[0]["FboAddress3"].ToString();
@@ -415,8 +415,8 @@ namespace SyneLin.Controllers
                             string SponsorMobile = ds.Tables[0].Rows[0]["SponMobile"].ToString();
                             string SponsorSalutation = ds.Tables[0].Rows[0]["SponSalutation"].ToString();
                             string PostalOffice = ds.Tables[0].Rows[0]["PostalOfficeName"].ToString();
-                            string SponsorFathersName = Convert.ToString(ds.Tables[0].Rows[0]["SponMname"].ToString());
-                            string DirectorFathersname = Convert.ToString(ds.Tables[0].Rows[0]["DistMname"].ToString());
+                            string SponsorFathersName = ds.Tables[0].Rows[0]["SponMname"].ToString();
+                            string DirectorFathersname = ds.Tables[0].Rows[0]["DistMname"].ToString();
                             string Address1 = ds.Tables[0].Rows[0]["FboAddress1"].ToString();
                             string Address2 = ds.Tables[0].Rows[0]["FboAddress2"].ToString();
                             string Address3 = ds.Tables[0].Rows[0]["FboAddress3"].ToString();
@@ -457,12 +457,12 @@ namespace SyneLin.Controllers
 
                                 iTextSharp.text.pdf.AcroFields pdfFormFields = stamper.AcroFields;
 
-                                DateTime dtFCD = Convert.ToDateTime(FboCreatedDate.ToString());
+                                DateTime dtFCD = Convert.ToDateTime(FboCreatedDate);
                                 string dt_join_DD = dtFCD.Day.ToString();
                                 string dt_join_MM = dtFCD.Month.ToString();
                                 string dt_join_YYYY = dtFCD.Year.ToString();
 
-                                DateTime dtDOB = Convert.ToDateTime(DOB.ToString());
+                                DateTime dtDOB = Convert.ToDateTime(DOB);
                                 string DOB_DD = dtDOB.Day.ToString();
                                 string DOB_MM = dtDOB.Month.ToString();
                                 string DOB_YYYY = dtDOB.Year.ToString();
@@ -673,7 +673,7 @@ namespace SyneLin.Controllers
             }
             catch (Exception ex)
             {
-                return ex.Message.ToString();
+                return ex.Message;
             }
         }
 

@@ -125,7 +125,7 @@ namespace SyneLin.Controllers
                     imgstatus4 = null;
                 }
 
-                string tempfid = Convert.ToString(obj.FBOID);
+                string tempfid = obj.FBOID;
                 DataTable dt = SSDal.SSDal.Instance.CommonService.GetMobFBOKYC(GetEnvironment, obj);
                 if (dt.Rows.Count > 0)
                 {
@@ -215,8 +215,7 @@ namespace SyneLin.Controllers
             SMTPSettings obj = SetSMTPAloeSettings();
 
             SendMail_SOLSANIXAppRegi(obj, sMail, bytes);
-            IHttpActionResult response = Ok<string>(description);
-            return response;
+            return Ok<string>(description);
         }
         private void BlankLine10(ref iTextSharp.text.Table tblMain)
         {
@@ -346,8 +345,7 @@ namespace SyneLin.Controllers
             sMail.MailBody = description;
             SMTPSettings obj = SetSMTPAloeSettings();
             SendMail_SOLSANIX(obj, sMail);
-            IHttpActionResult response = Ok<string>(description);
-            return response;
+            return Ok<string>(description);
         }
 
 
@@ -479,8 +477,7 @@ namespace SyneLin.Controllers
             {
                 response1 = streamReader.ReadToEnd();
             }
-            JObject JsonRes1 = JObject.Parse(response1);
-            return JsonRes1;
+            return JObject.Parse(response1);
 
         }
 
@@ -543,8 +540,7 @@ namespace SyneLin.Controllers
                 response1 = streamReader.ReadToEnd();
             }
 
-            JObject JsonRes1 = JObject.Parse(response1);
-            return JsonRes1;
+            return JObject.Parse(response1);
 
         }
 
@@ -642,7 +638,7 @@ namespace SyneLin.Controllers
                         catch (Exception ex)
                         {
                             profilePicResponse.Status = "FAILED";
-                            profilePicResponse.Msg = ex.Message.ToString();
+                            profilePicResponse.Msg = ex.Message;
                         }
 
                         if (profilePicResponse.Status == "OK")
@@ -652,7 +648,7 @@ namespace SyneLin.Controllers
                             {
                                 profilePicResponse.Status = Convert.ToString(dt.Rows[0]["Result"]);
                                 profilePicResponse.Msg = Convert.ToString(dt.Rows[0]["Message"]);
-                                profilePicResponse.imagePath = Convert.ToString(profilepiclocation + obj.ImageData);
+                                profilePicResponse.imagePath = profilepiclocation + obj.ImageData;
                             }
                             else
                             {

@@ -47,8 +47,8 @@ namespace SyneLin.Controllers
             try
             {
 
-                string Email = Convert.ToString(obj.Email);
-                string DistName = Convert.ToString(obj.DistName);
+                string Email = obj.Email;
+                string DistName = obj.DistName;
                 DataSet ds = SSDal.SSDal.Instance.CommonService.MOBRegistationOTP(GetEnvironment, obj);
 
                
@@ -114,8 +114,8 @@ namespace SyneLin.Controllers
             try
             {
 
-                string Email = Convert.ToString(obj.Email);
-                string DistName = Convert.ToString(obj.DistName);               
+                string Email = obj.Email;
+                string DistName = obj.DistName;               
                 DataSet ds = SSDal.SSDal.Instance.CommonService.MOBRegistationOTPEmail(GetEnvironment, obj);
                 
                 if (ds.Tables.Count > 0)
@@ -125,14 +125,14 @@ namespace SyneLin.Controllers
                         Objj.Msg = "Success";
                         Objj.result = ds.Tables[0].Rows[0]["result"].ToString();
 
-                        Objj.OTP = Convert.ToString(ds.Tables[0].Rows[0]["OTP"].ToString());
+                        Objj.OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
                         Objj.EmailOTP = "";
                         var SMSMessage = ds.Tables[0].Rows[0]["SMSMessage"].ToString();
                         var MobileNo = ds.Tables[0].Rows[0]["MobileNo"].ToString();
                         Objj.DisplayMsg = ds.Tables[0].Rows[0]["Msg"].ToString();
                        
                         var EmailOTP = ds.Tables[0].Rows[0]["EmailOTP"].ToString();
-                        var OTP = Convert.ToString(ds.Tables[0].Rows[0]["OTP"].ToString());
+                        var OTP = ds.Tables[0].Rows[0]["OTP"].ToString();
                         if (obj.Type == "Mobileotp")
                         {
                             if (MobileNo != "")
@@ -181,7 +181,7 @@ namespace SyneLin.Controllers
 
                 if (dt.Rows.Count > 0)
                 {
-                    var result = Convert.ToString(dt.Rows[0]["result"].ToString());
+                    var result = dt.Rows[0]["result"].ToString();
 
                     if (result == "SUCCESS")
                     {
@@ -588,7 +588,7 @@ namespace SyneLin.Controllers
                     {
                         foreach (DataRow dr in ds.Rows)
                         {
-                            if (Convert.ToString(dr["result"].ToString()) == "SUCCESS")
+                            if (dr["result"].ToString() == "SUCCESS")
                             {
                                 MobCheckAvailStockOP output = new MobCheckAvailStockOP();
                                 output.result = dr["result"].ToString();
@@ -651,7 +651,7 @@ namespace SyneLin.Controllers
 
                                 objj.MobCheckAvailStockOP.Add(output);
                             }
-                            else if (Convert.ToString(dr["result"].ToString()) == "FAILED")
+                            else if (dr["result"].ToString() == "FAILED")
                             {
                                 MobCheckAvailStockOP output = new MobCheckAvailStockOP();
                                 output.result = dr["result"].ToString();
@@ -860,7 +860,7 @@ namespace SyneLin.Controllers
             }
             catch (Exception ex)
             {
-                return ex.Message.ToString();
+                return ex.Message;
             }
 
         }

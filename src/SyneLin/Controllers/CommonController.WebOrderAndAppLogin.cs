@@ -81,7 +81,7 @@ namespace SyneLin.Controllers
                                 List<PGProcessOrderResult> obj1 = new List<PGProcessOrderResult>();
                                 if (Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]) != "0")
                                 {
-                                    obj1 = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, paytmMID, Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(dsorder.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), PGreqData.ToString(), "", "", "", "", "", PostMsg, "", "", "", "", "", "");
+                                    obj1 = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, paytmMID, Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(dsorder.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), PGreqData, "", "", "", "", "", PostMsg, "", "", "", "", "", "");
                                 }
                             }
                             catch (Exception ex1)
@@ -96,8 +96,7 @@ namespace SyneLin.Controllers
                                 Tuple<string, string> objPGPostData = GetAtomPostData(Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]), Convert.ToString(dsorder.Tables[0].Rows[0]["FBONo"]), "Atom", Convert.ToString(dsorder.Tables[0].Rows[0]["Name"]), Convert.ToString(dsorder.Tables[0].Rows[0]["EMail"]), Convert.ToString(dsorder.Tables[0].Rows[0]["PGMobile"]));
                                 PostMsg = objPGPostData.Item2;
 
-                                List<PGProcessOrderResult> obj1 = new List<PGProcessOrderResult>();
-                                obj1 = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(dsorder.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", "", "", "", "", PostMsg, "", "", "", "", "", "");
+                                List<PGProcessOrderResult> obj1 = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["BalPmtAmt"]), "", "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["MopType"]), "NA", "NA", "", "", "", "NA", Convert.ToString(dsorder.Tables[0].Rows[0]["CustID"]), "", Convert.ToString(dsorder.Tables[0].Rows[0]["OrderNo"]), "", "", "", "", "", "", PostMsg, "", "", "", "", "", "");
                             }
                             catch (Exception)
                             {

@@ -89,7 +89,7 @@ namespace SyneLin.Controllers
             }
             foreach (var records in xmlInfoOut)
             {
-                bodyContent = Convert.ToString((string)records.Element("description"));
+                bodyContent = (string)records.Element("description");
             }
 
             byte[] pdfData;
@@ -104,7 +104,7 @@ namespace SyneLin.Controllers
 
                 // For Date
                 string sDate = FBoCreatedDate.ToString();
-                DateTime joiningDate = Convert.ToDateTime(sDate.ToString());
+                DateTime joiningDate = Convert.ToDateTime(sDate);
 
                 string mmDay = joiningDate.Day.ToString();
                 string mmMonth = joiningDate.Month.ToString();

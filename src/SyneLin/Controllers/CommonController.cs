@@ -714,8 +714,7 @@ namespace SyneLin.Controllers
         private static string EncodeTo64UTF8(string str)
         {
             byte[] encbuff = System.Text.Encoding.UTF8.GetBytes(str);
-            string completeHtmlEncoded = Convert.ToBase64String(encbuff);
-            return completeHtmlEncoded;
+            return Convert.ToBase64String(encbuff);
         }
 
         [HttpPost]
@@ -749,7 +748,7 @@ namespace SyneLin.Controllers
             {
 
                 var emailData = new EmailData();
-                emailData.To = Convert.ToString("tester@mail.example");
+                emailData.To = "tester@mail.example";
                 emailData.Subject = "Your Greenleaf Shop Order1:  (Pick Up at Counter)";
                 emailData.MailBody = "Test Mail Func";
                 var smtpSettings = SetSMTPAloeSettings();

@@ -146,8 +146,7 @@ namespace SyneLin.Controllers
                 {
                     if (STATUS == "TXN_SUCCESS")
                     {
-                        DataSet PGTOM = new DataSet();
-                        PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                        DataSet PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount);
 
                         try
                         {
@@ -293,8 +292,7 @@ namespace SyneLin.Controllers
                     }
                     else
                     {
-                        List<PGProcessOrderResult> PGTOM = new List<PGProcessOrderResult>();
-                        PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                        List<PGProcessOrderResult> PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount);
                         if (STATUS == "TXN_FAILURE")
                         {
                             description = RESPMSG;
@@ -316,7 +314,7 @@ namespace SyneLin.Controllers
                 else
                 {
                     //If checksum fails while return
-                    SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, "PENDING", "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), "CheckSum Mismatched", billing_email, discount_value, mer_amount.ToString());
+                    SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, "PENDING", "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), "CheckSum Mismatched", billing_email, discount_value, mer_amount);
                     url = url + "?Status=FAILED&Msg=Invalid Request Data";
                 }
             }
@@ -388,8 +386,7 @@ namespace SyneLin.Controllers
                 {
                     if (STATUS == "TXN_SUCCESS")
                     {
-                        DataSet PGTOM = new DataSet();
-                        PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                        DataSet PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount);
 
                         try
                         {
@@ -535,8 +532,7 @@ namespace SyneLin.Controllers
                     }
                     else
                     {
-                        List<PGProcessOrderResult> PGTOM = new List<PGProcessOrderResult>();
-                        PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                        List<PGProcessOrderResult> PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount);
                         if (STATUS == "TXN_FAILURE")
                         {
                             description = RESPMSG;
@@ -558,7 +554,7 @@ namespace SyneLin.Controllers
                 else
                 {
                     //If checksum fails while return
-                    SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, "PENDING", "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), "CheckSum Mismatched", billing_email, discount_value, mer_amount.ToString());
+                    SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, "PENDING", "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), "CheckSum Mismatched", billing_email, discount_value, mer_amount);
                     url = url + "?Status=FAILED&Msg=Invalid Request Data";
                 }
             }
@@ -599,8 +595,7 @@ namespace SyneLin.Controllers
                 string CHECKSUMHASH = Params["CHECKSUMHASH"] == null ? "" : Params["CHECKSUMHASH"];
                 if (STATUS == "TXN_SUCCESS")
                 {
-                    List<PGProcessOrderResult> li = new List<PGProcessOrderResult>();
-                    li = SSDal.SSDal.Instance.StoresService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                    List<PGProcessOrderResult> li = SSDal.SSDal.Instance.StoresService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount);
                     if (li[0].OrderType.ToString() == "1")
                     {
                         url = ValidateURL + "superstockists/EWalletRequest";
@@ -622,8 +617,7 @@ namespace SyneLin.Controllers
                 }
                 else
                 {
-                    List<PGProcessOrderResult> li = new List<PGProcessOrderResult>();
-                    li = SSDal.SSDal.Instance.StoresService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                    List<PGProcessOrderResult> li = SSDal.SSDal.Instance.StoresService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, Params.ToString(), RESPMSG, billing_email, discount_value, mer_amount);
 
 
                     if (li[0].OrderType.ToString() == "1")
@@ -738,8 +732,7 @@ namespace SyneLin.Controllers
             byte[] b = new HMACSHA512(bytes).ComputeHash(Encoding.UTF8.GetBytes(strsignature));
             RespSignature = byteToHexString(b).ToLower();
 
-            DataSet Li = new DataSet();
-            Li = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, "", mer_txn, mmp_txn, bank_txn, amt.ToString(), bank_name, status_code, "", "INR", prodid, "NA", CardNumber, "", date, f_code, discriminator, udf1, udf2, mer_txn, udf4, udf5, "", "", f_code, desc, "", ReturnParams, Params.ToString(), desc, billing_email, discount_value, mer_amount.ToString());
+            DataSet Li = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, "", mer_txn, mmp_txn, bank_txn, amt, bank_name, status_code, "", "INR", prodid, "NA", CardNumber, "", date, f_code, discriminator, udf1, udf2, mer_txn, udf4, udf5, "", "", f_code, desc, "", ReturnParams, Params.ToString(), desc, billing_email, discount_value, mer_amount);
             if (f_code.ToUpper() == "OK")
             {
                 try
@@ -747,8 +740,7 @@ namespace SyneLin.Controllers
                     url = url + "?Msg=" + Convert.ToString(Li.Tables[0].Rows[0]["Msg"]) + "&Status=" + Convert.ToString(Li.Tables[0].Rows[0]["Status"]);
                     try
                     {
-                        string InnerHtml = string.Empty;
-                        InnerHtml = "<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"></head><body><div marginwidth=\"0\" marginheight=\"0\">" +
+                        string InnerHtml = "<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"></head><body><div marginwidth=\"0\" marginheight=\"0\">" +
                             "<table width=\"100%\" border=\"0\" align=\"center\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"center\" valign=\"top\">" +
                             "<table width=\"100%\" border=\"0\" align=\"center\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"center\" valign=\"top\">" +
                             "<table width=\"600\" border=\"0\" align=\"center\" cellpadding=\"0\" cellspacing=\"0\"><tbody><tr><td align=\"left\" valign=\"top\" bgcolor=\"#ffcc00\">" +
@@ -887,8 +879,7 @@ namespace SyneLin.Controllers
             byte[] b = new HMACSHA512(bytes).ComputeHash(Encoding.UTF8.GetBytes(strsignature));
             RespSignature = byteToHexString(b).ToLower();
 
-            DataSet Li = new DataSet();
-            Li = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, "", mer_txn, mmp_txn, bank_txn, amt.ToString(), bank_name, status_code, "", "INR", prodid, "NA", CardNumber, "", date, f_code, discriminator, udf1, udf2, mer_txn, udf4, udf5, "", "", f_code, desc, "", ReturnParams, Params.ToString(), desc, billing_email, discount_value, mer_amount.ToString());
+            DataSet Li = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, "", mer_txn, mmp_txn, bank_txn, amt, bank_name, status_code, "", "INR", prodid, "NA", CardNumber, "", date, f_code, discriminator, udf1, udf2, mer_txn, udf4, udf5, "", "", f_code, desc, "", ReturnParams, Params.ToString(), desc, billing_email, discount_value, mer_amount);
             if (f_code.ToUpper() == "OK")
             {
                 try
@@ -1109,8 +1100,7 @@ namespace SyneLin.Controllers
             byte[] b = new HMACSHA512(bytes).ComputeHash(Encoding.UTF8.GetBytes(strsignature));
             RespSignature = byteToHexString(b).ToLower();
 
-            DataSet Li = new DataSet();
-            Li = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, "", mer_txn, mmp_txn, bank_txn, amt.ToString(), bank_name, status_code, "", "INR", prodid, "NA", CardNumber, "", date, f_code, discriminator, udf1, udf2, mer_txn, udf4, udf5, "", "", f_code, desc, "", ReturnParams, Params.ToString(), desc, billing_email, discount_value, mer_amount.ToString());
+            DataSet Li = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, "", mer_txn, mmp_txn, bank_txn, amt, bank_name, status_code, "", "INR", prodid, "NA", CardNumber, "", date, f_code, discriminator, udf1, udf2, mer_txn, udf4, udf5, "", "", f_code, desc, "", ReturnParams, Params.ToString(), desc, billing_email, discount_value, mer_amount);
             if (f_code.ToUpper() == "OK")
             {
                 try
@@ -1342,8 +1332,7 @@ namespace SyneLin.Controllers
 
                 if (STATUS == "TXN_SUCCESS")
                 {
-                    DataSet PGTOM = new DataSet();
-                    PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, JsonConvert.SerializeObject(resp), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                    DataSet PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLogWithEmail(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, JsonConvert.SerializeObject(resp), RESPMSG, billing_email, discount_value, mer_amount);
                     try
                     {
                         url = url + "?Msg=" + Convert.ToString(PGTOM.Tables[0].Rows[0]["Msg"]) + "&Status=" + Convert.ToString(PGTOM.Tables[0].Rows[0]["Status"]);
@@ -1494,8 +1483,7 @@ namespace SyneLin.Controllers
                 }
                 else
                 {
-                    List<PGProcessOrderResult> PGTOM = new List<PGProcessOrderResult>();
-                    PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, JsonConvert.SerializeObject(resp), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                    List<PGProcessOrderResult> PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, JsonConvert.SerializeObject(resp), RESPMSG, billing_email, discount_value, mer_amount);
                     if (STATUS == "TXN_FAILURE")
                     {
                         description = RESPMSG;
@@ -1507,8 +1495,8 @@ namespace SyneLin.Controllers
                     try
                     {
                         url = url + "?Msg=" + PGTOM[0].Msg + "&Status=" + PGTOM[0].Status;
-                        obj.Msg = Convert.ToString(PGTOM[0].Msg);
-                        obj.Status = Convert.ToString(PGTOM[0].Status);
+                        obj.Msg = PGTOM[0].Msg;
+                        obj.Status = PGTOM[0].Status;
                     }
                     catch (Exception ex1)
                     {
@@ -1599,8 +1587,7 @@ namespace SyneLin.Controllers
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                            IEnumerable<XElement> allElements = null;
-                            allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
+                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                             string InvNos = string.Empty;
                             string InvLink = string.Empty;
@@ -1610,19 +1597,19 @@ namespace SyneLin.Controllers
                                 InvLink = string.Empty;
                                 if (xCD.ToString() == "<![CDATA[@FBOName]]>")
                                 {
-                                    xCD.Value = Convert.ToString("Sample User");
+                                    xCD.Value = "Sample User";
                                 }
                                 if (xCD.ToString() == "<![CDATA[@OrderNo]]>")
                                 {
-                                    xCD.Value = Convert.ToString("123456789");
+                                    xCD.Value = "123456789";
                                 }
                                 if (xCD.ToString() == "<![CDATA[@FBOID]]>")
                                 {
-                                    xCD.Value = Convert.ToString("11223344");
+                                    xCD.Value = "11223344";
                                 }
                                 if (xCD.ToString() == "<![CDATA[@Address]]>")
                                 {
-                                    xCD.Value = Convert.ToString("HYD");
+                                    xCD.Value = "HYD";
                                 }
                                 if (xCD.ToString() == "<![CDATA[@InvNos]]>")
                                 {
@@ -1634,8 +1621,8 @@ namespace SyneLin.Controllers
                                 InnerHtml = (string)result.Element("description");
                             }
                             EmailData objEmailData = new EmailData();
-                            objEmailData.To = Convert.ToString("sample.user@mailhost.example");
-                            objEmailData.Subject = "Your Aloe Store Order: " + Convert.ToString("456123") + " (Pick Up at Counter)";
+                            objEmailData.To = "sample.user@mailhost.example";
+                            objEmailData.Subject = "Your Aloe Store Order: " + "456123" + " (Pick Up at Counter)";
                             objEmailData.MailBody = InnerHtml;
                             CommonController cntMail = new CommonController();
                             SMTPSettings objEmailSetting = CommonController.SetSMTPAloeSettings();
@@ -1654,8 +1641,7 @@ namespace SyneLin.Controllers
                 }
                 else
                 {
-                    List<PGProcessOrderResult> PGTOM = new List<PGProcessOrderResult>();
-                    PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT.ToString(), card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, JsonConvert.SerializeObject(resp), RESPMSG, billing_email, discount_value, mer_amount.ToString());
+                    List<PGProcessOrderResult> PGTOM = SSDal.SSDal.Instance.ShoppingCartService.PGTransLog(GetEnvironment, MID, ORDERID, TXNID, BANKNAME, TXNAMOUNT, card_name, status_code, PAYMENTMODE, CURRENCY, GATEWAYNAME, "NA", "NA", BANKTXNID, TXNDATE, STATUS, "NA", merchant_param1, merchant_param2, ORDERID, merchant_param4, merchant_param5, "", "", RESPCODE, RESPMSG, "", CHECKSUMHASH, JsonConvert.SerializeObject(resp), RESPMSG, billing_email, discount_value, mer_amount);
                     if (STATUS == "TXN_FAILURE")
                     {
                         description = RESPMSG;
@@ -1667,8 +1653,8 @@ namespace SyneLin.Controllers
                     try
                     {
                         url = url + "?Msg=" + PGTOM[0].Msg + "&Status=" + PGTOM[0].Status;
-                        obj.Msg = Convert.ToString(PGTOM[0].Msg);
-                        obj.Status = Convert.ToString(PGTOM[0].Status);
+                        obj.Msg = PGTOM[0].Msg;
+                        obj.Status = PGTOM[0].Status;
                     }
                     catch (Exception ex1)
                     {
