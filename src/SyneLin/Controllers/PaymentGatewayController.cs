@@ -159,9 +159,9 @@ namespace SyneLin.Controllers
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                                     IEnumerable<XElement> allElements = null;
                                     if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) == 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail");
                                     else if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) > 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail");
 
 
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -228,7 +228,7 @@ namespace SyneLin.Controllers
                                 {
                                     string InnerHtml = "";
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
+                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage");
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                                     string InvNos = string.Empty;
                                     foreach (XCData xCD in queryCDATAXML)
@@ -399,9 +399,9 @@ namespace SyneLin.Controllers
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                                     IEnumerable<XElement> allElements = null;
                                     if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) == 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail");
                                     else if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) > 0)
-                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
+                                        allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail");
 
 
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -468,7 +468,7 @@ namespace SyneLin.Controllers
                                 {
                                     string InnerHtml = "";
                                     XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
+                                    IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage");
                                     IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                                     string InvNos = string.Empty;
                                     foreach (XCData xCD in queryCDATAXML)
@@ -893,9 +893,9 @@ namespace SyneLin.Controllers
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                             IEnumerable<XElement> allElements = null;
                             if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) == 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail");
                             else if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) > 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail");
 
                             
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -962,7 +962,7 @@ namespace SyneLin.Controllers
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
+                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage");
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                             string InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
@@ -1114,9 +1114,9 @@ namespace SyneLin.Controllers
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                             IEnumerable<XElement> allElements = null;
                             if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) == 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail");
                             else if (Convert.ToInt32(Li.Tables[0].Rows[0]["POS"]) > 0)
-                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
+                                allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail");
 
 
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -1183,7 +1183,7 @@ namespace SyneLin.Controllers
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
+                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage");
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                             string InvNos = string.Empty;
                             foreach (XCData xCD in queryCDATAXML)
@@ -1347,9 +1347,9 @@ namespace SyneLin.Controllers
                                 XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
                                 IEnumerable<XElement> allElements = null;
                                 if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) > 0)
-                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail").Select(template => template);
+                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("CounterEmail");
                                 else if (Convert.ToInt32(PGTOM.Tables[0].Rows[0]["POS"]) == 0)
-                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
+                                    allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail");
 
 
                                 IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
@@ -1417,7 +1417,7 @@ namespace SyneLin.Controllers
                             {
                                 string InnerHtml = "";
                                 XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                                IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage").Select(template => template);
+                                IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("WalletUsage");
                                 IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                                 string InvNos = string.Empty;
                                 foreach (XCData xCD in queryCDATAXML)
@@ -1587,7 +1587,7 @@ namespace SyneLin.Controllers
                         {
                             string InnerHtml = "";
                             XDocument xml_Doc = XDocument.Load(System.Web.Hosting.HostingEnvironment.MapPath("~/XmlSource/PelleNixEmailTemplates.config"));
-                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail").Select(template => template);
+                            IEnumerable<XElement> allElements = xml_Doc.Descendants("EmailTemplates").Descendants("NonCounterEmail");
                             IEnumerable<XCData> queryCDATAXML = from node in xml_Doc.DescendantNodes().OfType<XCData>() select node;
                             string InvNos = string.Empty;
                             string InvLink = string.Empty;
@@ -1622,7 +1622,7 @@ namespace SyneLin.Controllers
                             }
                             EmailData objEmailData = new EmailData();
                             objEmailData.To = "sample.user@mailhost.example";
-                            objEmailData.Subject = "Your Aloe Store Order: " + "456123" + " (Pick Up at Counter)";
+                            objEmailData.Subject = "Your Aloe Store Order: 456123 (Pick Up at Counter)";
                             objEmailData.MailBody = InnerHtml;
                             CommonController cntMail = new CommonController();
                             SMTPSettings objEmailSetting = CommonController.SetSMTPAloeSettings();
